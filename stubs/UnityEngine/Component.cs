@@ -1,0 +1,84 @@
+// Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour (Invoke, InvokeRepeating,
+// coroutines), stepped by the stand-in's frame loop (Engine).
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject m_gameObject;
+
+        public GameObject gameObject { get { return m_gameObject; } }
+        public Transform transform { get { return m_gameObject.transform; } }
+        public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
+        public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+
+        public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
+        public Component GetComponent(System.Type type) { return m_gameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+                foreach (Component c in t.gameObject.m_components)
+                    if (c is T found) return found;
+            return default(T);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        [SerializeField] internal bool m_enabled = true;
+        internal bool m_isAwake;
+        internal bool m_isStarted;
+
+        public bool enabled
+        {
+            get { return m_enabled; }
+            set
+            {
+                if (m_enabled == value) return;
+                m_enabled = value;
+                if (m_isAwake && gameObject.activeInHierarchy) Engine.Call(this, value ? "OnEnable" : "OnDisable");
+            }
+        }
+        public bool isActiveAndEnabled { get { return m_enabled && gameObject.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Engine.Call(this, methodName)); }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_isDone = true; }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour m_pOwner;
+        internal System.Collections.Generic.Stack<IEnumerator> m_stack = new System.Collections.Generic.Stack<IEnumerator>();
+        internal bool m_isDone;
+        internal float m_fWaitUntil;
+        internal int m_iResumeFrame;
+        internal Coroutine m_pWaitFor;
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float m_fSeconds;
+        public WaitForSeconds(float seconds) { m_fSeconds = seconds; }
+    }
+
+    public class WaitForEndOfFrame : YieldInstruction { }
+}

@@ -1,0 +1,76 @@
+// Stand-in for the Unity engine's Transform: the hierarchy and local position and scale. Find makes
+// a missing path segment as a blank, active child (a placeholder), as the scene would have held it.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform m_parent;
+        internal List<Transform> m_children = new List<Transform>();
+
+        public Vector3 localPosition = Vector3.zero;
+        public Vector3 localScale = Vector3.one;
+        public Vector3 localEulerAngles = Vector3.zero;
+
+        public Vector3 position
+        {
+            get { return m_parent == null ? localPosition : m_parent.position + localPosition; }
+            set { localPosition = m_parent == null ? value : value - m_parent.position; }
+        }
+
+        public Transform parent { get { return m_parent; } set { SetParent(value); } }
+        public Transform root { get { return m_parent == null ? this : m_parent.root; } }
+        public int childCount { get { return m_children.Count; } }
+        public Transform GetChild(int index) { return m_children[index]; }
+        public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
+        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
+        public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
+        public void SetSiblingIndex(int index) { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Insert(System.Math.Min(index, m_parent.m_children.Count), this); } }
+        public void SetAsFirstSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Insert(0, this); } }
+
+        public void SetParent(Transform newParent, bool worldPositionStays = true)
+        {
+            bool before = gameObject.activeInHierarchy;
+            SetParentRaw(newParent);
+            bool after = gameObject.activeInHierarchy;
+            if (!before && after) Engine.Activate(gameObject);
+            else if (before && !after) Engine.Deactivate(gameObject);
+        }
+
+        internal void SetParentRaw(Transform newParent)
+        {
+            if (m_parent != null) m_parent.m_children.Remove(this);
+            else Engine.RemoveRoot(gameObject);
+            m_parent = newParent;
+            if (newParent != null)
+            {
+                newParent.m_children.Add(this);
+                gameObject.m_isAsset = newParent.gameObject.m_isAsset;
+            }
+            else if (!gameObject.m_isAsset) Engine.AddRoot(gameObject);
+        }
+
+        public void DetachChildren()
+        {
+            foreach (Transform child in m_children.ToArray()) child.SetParent(null);
+        }
+
+        internal Transform FindExisting(string childName)
+        {
+            foreach (Transform child in m_children)
+                if (child.gameObject.name == childName) return child;
+            return null;
+        }
+
+        /// <summary>The child at that path ("A/B"); a missing segment is made as a placeholder.</summary>
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (string part in path.Split('/'))
+                t = t.FindExisting(part) ?? GameObject.Placeholder(part, t).transform;
+            return t;
+        }
+    }
+}
