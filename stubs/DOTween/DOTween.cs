@@ -35,6 +35,8 @@ namespace DG.Tweening
             m_isKilled = true;
         }
         public Tween Play() { m_isPlaying = true; return this; }
+        public Tween SetEase(Ease ease) { m_eEase = ease; return this; }
+        public Tween SetLoops(int loops, LoopType loopType = LoopType.Restart) { m_iLoops = loops; m_eLoopType = loopType; return this; }
 
         internal float Eased(float t)
         {
@@ -150,12 +152,6 @@ namespace DG.Tweening
             Vector3 from = Vector3.zero;
             return Add(new Tweener(duration, () => from = target.localScale, t => { if (target != null) target.localScale = from + (endValue - from) * t; }));
         }
-    }
-
-    public static class TweenSettingsExtensions
-    {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.m_eEase = ease; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t.m_iLoops = loops; t.m_eLoopType = loopType; return t; }
     }
 
     public static class ShortcutExtensions

@@ -1,6 +1,7 @@
 // Stand-in for the game's web server: in process, holding one player's save (a JSON file) and
 // answering the client's requests. The host plugs it into UnityWebRequest for the server address
-// that Resources/Data/Setting.json names. It applies to the save only the change that a request
+// that the Const table (Resources/Data/Const.json) names. A save file that does not exist yet starts
+// as a new player's: a copy of the sample save. It applies to the save only the change that a request
 // names and decides nothing a real server decides. Each answer handler is added per path.
 using System;
 using System.Collections.Generic;
@@ -20,19 +21,23 @@ public partial class GameServer
     public GameServer(string savePath)
     {
         m_strSavePath = savePath;
-        Save = File.Exists(savePath) ? JsonNode.Parse(File.ReadAllText(savePath)).AsObject() : new JsonObject();
+        string start = File.Exists(savePath) ? savePath : Path.Combine(AppContext.BaseDirectory, "GameServer", "save.json");
+        Save = JsonNode.Parse(File.ReadAllText(start)).AsObject();
         AddHandlers();
     }
 
     partial void AddHandlers();
 
-    /// <summary>The server address from the Setting table.</summary>
+    /// <summary>The server's clock (seconds); a test may set it.</summary>
+    public Func<int> Clock = () => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+    /// <summary>The server address from the Const table.</summary>
     public static string Address()
     {
-        string file = Path.Combine(UnityEngine.Resources.Root, "Data", "Setting.json");
+        string file = Path.Combine(UnityEngine.Resources.Root, "Data", "Const.json");
         foreach (JsonNode row in JsonNode.Parse(File.ReadAllText(file)).AsArray())
-            if ((string)row["key"] == "SERVER_ADDRESS") return (string)row["value"];
-        throw new InvalidOperationException("Setting.json has no SERVER_ADDRESS");
+            if ((string)row["m_strKey"] == "SERVER_ADDRESS") return (string)row["m_strValue"];
+        throw new InvalidOperationException("Const.json has no SERVER_ADDRESS");
     }
 
     public void Plug() { UnityWebRequest.Plug(Address(), Handle); }

@@ -1,0 +1,141 @@
+using System.Collections.Generic;
+using ChemiJson;
+using UnityEngine;
+
+/// <summary>
+/// One method per request the game makes, and the handler of each answer, which hands it to the
+/// managers and refreshes the open panel.
+/// </summary>
+public class LobbyWebRequest : MonoBehaviour
+{
+    public void Login()
+    {
+        WebServer.Instance.StartWebRequest("user/login", new Dictionary<string, object>(), true, WebServer.RequestData.Type.Title);
+    }
+
+    /// <summary>A refusal (result not 0) is logged by WebServer.</summary>
+    public void OnRefused(WebServer.RequestData request, int result)
+    {
+    }
+
+    public void OnWebResponse(WebServer.RequestData request, JsonObjectCollection answer)
+    {
+        switch (request.m_strPath)
+        {
+            case "user/login":
+                ParseLogin(answer);
+                AutoFade.LoadLevel("LobbyScene");
+                break;
+        }
+    }
+
+    static int ParseInt(JsonObjectCollection data, string key)
+    {
+        return int.Parse(data[key].GetValue().ToString());
+    }
+
+    static List<CharacterManager.CharacterOwn> ParseCharacters(JsonArrayCollection data)
+    {
+        List<CharacterManager.CharacterOwn> list = new List<CharacterManager.CharacterOwn>();
+        for (int i = 0; i < data.Count; i++)
+            list.Add(CharacterManager.GetInst().CreateCharacterOwn((JsonObjectCollection)data[i]));
+        return list;
+    }
+
+    /// <summary>The player's whole state from the login answer (the save's format, see README).</summary>
+    public static void ParseLogin(JsonObjectCollection answer)
+    {
+        SubUtill.SetServerTime(ParseInt(answer, "serverTime"));
+
+        JsonObjectCollection player = (JsonObjectCollection)answer["player"];
+        PlayerManager pm = PlayerManager.GetInst();
+        pm.SetNickName(player["nickName"].GetValue().ToString());
+        pm.SetGold(ParseInt(player, "gold"));
+        pm.SetRuby(ParseInt(player, "ruby"));
+        pm.SetFuel(ParseInt(player, "fuel"));
+        pm.SetBanishPoint(ParseInt(player, "banishPoint"));
+        pm.m_iGuideStep = ParseInt(player, "guideStep");
+        pm.m_isGuideClear = (bool)player["guideClear"].GetValue();
+        pm.m_iLastDailyRewardDay = ParseInt(player, "lastDailyRewardDay");
+        pm.m_isGetDailyReward = (bool)player["getDailyReward"].GetValue();
+        pm.m_iShelterUpgradeCnt = ParseInt(player, "shelterUpgradeCnt");
+        pm.m_iMissionClearCnt = ParseInt(player, "missionClearCnt");
+        pm.m_skipAdCount = ParseInt(player, "skipAdCount");
+        pm.m_iNationCode = ParseInt(player, "nationCode");
+        InventoryManager.GetInst().m_iNowInventoryLevel = ParseInt(player, "inventoryLevel");
+        MissionManager.GetInst().m_iLastFreeMissionChangeTs = ParseInt(player, "lastFreeMissionChangeTs");
+        InvasionManager.GetInst().SetNowActiveOccupation(ParseInt(player, "occupation"));
+
+        pm.m_lCharacterList = ParseCharacters((JsonArrayCollection)answer["characters"]);
+        pm.m_lWaitCharacterList = ParseCharacters((JsonArrayCollection)answer["waitCharacters"]);
+        pm.m_lExploreWaitList = ParseCharacters((JsonArrayCollection)answer["exploreWaitCharacters"]);
+
+        // Citizens per job, indexed by job id.
+        pm.list_CureList.Clear();
+        for (int i = 0; i < pm.m_lCharacterList.Count; i++)
+        {
+            CharacterManager.CharacterBaseData data = pm.m_lCharacterList[i].m_pData;
+            if (data.m_iGrade != CharacterData.eGrade.CITIZEN)
+                continue;
+            while (pm.list_CureList.Count <= data.m_iJobId)
+                pm.list_CureList.Add(new PlayerManager.CureData());
+            pm.list_CureList[data.m_iJobId].count++;
+        }
+
+        MissionManager.GetInst().ParseMissionData((JsonArrayCollection)answer["missions"]);
+        InventoryManager.GetInst().ParseItemInventory((JsonArrayCollection)answer["items"]);
+        RoomManager.GetInst().ParseRoomFloorData((JsonArrayCollection)answer["floors"]);
+
+        JsonArrayCollection maps = (JsonArrayCollection)answer["maps"];
+        for (int i = 0; i < maps.Count; i++)
+        {
+            JsonObjectCollection map = (JsonObjectCollection)maps[i];
+            MapManager.MapData data = MapManager.GetInst().GetMapData(ParseInt(map, "id"));
+            if (data == null)
+                continue;
+            data.m_isLock = (bool)map["lock"].GetValue();
+            data.m_isClear = (bool)map["clear"].GetValue();
+            data.m_iNowStar = ParseInt(map, "star");
+        }
+        ParseThemas((JsonArrayCollection)answer["themas"]);
+
+        CollectionEventManager.Instance.Init();
+        CollectionEventManager.Instance.ParseEvent((JsonArrayCollection)answer["events"]);
+        CollectionEventManager.Instance.ParseEventCount_Json((JsonArrayCollection)answer["eventCounts"]);
+        CollectionRewardManager.Instance.ParseEvent((JsonArrayCollection)answer["collections"]);
+
+        JsonArrayCollection buffs = (JsonArrayCollection)answer["buffs"];
+        for (int i = 0; i < buffs.Count; i++)
+        {
+            BuffManager.PrepareBuff buff = BuffManager.GetInst().GetPrepareBuff(ParseInt((JsonObjectCollection)buffs[i], "id"));
+            if (buff != null)
+                buff.m_iCount = ParseInt((JsonObjectCollection)buffs[i], "cnt");
+        }
+    }
+
+    /// <summary>Each thema's clear, stars, auto-explore citizen and state, and its challenge rewards got.</summary>
+    public static void ParseThemas(JsonArrayCollection themas)
+    {
+        for (int i = 0; i < themas.Count; i++)
+        {
+            JsonObjectCollection thema = (JsonObjectCollection)themas[i];
+            MapManager.ThemaData data = MapManager.GetInst().GetMapThemaData(ParseInt(thema, "id"));
+            if (data == null)
+                continue;
+            data.m_isClear = (bool)thema["clear"].GetValue();
+            data.m_iNowStar = ParseInt(thema, "star");
+            data.m_iAECharacterSrl = ParseInt(thema, "aeCharacterSrl");
+            data.m_iAECharacterState = ParseInt(thema, "aeCharacterState");
+            JsonArrayCollection got = (JsonArrayCollection)thema["challengeRewardGet"];
+            for (int j = 0; j < data.m_lChallengeRewardData.Count; j++)
+            {
+                data.m_lChallengeRewardData[j].m_isGet = false;
+                for (int k = 0; k < got.Count; k++)
+                {
+                    if (int.Parse(got[k].GetValue().ToString()) == data.m_lChallengeRewardData[j].m_iId)
+                        data.m_lChallengeRewardData[j].m_isGet = true;
+                }
+            }
+        }
+    }
+}

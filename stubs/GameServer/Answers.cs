@@ -1,0 +1,17 @@
+// Stand-in for the game's web server: the answer of each request path (see GameServer.cs).
+using System.Text.Json.Nodes;
+
+public partial class GameServer
+{
+    partial void AddHandlers()
+    {
+        // The login answers with the player's save and the server time.
+        m_dHandlers["user/login"] = args =>
+        {
+            JsonObject answer = Save.DeepClone().AsObject();
+            answer.Remove("account");
+            answer["serverTime"] = Clock();
+            return answer;
+        };
+    }
+}
