@@ -19,6 +19,14 @@ public static class Host
             if (args[i] == "--save") save = args[i + 1];
         new GameServer(save).Plug();
 
+        SceneManager.Register("TitleScene", () => BuildScene(typeof(TitleScene_Controller)));
+        SceneManager.Register("LobbyScene", () => BuildScene(typeof(LobbyScene_Controller)));
+        SceneManager.Register("PlayScene", () => BuildScene(typeof(PlayScene_Controller)));
+        SceneManager.LoadScene("TitleScene");
+        for (int i = 0; i < 600 && (SceneManager.GetActiveScene().name != "LobbyScene" || AutoFade.Fading); i++)
+            Engine.Step();
+        Console.WriteLine(SceneManager.GetActiveScene().name == "LobbyScene" ? "lobby is up" : "the lobby did not come up");
+
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -36,6 +44,28 @@ public static class Host
             }
         }
         Engine.Quit();
+    }
+
+    /// <summary>A scene: a root SceneController carrying its controller, whose panels and popups
+    /// are saved hidden, as the scene holds them.</summary>
+    public static void BuildScene(Type controller)
+    {
+        GameObject root = new GameObject("SceneController");
+        root.SetActive(false);
+        HidePanels(root.AddComponent(controller));
+        root.SetActive(true);
+    }
+
+    static void HidePanels(Component c)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            object v = f.GetValue(c);
+            GameObject go = v as GameObject ?? (v as Component)?.gameObject;
+            if (go == null || go == c.gameObject || !(f.Name.Contains("Panel") || f.Name.EndsWith("BG") || f.Name.EndsWith("Back"))) continue;
+            if (v is UI_FeedbackPanel) HidePanels((Component)v);
+            go.SetActive(false);
+        }
     }
 
     static void Run(List<string> w)

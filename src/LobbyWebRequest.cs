@@ -13,9 +13,45 @@ public class LobbyWebRequest : MonoBehaviour
         WebServer.Instance.StartWebRequest("user/login", new Dictionary<string, object>(), true, WebServer.RequestData.Type.Title);
     }
 
-    /// <summary>A refusal (result not 0) is logged by WebServer.</summary>
+    public void InAppPurchase(string productId, string receipt)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("productId", productId);
+        args.Add("receipt", receipt);
+        WebServer.Instance.StartWebRequest("purchase/inapp", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
+    public void AdReward(AdManager.State state, JsonObjectCollection data)
+    {
+        Dictionary<string, object> args = ToArgs(data);
+        args["state"] = (int)state;
+        WebServer.Instance.StartWebRequest("ad/reward", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
+    /// <summary>The members of a popup's JSON data as request args.</summary>
+    public static Dictionary<string, object> ToArgs(JsonObjectCollection data)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        if (data != null)
+        {
+            foreach (JsonObject value in data)
+                args[value.Name] = value.GetValue();
+        }
+        return args;
+    }
+
+    LobbyScene_Controller GetLobbyScene()
+    {
+        GameObject sceneController = GameObject.Find("SceneController");
+        return sceneController == null ? null : sceneController.GetComponent<LobbyScene_Controller>();
+    }
+
+    /// <summary>A refusal (result not 0), logged by WebServer, is shown in the lobby's OK popup.</summary>
     public void OnRefused(WebServer.RequestData request, int result)
     {
+        LobbyScene_Controller pLobbyScene = GetLobbyScene();
+        if (pLobbyScene != null)
+            pLobbyScene.OpenOkPanel(LanguageManager.GetInst().GetText("SERVER_ERROR", result.ToString()));
     }
 
     public void OnWebResponse(WebServer.RequestData request, JsonObjectCollection answer)
@@ -25,6 +61,16 @@ public class LobbyWebRequest : MonoBehaviour
             case "user/login":
                 ParseLogin(answer);
                 AutoFade.LoadLevel("LobbyScene");
+                break;
+            case "purchase/inapp":
+                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
+                break;
+            case "ad/reward":
+                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                if ((AdManager.State)(int)request.m_dArgs["state"] == AdManager.State.VideoRandom)
+                    GetLobbyScene().m_pBoxRewardInfoPanel.GetComponent<LobbyScene_BoxRewardInfoPanel>().ClosePanel();
+                GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
                 break;
         }
     }

@@ -9,6 +9,7 @@ using UnityEngine;
 public class TitleScene_Controller : MonoBehaviour
 {
     public LobbyWebRequest m_pLobbyWebRequest;
+    public UI_FeedbackPanel m_pFeedBackPanel;
 
     void Start()
     {

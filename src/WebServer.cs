@@ -7,7 +7,8 @@ using UnityEngine.Networking;
 
 /// <summary>
 /// The game server's client: posts a request's args as a JSON object to the server address (the
-/// Const table's SERVER_ADDRESS) and hands the answer to the scene's LobbyWebRequest.
+/// Const table's SERVER_ADDRESS) and hands the answer to the scene's LobbyWebRequest. While a
+/// loading request runs, the scene's feedback panel shows its loading popup.
 /// </summary>
 public class WebServer : MonoBehaviour
 {
@@ -56,6 +57,11 @@ public class WebServer : MonoBehaviour
 
     IEnumerator WebRequest(RequestData data, bool isLoading)
     {
+        GameObject sceneController = GameObject.Find("SceneController");
+        UI_FeedbackPanel feedBackPanel = sceneController == null ? null : sceneController.GetComponentInChildren<UI_FeedbackPanel>(true);
+        if (isLoading && feedBackPanel != null)
+            feedBackPanel.OpenLoadingPanel(LanguageManager.GetInst().GetText("LOADING"));
+
         string url = GlobalManager.GetInst().GetConstValue("SERVER_ADDRESS") + "/" + data.m_strPath;
         UnityWebRequest request = new UnityWebRequest(url, "POST");
         request.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(System.Text.Json.JsonSerializer.Serialize(data.m_dArgs)));
@@ -63,6 +69,9 @@ public class WebServer : MonoBehaviour
         request.SetRequestHeader("Content-Type", "application/json");
 
         yield return request.SendWebRequest();
+
+        if (isLoading && feedBackPanel != null)
+            feedBackPanel.CloseLoadingPanel();
 
         if (request.isNetworkError || request.isHttpError)
         {
@@ -73,7 +82,7 @@ public class WebServer : MonoBehaviour
         JsonObjectCollection answer = (JsonObjectCollection)new JsonTextParser().Parse(request.downloadHandler.text);
         int result = int.Parse(answer["result"].GetValue().ToString());
 
-        GameObject sceneController = GameObject.Find("SceneController");
+        sceneController = GameObject.Find("SceneController");
         LobbyWebRequest handler = sceneController == null ? null : sceneController.GetComponentInChildren<LobbyWebRequest>();
         if (result != 0)
         {

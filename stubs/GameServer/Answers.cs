@@ -13,5 +13,8 @@ public partial class GameServer
             answer["serverTime"] = Clock();
             return answer;
         };
+        // Rewards are the real server's to decide: the stand-in grants none.
+        m_dHandlers["purchase/inapp"] = args => new JsonObject { ["rewards"] = new JsonArray() };
+        m_dHandlers["ad/reward"] = args => new JsonObject { ["rewards"] = new JsonArray() };
     }
 }

@@ -55,7 +55,8 @@ namespace UnityEngine
             RunInvokes();
             foreach (Coroutine c in s_coroutines.ToArray()) Resume(c);
             s_coroutines.RemoveAll(c => c.m_isDone);
-            OnFrame?.Invoke();
+            try { OnFrame?.Invoke(); }
+            catch (Exception e) { LogException(e); }
             foreach (Behaviour b in all)
                 if (b.m_isStarted && !b.m_isDestroyed && b.isActiveAndEnabled) Call(b, "LateUpdate");
             EndOfFrame();
@@ -121,7 +122,13 @@ namespace UnityEngine
             }
             if (info == null) return null;
             try { return info.Invoke(target, null); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); return null; }
+            catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
+        }
+
+        /// <summary>As Unity does, an exception in an engine callback is logged and the frame goes on.</summary>
+        internal static void LogException(Exception e)
+        {
+            Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
 
         internal static void Wake(Component c)
@@ -280,7 +287,10 @@ namespace UnityEngine
             while (c.m_stack.Count > 0)
             {
                 IEnumerator top = c.m_stack.Peek();
-                if (!top.MoveNext()) { c.m_stack.Pop(); continue; }
+                bool hasNext;
+                try { hasNext = top.MoveNext(); }
+                catch (Exception e) { LogException(e); c.m_isDone = true; return; }
+                if (!hasNext) { c.m_stack.Pop(); continue; }
                 object current = top.Current;
                 if (current is IEnumerator nested) { c.m_stack.Push(nested); continue; }
                 if (current is WaitForSeconds w) c.m_fWaitUntil = Time.time + w.m_fSeconds;

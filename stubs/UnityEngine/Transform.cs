@@ -23,7 +23,13 @@ namespace UnityEngine
         public Transform parent { get { return m_parent; } set { SetParent(value); } }
         public Transform root { get { return m_parent == null ? this : m_parent.root; } }
         public int childCount { get { return m_children.Count; } }
-        public Transform GetChild(int index) { return m_children[index]; }
+        /// <summary>On a placeholder, a child the scene would have held at that index is made blank.</summary>
+        public Transform GetChild(int index)
+        {
+            while (gameObject.m_isPlaceholder && index >= m_children.Count && index >= 0)
+                GameObject.Placeholder("Child" + m_children.Count, this);
+            return m_children[index];
+        }
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
         public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
         public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }

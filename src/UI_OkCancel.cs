@@ -1,0 +1,59 @@
+using ChemiJson;
+using UnityEngine;
+
+/// <summary>
+/// Confirmation popup: OK closes it and runs the action of its state with the JSON data it was
+/// shown with; Cancel only closes it.
+/// </summary>
+public class UI_OkCancel : MonoBehaviour
+{
+    public enum State
+    {
+        MissionChange,
+        MarketProductConfirm,
+        PrepareBuffAd,
+        Customize_Cube,
+        Customize_AD,
+        AllRpCureOccupationPanel,
+        AllRpCureOccupationCitizenListPanel,
+    }
+
+    State m_pState;
+    JsonObjectCollection m_pJsonData;
+
+    public void Show(string str, State state, bool isImg, JsonObjectCollection jsonData)
+    {
+        this.gameObject.SetActive(true);
+        m_pState = state;
+        m_pJsonData = jsonData;
+        this.transform.Find("Label").GetComponent<UILabel>().text = str;
+        this.transform.Find("Img").gameObject.SetActive(isImg);
+    }
+
+    public State GetState()
+    {
+        return m_pState;
+    }
+
+    public void OkBtn()
+    {
+        // Closes before acting, so an action may open another popup.
+        ClosePanel();
+        switch (m_pState)
+        {
+            default:
+                break;
+        }
+    }
+
+    public void CancelBtn()
+    {
+        ClosePanel();
+    }
+
+    public void ClosePanel()
+    {
+        this.gameObject.SetActive(false);
+        this.transform.parent.GetComponent<UI_FeedbackPanel>().m_pBlackBack.SetActive(false);
+    }
+}
