@@ -157,7 +157,10 @@ public static class Host
             {
                 case Transform _: break;
                 case UILabel l: sb.Append(" label=\"").Append(l.text).Append('"'); break;
-                case UISprite s: sb.Append(" sprite=").Append(s.spriteName); break;
+                case UISprite s:
+                    sb.Append(" sprite=").Append(s.spriteName);
+                    if (s.fillAmount < 1f) sb.Append(" fill=").Append(s.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+                    break;
                 case UISlider s: sb.Append(" slider=").Append(s.value.ToString("0.##", CultureInfo.InvariantCulture)); break;
                 case UIInput i: sb.Append(" input=\"").Append(i.value).Append('"'); break;
                 case UIButton b: sb.Append(" button=").Append(b.normalSprite); break;

@@ -85,9 +85,7 @@ public class CollectionEventPanel : MonoBehaviour
         // A title row is shown only if at least one of its event rows is active.
         for (int i = 0; i < li_Title.Count; i++) {
             li_Title[i].gameObject.SetActive(false);
-            // This assumes every content row has already been refreshed, since a row hidden before
-            // its first Refresh has no data to compare.
-            List<CollectionEventContent> findList = li_Content.FindAll(r => r.data.title == li_Title[i].title);
+            List<CollectionEventContent> findList = li_Content.FindAll(r => r.data != null && r.data.title == li_Title[i].title);
             for(int j = 0; j < findList.Count; j++) {
                 if (findList[j].gameObject.activeSelf) {
                     li_Title[i].gameObject.SetActive(true);

@@ -36,6 +36,8 @@ public class LobbyScene_Controller : MonoBehaviour
     public GameObject m_pDailyRewardPanel;
     public GameObject m_pCollectionEventBtn;
     public LobbyScene_CharacterExplainPanel characterExplainPanel;
+    public CollectionEventPanel m_pCollectionEventPanel;
+    public CollectionRewardPanel m_pCollectionRewardPanel;
 
     /// <summary>The lobby's ad box, made by the step check once per lobby load.</summary>
     [HideInInspector]
@@ -46,6 +48,7 @@ public class LobbyScene_Controller : MonoBehaviour
 
     void Start()
     {
+        SetActiveCollectionEventButton(CollectionEventManager.Instance.RemainEventCount());
         LobbySceneStepCheck();
     }
 
@@ -165,6 +168,16 @@ public class LobbyScene_Controller : MonoBehaviour
     public void OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState state)
     {
         OpenPanel(m_pOccupationCitizenListPanel).GetComponent<LobbyScene_OccuaptionCitizenPanel>().OpenPanel(state);
+    }
+
+    public void OpenCollectionEventPanel()
+    {
+        m_pCollectionEventPanel.Show();
+    }
+
+    public void OpenCollectionRewardPanel()
+    {
+        m_pCollectionRewardPanel.Show();
     }
 
     /// <summary>The collection event button shows while any event remains.</summary>

@@ -28,6 +28,28 @@ public class LobbyWebRequest : MonoBehaviour
         WebServer.Instance.StartWebRequest("ad/reward", args, true, WebServer.RequestData.Type.Lobby);
     }
 
+    public void CollectionEventReward(int eventSrl)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("eventSrl", eventSrl);
+        WebServer.Instance.StartWebRequest("event/collect", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
+    public void GetCharacterReward(int characterId, int themaId)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("characterId", characterId);
+        args.Add("themaId", themaId);
+        WebServer.Instance.StartWebRequest("collection/character", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
+    public void GetSetCharacterReward(int themaId)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("themaId", themaId);
+        WebServer.Instance.StartWebRequest("collection/thema", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
     /// <summary>The members of a popup's JSON data as request args.</summary>
     public static Dictionary<string, object> ToArgs(JsonObjectCollection data)
     {
@@ -61,6 +83,17 @@ public class LobbyWebRequest : MonoBehaviour
             case "user/login":
                 ParseLogin(answer);
                 AutoFade.LoadLevel("LobbyScene");
+                break;
+            case "event/collect":
+                CollectionEventManager.Instance.ParseCollectionReward(ParseInt(answer, "srl"), ParseInt(answer, "count"), ParseInt(answer, "cycle"));
+                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                GetLobbyScene().m_pCollectionEventPanel.Refersh();
+                break;
+            case "collection/character":
+            case "collection/thema":
+                CollectionRewardManager.Instance.ParseEventOne((JsonObjectCollection)answer["collection"]);
+                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                GetLobbyScene().m_pCollectionRewardPanel.Refersh();
                 break;
             case "purchase/inapp":
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
@@ -149,6 +182,17 @@ public class LobbyWebRequest : MonoBehaviour
         CollectionEventManager.Instance.ParseEvent((JsonArrayCollection)answer["events"]);
         CollectionEventManager.Instance.ParseEventCount_Json((JsonArrayCollection)answer["eventCounts"]);
         CollectionRewardManager.Instance.ParseEvent((JsonArrayCollection)answer["collections"]);
+
+        // What the player holds counts as collected: named citizens and items.
+        List<CharacterManager.CharacterOwn> all = new List<CharacterManager.CharacterOwn>(pm.m_lCharacterList);
+        all.AddRange(pm.m_lWaitCharacterList);
+        for (int i = 0; i < all.Count; i++)
+        {
+            if (all[i].m_iNamedId != 0 && CharacterManager.GetInst().GetCitizenNamedData(all[i].m_iNamedId) != null)
+                CharacterManager.GetInst().GetCitizenNamedData(all[i].m_iNamedId).m_isCollect = true;
+        }
+        for (int i = 0; i < InventoryManager.GetInst().m_lItemInventory.Count; i++)
+            RewardManager.GetInst().CheckCharacterItem(InventoryManager.GetInst().m_lItemInventory[i].m_iId);
 
         JsonArrayCollection buffs = (JsonArrayCollection)answer["buffs"];
         for (int i = 0; i < buffs.Count; i++)
