@@ -23,6 +23,10 @@ public class LobbyScene_CitizenInfoPanel : MonoBehaviour
         gameObject.SetActive(true);
         CharacterManager.CharacterOwn character = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>().m_pSelectCharacter;
         transform.Find("Name").GetComponent<UILabel>().text = character == null ? string.Empty : character.m_pData.m_strName;
+
+        // One prepare buff slot a buff, on the explore part.
+        for (int i = 0; i < BuffManager.GetInst().m_lPrepareBuffList.Count; i++)
+            m_pExploreBack.transform.Find("PrepareBuff" + i).GetComponent<LobbyScene_PrepareBuffContent>().Init(BuffManager.GetInst().m_lPrepareBuffList[i], this);
     }
 
     public PanelState GetPanelState()

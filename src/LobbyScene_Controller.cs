@@ -110,6 +110,11 @@ public class LobbyScene_Controller : MonoBehaviour
         ClosePanel(m_pMapSelectPanel);
     }
 
+    public void OpenMarketPanel()
+    {
+        OpenPanel(m_pMarketPanel).GetComponent<LobbyScene_MarketPanel>().OpenPanel();
+    }
+
     public void OpenMissionPanel()
     {
         OpenPanel(m_pMissionPanel);

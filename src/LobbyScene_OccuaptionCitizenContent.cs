@@ -87,7 +87,7 @@ public class LobbyScene_OccuaptionCitizenContent : MonoBehaviour
 
         for (int i = 0; i < m_pCharacterOwn.m_lEquipItem.Count; i++)
         {
-            if (ItemManager.GetInst().GetItemData(m_pCharacterOwn.m_lEquipItem[i].m_iId).m_iType == (int)ItemManager.Type.Equipment)
+            if (ItemManager.GetInst().GetItemData(m_pCharacterOwn.m_lEquipItem[i].m_iId).m_iType == (int)ItemManager.Type.Suit)
             {
                 transform.Find("CitizenImg/Suit").gameObject.SetActive(true);
 

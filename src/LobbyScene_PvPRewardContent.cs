@@ -119,7 +119,7 @@ public class LobbyScene_PvPRewardContent : MonoBehaviour {
         {
             transform.Find("ItemImg").Find("Img").GetComponent<UISprite>().spriteName = "item_" + item.m_strResName;
         }
-        else if (item.m_iType == (int)ItemManager.Type.Equipment)
+        else if (item.m_iType == (int)ItemManager.Type.Suit)
         {
             transform.Find("ItemImg").Find("Img").GetComponent<UISprite>().spriteName = "inven_" + item.m_strResName;
         }

@@ -50,6 +50,13 @@ public class LobbyWebRequest : MonoBehaviour
         WebServer.Instance.StartWebRequest("collection/thema", args, true, WebServer.RequestData.Type.Lobby);
     }
 
+    public void MarketProductBuy(int saleId)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("id", saleId);
+        WebServer.Instance.StartWebRequest("market/buy", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
     /// <summary>The members of a popup's JSON data as request args.</summary>
     public static Dictionary<string, object> ToArgs(JsonObjectCollection data)
     {
@@ -94,6 +101,12 @@ public class LobbyWebRequest : MonoBehaviour
                 CollectionRewardManager.Instance.ParseEventOne((JsonObjectCollection)answer["collection"]);
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 GetLobbyScene().m_pCollectionRewardPanel.Refersh();
+                break;
+            case "market/buy":
+                PlayerManager.GetInst().SetRuby(ParseInt(answer, "ruby"));
+                PlayerManager.GetInst().SetGold(ParseInt(answer, "gold"));
+                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
                 break;
             case "purchase/inapp":
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);

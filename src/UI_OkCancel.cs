@@ -39,8 +39,15 @@ public class UI_OkCancel : MonoBehaviour
     {
         // Closes before acting, so an action may open another popup.
         ClosePanel();
+        LobbyScene_Controller pLobbyScene = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
         switch (m_pState)
         {
+            case State.MarketProductConfirm:
+                pLobbyScene.m_pLobbyWebRequest.MarketProductBuy(int.Parse(m_pJsonData["id"].GetValue().ToString()));
+                break;
+            case State.PrepareBuffAd:
+                AdManager.Instance.PlayAd(AdManager.State.PrepareBuff, m_pJsonData);
+                break;
             default:
                 break;
         }

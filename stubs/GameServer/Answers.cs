@@ -50,9 +50,26 @@ public partial class GameServer
             record["rewardComplete"] = 1;
             return new JsonObject { ["collection"] = record.DeepClone(), ["rewards"] = new JsonArray() };
         };
+        // A ruby or gold purchase: its price (from the game's sale table) leaves the save; with too
+        // little the purchase is refused.
+        m_dHandlers["market/buy"] = args =>
+        {
+            JsonNode sale = Table("MarketSale").First(row => (int)row["m_iId"] == (int)args["id"]);
+            string currency = (int)sale["m_iBuyType"] == 2 ? "ruby" : "gold";
+            int left = (int)Save["player"][currency] - int.Parse((string)sale["m_strPrice"]);
+            if (left < 0) return new JsonObject { ["result"] = 2 };
+            Save["player"][currency] = left;
+            return new JsonObject { ["ruby"] = Save["player"]["ruby"].DeepClone(), ["gold"] = Save["player"]["gold"].DeepClone(), ["rewards"] = new JsonArray() };
+        };
         // Rewards are the real server's to decide: the stand-in grants none.
         m_dHandlers["purchase/inapp"] = args => new JsonObject { ["rewards"] = new JsonArray() };
         m_dHandlers["ad/reward"] = args => new JsonObject { ["rewards"] = new JsonArray() };
+    }
+
+    /// <summary>A game table, as the client ships it.</summary>
+    static JsonArray Table(string name)
+    {
+        return JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(UnityEngine.Resources.Root, "Data", name + ".json"))).AsArray();
     }
 
     /// <summary>The entry of a save list whose key is value, or null.</summary>

@@ -1,0 +1,187 @@
+using ChemiJson;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The shop, purchases, rewards, prepare buffs and the item rows.</summary>
+public class ShopTests
+{
+    static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
+    static string OkText() { return Text(Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label"); }
+
+    static Transform OpenShop()
+    {
+        Lobby.Controller.OpenMarketPanel();
+        return Lobby.Controller.m_pMarketPanel.GetComponent<LobbyScene_MarketPanel>().m_pMarketGrid.transform;
+    }
+
+    [Fact]
+    public void TheShopShowsEntriesOnSaleAndHidesATimedOneAtItsEnd()
+    {
+        Lobby.Start();
+        MarketManager.GetInst().GetMarketSaleData(5).m_iProductTypeValue1 = SubUtill.GetServerTime() + 2;
+        Transform grid = OpenShop();
+        Assert.Equal(5, grid.childCount);                  // entry 6 ended long ago
+        Transform card = grid.GetChild(0);
+        Assert.Equal("shop_contents_bg_uniq", card.GetComponent<UISprite>().spriteName);
+        Assert.Equal("₩5,900", Text(card, "InAppPrice"));
+        Assert.True(card.Find("Hot").gameObject.activeSelf);
+        Assert.Equal("한 번만 구매할 수 있습니다", Text(card, "Warning"));   // type 2 before the ad-skip line
+        Assert.Equal("+10", Text(grid.GetChild(1), "Bonus/Bonus"));
+        Assert.Equal("50", Text(grid.GetChild(2), "RubyPrice"));
+        Assert.False(grid.GetChild(2).Find("Warning").gameObject.activeSelf);
+        Assert.Equal("1000", Text(grid.GetChild(3), "GoldPrice"));
+
+        Engine.Run(3f);
+        Assert.Equal(4, grid.childCount);
+    }
+
+    [Fact]
+    public void ACardsPurchasePathsAndTheServersAnswer()
+    {
+        Lobby.Start(save => save["player"]["ruby"] = 100);
+        Transform grid = OpenShop();
+        UI_FeedbackPanel feedback = Lobby.Controller.m_pFeedBackPanel;
+
+        grid.GetChild(2).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
+        Assert.Equal(UI_OkCancel.State.MarketProductConfirm, feedback.m_pOkCancelPanel.GetState());
+        feedback.m_pOkCancelPanel.OkBtn();
+        Engine.Step();
+        Assert.Contains("server: market/buy {\"id\":3} -> {\"ruby\":50,\"gold\":1500,\"rewards\":[]", Lobby.Output.ToString());
+        Assert.Equal(50, PlayerManager.GetInst().GetRuby());
+
+        grid.GetChild(3).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
+        feedback.m_pOkCancelPanel.OkBtn();
+        Engine.Step();
+        Assert.Equal(500, PlayerManager.GetInst().GetGold());
+
+        // Reward type 5 names the product in the feedback popup; an in-app product is refused unpaid.
+        grid.GetChild(4).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
+        Assert.Equal("상품 5", Text(feedback.m_pImgOkPanel.transform, "Label"));
+        grid.GetChild(1).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
+        Assert.Equal("구매하지 못했습니다 (unpaid)", OkText());
+
+        // Too few rubies: the server refuses and the refusal is shown.
+        grid.GetChild(2).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
+        feedback.m_pOkCancelPanel.OkBtn();
+        grid.GetChild(2).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
+        feedback.m_pOkCancelPanel.OkBtn();
+        Engine.Step();
+        Assert.Equal("서버 오류 (2)", OkText());
+        Assert.Equal(0, PlayerManager.GetInst().GetRuby());
+    }
+
+    static JsonArrayCollection Json(string text) { return (JsonArrayCollection)new JsonTextParser().Parse(text); }
+
+    [Fact]
+    public void RewardsOfEachTypeReachTheirManagersAndAMalformedOneStopsTheParse()
+    {
+        Lobby.Start();
+        RewardManager rm = RewardManager.GetInst();
+        string character = "{\"srl\":300,\"namedId\":2,\"name\":\"Bram\",\"grade\":2,\"jobId\":2,\"rareType\":2,\"sexType\":1,\"skinColorId\":2,\"hairId\":2,\"faceId\":2,"
+            + "\"pollutionLevel\":0,\"str\":1,\"dex\":1,\"con\":1,\"luck\":1,\"exp\":0,\"hp\":1,\"rp\":1,\"dp\":1,\"happiness\":1,\"desireId\":0,\"exploreWaitType\":0,\"equipItems\":[]}";
+        rm.ParseRewardData(Json("[{\"type\":1,\"refId\":0,\"ref\":100},{\"type\":3,\"refId\":2,\"ref\":4},{\"type\":6,\"refId\":0,\"ref\":" + character
+            + "},{\"type\":7,\"refId\":32,\"ref\":2},{\"type\":99,\"refId\":0,\"ref\":1}]"));
+        Assert.Equal(5, rm.m_lParseRewardDataList.Count);
+        Assert.Equal(1500, PlayerManager.GetInst().GetGold());                  // gold is the server's to give
+        Assert.Equal(4, BuffManager.GetInst().GetPrepareBuff(2).m_iCount);
+        Assert.Equal("Bram", PlayerManager.GetInst().m_lWaitCharacterList[3].m_pData.m_strName);
+        Assert.Equal(2, InventoryManager.GetInst().m_lItemInventory.Find(i => i.m_iId == 32).m_iCount);
+        Assert.False(CharacterManager.GetInst().GetCitizenNamedData(2).m_isCollect);
+
+        // Collection marking waits for the reward result's close.
+        Lobby.Controller.OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
+        Assert.Equal(5, Lobby.Controller.m_pRewardResultPanel.GetComponent<LobbyScene_RewardResultPanel>().m_pRewardGrid.transform.childCount);
+        Lobby.Controller.m_pRewardResultPanel.GetComponent<LobbyScene_RewardResultPanel>().ClosePanel();
+        Assert.True(CharacterManager.GetInst().GetCitizenNamedData(2).m_isCollect);
+        Assert.True(ItemManager.GetInst().GetItemData(12).m_isCollect);          // Bram's suit
+        Assert.True(ItemManager.GetInst().GetItemData(32).m_isCollect);
+
+        Assert.Throws<System.FormatException>(() => rm.ParseRewardData(Json("[{\"type\":3,\"refId\":1,\"ref\":1},{\"type\":7,\"refId\":1,\"ref\":\"x\"}]")));
+        Assert.Single(rm.m_lParseRewardDataList);
+        Assert.Equal(3, BuffManager.GetInst().GetPrepareBuff(1).m_iCount);      // the entry before it was granted
+    }
+
+    [Fact]
+    public void TableLookUpsAtTheirBounds()
+    {
+        Lobby.Start();
+        RewardManager rm = RewardManager.GetInst();
+        Assert.Equal(10, rm.GetPvPRewardData(10).m_iRank);
+        Assert.Equal(50, rm.GetPvPRewardData(11).m_iRank);
+        Assert.Null(rm.GetPvPRewardData(101));
+        Assert.Equal("REWARD_GACHA_NAME_3", rm.GetGachaData(3).m_strShowName);
+        Assert.Null(rm.GetGachaData(11));
+        Assert.Single(rm.GetRewardPackgeComponent(2));
+        Assert.Null(rm.GetRewardPackgeComponent(3));
+    }
+
+    [Fact]
+    public void PrepareBuffSlotsToggleAndAnEmptyOnePlaysTheAd()
+    {
+        Lobby.Start();
+        LobbyScene_Controller lobby = Lobby.Controller;
+        lobby.m_pSelectCharacter = PlayerManager.GetInst().m_lCharacterList[0];
+        lobby.OpenCitizenInfoPanel(LobbyScene_CitizenInfoPanel.PanelState.Normal);
+        Transform explore = lobby.m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().m_pExploreBack.transform;
+        Transform full = explore.Find("PrepareBuff0"), empty = explore.Find("PrepareBuff1");
+        Assert.Equal("prepare_buff_1", full.GetComponent<UIButton>().normalSprite);
+        Assert.Equal("X 2", Text(full, "Count"));
+        Assert.False(full.Find("Ad").gameObject.activeSelf);
+        Assert.True(empty.Find("Ad").gameObject.activeSelf);
+
+        full.localPosition = new Vector3(40f, 0f, 0f);
+        full.GetComponent<LobbyScene_PrepareBuffContent>().Select();
+        Assert.True(full.Find("Select").gameObject.activeSelf);
+        Assert.Equal(40f, explore.Find("PrepareBuffExplain/Point").localPosition.x);
+        Assert.Equal("준비 버프 1", Text(explore, "PrepareBuffExplain/Name"));
+        full.GetComponent<LobbyScene_PrepareBuffContent>().Select();
+        Assert.False(full.Find("Select").gameObject.activeSelf);
+
+        empty.GetComponent<LobbyScene_PrepareBuffContent>().Select();
+        Assert.Equal(UI_OkCancel.State.PrepareBuffAd, lobby.m_pFeedBackPanel.m_pOkCancelPanel.GetState());
+        lobby.m_pFeedBackPanel.m_pOkCancelPanel.OkBtn();
+        Engine.Step();
+        Assert.Contains("server: ad/reward {\"id\":2,\"state\":1}", Lobby.Output.ToString());
+    }
+
+    [Fact]
+    public void TheProducedItemShowsItsFrameSpriteStatsAndNewMarkOnce()
+    {
+        Lobby.Start();
+        LobbyScene_ProductItemResultPanel panel = Engine.FindOrMake("SceneController/ItemResult").AddComponent<LobbyScene_ProductItemResultPanel>();
+        panel.OpenPanel(12);
+        Assert.Equal("lobby_content_profilebox_uniq", panel.transform.Find("ItemImg").GetComponent<UISprite>().spriteName);
+        Assert.Equal("inven_armor", panel.transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName);
+        Assert.Same(Lobby.Controller.m_pInvenAtlas, panel.transform.Find("ItemImg/Img").GetComponent<UISprite>().atlas);
+        Assert.Equal(": 20\n: 10\n: 5\n: 2\n: 10\n", Text(panel.transform, "AbilityValue"));
+        Assert.True(panel.transform.Find("NewAlram").gameObject.activeSelf);
+        panel.ClosePanel();
+        panel.OpenPanel(12);
+        Assert.False(panel.transform.Find("NewAlram").gameObject.activeSelf);
+
+        panel.OpenPanel(1);
+        Assert.Same(Lobby.Controller.m_pItemAtlas, panel.transform.Find("ItemImg/Img").GetComponent<UISprite>().atlas);
+        Assert.Equal("item_can", panel.transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName);
+    }
+
+    [Fact]
+    public void PvPRewardRowsShowEachKind()
+    {
+        Lobby.Start();
+        LobbyScene_PvPRewardContent row = Engine.FindOrMake("SceneController/PvPReward").AddComponent<LobbyScene_PvPRewardContent>();
+        row.Init(1, 0, 500);
+        Assert.Equal("일반 상품 x 500", Text(row.transform, "Label"));
+        row.Init(3, 3, 2);
+        Assert.Equal("lobby_1_icon_citizenbox", row.transform.Find("Sprite").GetComponent<UISprite>().spriteName);
+        Assert.Equal(0.5f, row.transform.Find("Sprite").localScale.x);
+        row.Init(3, 42, 1);
+        Assert.Equal("랜덤 상자 x 1", Text(row.transform, "Label"));
+        row.Init(4, 11, 1);
+        Assert.Equal("inven_jacket", row.transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName);
+        row.Init(4, 32, 1);
+        Assert.Equal("inven_pet_tank", row.transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName);
+        Assert.Equal("lobby_content_profilebox_uniq", row.transform.Find("ItemImg").GetComponent<UISprite>().spriteName);
+        row.Init(4, 61, 1);
+        Assert.Same(row.m_pItemAtlas, row.transform.Find("ItemImg/Img").GetComponent<UISprite>().atlas);
+    }
+}
