@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class LobbyScene_ChallengeCitizenListSortContent : MonoBehaviour
 {
-	[SerializeField] private LobbyScene_ChallengeCitizenListPanel panel		= null;
-	public LobbyScene_ChallengeCitizenListPanel.SortType m_eSortType;
+	[SerializeField] private LobbyScene_AutoExploreCitizenListPanel panel		= null;
+	public LobbyScene_AutoExploreCitizenListPanel.SortType m_eSortType;
 
 	public void OnClick( )
 	{

@@ -37,6 +37,9 @@ public class LobbyScene_Controller : MonoBehaviour
     public GameObject m_pCollectionEventBtn;
     public LobbyScene_CharacterExplainPanel characterExplainPanel;
     public CollectionEventPanel m_pCollectionEventPanel;
+    public GameObject m_pMutationListPanel;
+    public GameObject m_pBanishPointPanel;
+    public CustomizeCharacterPanel m_pCustomizeCharacterPanel;
     public CollectionRewardPanel m_pCollectionRewardPanel;
 
     /// <summary>The lobby's ad box, made by the step check once per lobby load.</summary>
@@ -88,6 +91,32 @@ public class LobbyScene_Controller : MonoBehaviour
     public void OpenCitizenInfoPanel(LobbyScene_CitizenInfoPanel.PanelState state)
     {
         OpenPanel(m_pCitizenInfoPanel).GetComponent<LobbyScene_CitizenInfoPanel>().OpenPanel(state);
+    }
+
+    public void OpenCitizenListPanel(LobbyScene_CitizenListPanel.PanelState state, bool isInit)
+    {
+        OpenPanel(m_pCitizenListPanel).GetComponent<LobbyScene_CitizenListPanel>().OpenPanel(state, isInit);
+    }
+
+    public void OpenAutoExploreCitizenListPanel(LobbyScene_AutoExploreCitizenListPanel.PanelState state, bool isInit)
+    {
+        OpenPanel(m_pAutoExploreCitizenListPanel).GetComponent<LobbyScene_AutoExploreCitizenListPanel>().OpenPanel(state, isInit);
+    }
+
+    public void OpenMutationListPanel(LobbyScene_MutationListPanel.PanelState state, bool isInit)
+    {
+        OpenPanel(m_pMutationListPanel).GetComponent<LobbyScene_MutationListPanel>().OpenPanel(state, isInit);
+    }
+
+    public void OpenBanishPointPanel(LobbyScene_BanishPointPanel.PanelState state)
+    {
+        OpenPanel(m_pBanishPointPanel).GetComponent<LobbyScene_BanishPointPanel>().OpenPanel(state);
+    }
+
+    /// <summary>The citizen info panel's customize button: m_pSelectCharacter's looks, on a tab.</summary>
+    public void OpenCustomizeCharacterPanel(CustomizeCharacterPanel.Type type)
+    {
+        m_pCustomizeCharacterPanel.Show(m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().GetPanelState(), type);
     }
 
     public void OpenAutoExploreListPanel()

@@ -57,6 +57,53 @@ public class LobbyWebRequest : MonoBehaviour
         WebServer.Instance.StartWebRequest("market/buy", args, true, WebServer.RequestData.Type.Lobby);
     }
 
+    /// <summary>Each citizen onto its thema's auto explore; mode 1 shows map select after the answer,
+    /// mode 2 the auto-explore list.</summary>
+    public void AutoExploreUpdate(List<MapManager.AutoExploreInfo> list, int mode)
+    {
+        List<Dictionary<string, object>> infos = new List<Dictionary<string, object>>();
+        for (int i = 0; i < list.Count; i++)
+        {
+            Dictionary<string, object> info = new Dictionary<string, object>();
+            info.Add("characterSrl", list[i].m_iCharacterSrl);
+            info.Add("themaId", list[i].m_iThemaId);
+            infos.Add(info);
+        }
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("list", infos);
+        args.Add("mode", mode);
+        WebServer.Instance.StartWebRequest("autoexplore/update", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
+    /// <summary>Every waiting character of that grade leaves; citizens give banish points.</summary>
+    public void BanishWaitCharacter(int grade)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("grade", grade);
+        WebServer.Instance.StartWebRequest("banish/wait", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
+    public void BanishPointGacha()
+    {
+        WebServer.Instance.StartWebRequest("banish/gacha", new Dictionary<string, object>(), true, WebServer.RequestData.Type.Lobby);
+    }
+
+    /// <summary>args: characterSrl, type (CustomizeCharacterPanel.Type) and id.</summary>
+    public void CustomizeCharacter(Dictionary<string, object> args)
+    {
+        WebServer.Instance.StartWebRequest("character/customize", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
+    /// <summary>The answer's character takes the place of the held one of its srl (its looks and state).</summary>
+    static CharacterManager.CharacterOwn UpdateCharacter(JsonObjectCollection data)
+    {
+        CharacterManager.CharacterOwn changed = CharacterManager.GetInst().CreateCharacterOwn(data);
+        CharacterManager.CharacterOwn own = PlayerManager.GetInst().m_lCharacterList.Find(r => r.m_iId == changed.m_iId);
+        if (own != null)
+            own.m_pData = changed.m_pData;
+        return own;
+    }
+
     /// <summary>The members of a popup's JSON data as request args.</summary>
     public static Dictionary<string, object> ToArgs(JsonObjectCollection data)
     {
@@ -108,11 +155,45 @@ public class LobbyWebRequest : MonoBehaviour
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
                 break;
+            case "autoexplore/update":
+                ParseThemas((JsonArrayCollection)answer["themas"]);
+                if ((int)request.m_dArgs["mode"] == 1)
+                    GetLobbyScene().OpenMapSelectPanel();
+                else
+                    GetLobbyScene().OpenAutoExploreListPanel();
+                break;
+            case "banish/wait":
+                int grade = (int)request.m_dArgs["grade"];
+                PlayerManager.GetInst().m_lWaitCharacterList.RemoveAll(r => r.m_pData.m_iGrade == grade);
+                PlayerManager.GetInst().SetBanishPoint(ParseInt(answer, "banishPoint"));
+                if (grade == CharacterData.eGrade.CITIZEN)
+                    GetLobbyScene().m_pCitizenListPanel.GetComponent<LobbyScene_CitizenListPanel>().UpdateCitizenList(true);
+                else
+                    GetLobbyScene().m_pMutationListPanel.GetComponent<LobbyScene_MutationListPanel>().UpdateMutationList(true);
+                break;
+            case "banish/gacha":
+                PlayerManager.GetInst().SetBanishPoint(ParseInt(answer, "banishPoint"));
+                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                LobbyScene_BanishPointPanel banishPanel = GetLobbyScene().m_pBanishPointPanel.GetComponent<LobbyScene_BanishPointPanel>();
+                banishPanel.OpenPanel(banishPanel.GetPanelState());
+                break;
+            case "character/customize":
+                UpdateCharacter((JsonObjectCollection)answer["character"]);
+                PlayerManager.GetInst().SetRuby(ParseInt(answer, "ruby"));
+                GetLobbyScene().m_pCustomizeCharacterPanel.Show(GetLobbyScene().m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().GetPanelState(), (CustomizeCharacterPanel.Type)(int)(double)request.m_dArgs["type"]);
+                break;
             case "purchase/inapp":
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
                 break;
             case "ad/reward":
+                if ((AdManager.State)(int)request.m_dArgs["state"] == AdManager.State.Customize)
+                {
+                    // The random style: the answer's character.
+                    UpdateCharacter((JsonObjectCollection)answer["character"]);
+                    GetLobbyScene().m_pCustomizeCharacterPanel.Show(GetLobbyScene().m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().GetPanelState(), CustomizeCharacterPanel.Type.Random);
+                    break;
+                }
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 if ((AdManager.State)(int)request.m_dArgs["state"] == AdManager.State.VideoRandom)
                     GetLobbyScene().m_pBoxRewardInfoPanel.GetComponent<LobbyScene_BoxRewardInfoPanel>().ClosePanel();

@@ -27,9 +27,14 @@ public class UI_BanishOkCancel : MonoBehaviour
     public void OkBtn()
     {
         ClosePanel();
+        LobbyWebRequest pWebRequest = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>().m_pLobbyWebRequest;
         switch (m_pState)
         {
-            default:
+            case State.CitizenAllRemove:
+                pWebRequest.BanishWaitCharacter(CharacterData.eGrade.CITIZEN);
+                break;
+            case State.MutationAllRemove:
+                pWebRequest.BanishWaitCharacter(CharacterData.eGrade.MUTATION);
                 break;
         }
     }

@@ -45,6 +45,14 @@ public class UI_OkCancel : MonoBehaviour
             case State.MarketProductConfirm:
                 pLobbyScene.m_pLobbyWebRequest.MarketProductBuy(int.Parse(m_pJsonData["id"].GetValue().ToString()));
                 break;
+            case State.Customize_Cube:
+                pLobbyScene.m_pLobbyWebRequest.CustomizeCharacter(LobbyWebRequest.ToArgs(m_pJsonData));
+                break;
+            case State.Customize_AD:
+                JsonObjectCollection character = new JsonObjectCollection();
+                character.Add(new JsonNumericValue("characterSrl", pLobbyScene.m_pSelectCharacter.m_iId));
+                AdManager.Instance.PlayAd(AdManager.State.Customize, character);
+                break;
             case State.PrepareBuffAd:
                 AdManager.Instance.PlayAd(AdManager.State.PrepareBuff, m_pJsonData);
                 break;

@@ -18,7 +18,7 @@ public class ManagerTests
     public void EveryTableLoadsIntoItsManager()
     {
         Assert.Equal("http://localhost:8080", GlobalManager.GetInst().GetConstValue("SERVER_ADDRESS"));
-        Assert.Equal(3, CharacterManager.GetInst().m_lHairDataList.Count);
+        Assert.Equal(4, CharacterManager.GetInst().m_lHairDataList.Count);
         Assert.Equal(3, CharacterManager.GetInst().GetCitizenNamedData(3).m_iRareType);
         Assert.Equal(ItemManager.Type.Equipment, ItemManager.GetInst().GetItemData(32).m_iType);
         Assert.Equal(40, ItemManager.GetInst().GetBotItemDataByItemId(32).m_iAttackDamage);

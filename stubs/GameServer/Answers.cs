@@ -1,4 +1,5 @@
 // Stand-in for the game's web server: the answer of each request path (see GameServer.cs).
+using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -61,15 +62,71 @@ public partial class GameServer
             Save["player"][currency] = left;
             return new JsonObject { ["ruby"] = Save["player"]["ruby"].DeepClone(), ["gold"] = Save["player"]["gold"].DeepClone(), ["rewards"] = new JsonArray() };
         };
+        // Each citizen goes onto its thema's auto explore (a new one starts at state 1); every
+        // thema's citizen and state come back.
+        m_dHandlers["autoexplore/update"] = args =>
+        {
+            foreach (JsonNode info in args["list"].AsArray())
+            {
+                JsonObject thema = Find(Save["themas"], "id", (int)info["themaId"]);
+                if ((int)thema["aeCharacterSrl"] != (int)info["characterSrl"])
+                {
+                    thema["aeCharacterSrl"] = (int)info["characterSrl"];
+                    thema["aeCharacterState"] = 1;
+                }
+            }
+            return new JsonObject { ["themas"] = Save["themas"].DeepClone() };
+        };
+        // Every waiting character of the grade leaves; each citizen gives its level's banish
+        // points (the game's level table), up to MAX_BANISH_POINT.
+        m_dHandlers["banish/wait"] = args =>
+        {
+            int points = (int)Save["player"]["banishPoint"];
+            foreach (JsonNode waiter in Save["waitCharacters"].AsArray().Where(w => (int)w["grade"] == (int)args["grade"]).ToList())
+            {
+                if ((int)waiter["grade"] == 2)
+                    points += (int)Table("CitizenLevel").Where(row => (int)row["m_iExp"] <= (int)waiter["exp"]).OrderBy(row => (int)row["m_iLevel"]).Last()["m_iBanishPoint"];
+                Save["waitCharacters"].AsArray().Remove(waiter);
+            }
+            Save["player"]["banishPoint"] = Math.Min(points, Const("MAX_BANISH_POINT"));
+            return new JsonObject { ["banishPoint"] = Save["player"]["banishPoint"].DeepClone() };
+        };
+        // A banish point draw spends GACHA_BANISH_POINT points.
+        m_dHandlers["banish/gacha"] = args =>
+        {
+            Save["player"]["banishPoint"] = (int)Save["player"]["banishPoint"] - Const("GACHA_BANISH_POINT");
+            return new JsonObject { ["banishPoint"] = Save["player"]["banishPoint"].DeepClone(), ["rewards"] = new JsonArray() };
+        };
+        // A paid look change (type 0 hair, 1 skin, 2 gender) at the Const table's price.
+        m_dHandlers["character/customize"] = args =>
+        {
+            int type = (int)args["type"], id = (int)args["id"];
+            string[] field = { "hairId", "skinColorId", "sexType" };
+            string[] price = { "CUSTOMIZE_PRICE_HAIR", id == 4 ? "CUSTOMIZE_PRICE_NEW_SKIN" : "CUSTOMIZE_PRICE_SKIN", "CUSTOMIZE_PRICE_GENDER" };
+            int ruby = (int)Save["player"]["ruby"] - Const(price[type]);
+            if (ruby < 0) return new JsonObject { ["result"] = 2 };
+            JsonObject character = Find(Save["characters"], "srl", (int)args["characterSrl"]);
+            character[field[type]] = id;
+            Save["player"]["ruby"] = ruby;
+            return new JsonObject { ["character"] = character.DeepClone(), ["ruby"] = ruby };
+        };
         // Rewards are the real server's to decide: the stand-in grants none.
         m_dHandlers["purchase/inapp"] = args => new JsonObject { ["rewards"] = new JsonArray() };
-        m_dHandlers["ad/reward"] = args => new JsonObject { ["rewards"] = new JsonArray() };
+        // After a customize ad the random style is the real server's to draw: the character comes back unchanged.
+        m_dHandlers["ad/reward"] = args => args.ContainsKey("characterSrl")
+            ? new JsonObject { ["rewards"] = new JsonArray(), ["character"] = Find(Save["characters"], "srl", (int)args["characterSrl"]).DeepClone() }
+            : new JsonObject { ["rewards"] = new JsonArray() };
     }
 
     /// <summary>A game table, as the client ships it.</summary>
     static JsonArray Table(string name)
     {
         return JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(UnityEngine.Resources.Root, "Data", name + ".json"))).AsArray();
+    }
+
+    static int Const(string key)
+    {
+        return int.Parse((string)Table("Const").First(row => (string)row["m_strKey"] == key)["m_strValue"]);
     }
 
     /// <summary>The entry of a save list whose key is value, or null.</summary>

@@ -1,0 +1,231 @@
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Citizen lists, mutants, banish points and customizing, through the lobby.</summary>
+public class CitizenTests
+{
+    static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
+
+    /// <summary>The names the active cells show, in order.</summary>
+    static List<string> Names(UIReuseGrid grid)
+    {
+        List<string> names = new List<string>();
+        foreach (Transform cell in grid.transform)
+            if (cell.gameObject.activeSelf) names.Add(Text(cell, "Name"));
+        return names;
+    }
+
+    static LobbyScene_CitizenListPanel Open(LobbyScene_CitizenListPanel.PanelState state)
+    {
+        Lobby.Controller.OpenCitizenListPanel(state, true);
+        return Lobby.Controller.m_pCitizenListPanel.GetComponent<LobbyScene_CitizenListPanel>();
+    }
+
+    [Fact]
+    public void EachStateListsTheCitizensItsRulesAdmit()
+    {
+        Lobby.Start();
+        LobbyScene_CitizenListPanel list = Open(LobbyScene_CitizenListPanel.PanelState.AllShow);
+        Assert.Equal(new[] { "Cleo", "Ben", "Eli", "Ada", "Dov" }, Names(list.m_pReuseGrid));
+        Assert.Equal("전체 시민", Text(list.transform, "Title"));
+        Assert.False(list.transform.Find("AllRemoveBtn").gameObject.activeSelf);
+
+        Open(LobbyScene_CitizenListPanel.PanelState.Create);                // not placed, not exploring
+        Assert.Equal(new[] { "Cleo", "Eli" }, Names(list.m_pReuseGrid));
+        list.ClosePanel();
+        Assert.Equal(LobbyScene_RoomPanel.PanelState.Create, Lobby.Controller.m_pRoomPanel.GetComponent<LobbyScene_RoomPanel>().GetPanelState());
+
+        Open(LobbyScene_CitizenListPanel.PanelState.PvP);                   // only the workshop floor excludes
+        Assert.Equal(new[] { "Cleo", "Eli", "Ada" }, Names(list.m_pReuseGrid));
+        Assert.True(list.transform.Find("SendPvP").gameObject.activeSelf);
+
+        MapManager.GetInst().SetNowSelectMap(3);                            // level 3 and up
+        Open(LobbyScene_CitizenListPanel.PanelState.ExploreStart);
+        Assert.Equal(new[] { "Cleo", "Eli" }, Names(list.m_pReuseGrid));
+        Assert.Equal("지역 3 (Lv.3)", Text(list.transform, "SelectMap"));
+        Assert.False(list.transform.Find("SendPvP").gameObject.activeSelf);
+        list.ClosePanel();
+        Assert.True(Lobby.Controller.m_pMapSelectPanel.activeSelf);
+
+        Open(LobbyScene_CitizenListPanel.PanelState.ExploreWait);           // the one waiter: a prompt
+        Assert.Equal(new[] { "Eli" }, Names(list.m_pReuseGrid));
+        Assert.Equal("귀환할 시민을 선택하세요", Text(list.transform, "Empty"));
+
+        PlayerManager.GetInst().m_lCharacterList.RemoveAll(c => c.m_iId == 103 || c.m_iId == 105);
+        Open(LobbyScene_CitizenListPanel.PanelState.Live);
+        Assert.Empty(Names(list.m_pReuseGrid));
+        Assert.Equal("입주할 시민이 없습니다", Text(list.transform, "Empty"));
+    }
+
+    [Fact]
+    public void EachSortKeyGoesBothWaysAndCellsFollowTheOrder()
+    {
+        Lobby.Start();
+        LobbyScene_CitizenListPanel list = Open(LobbyScene_CitizenListPanel.PanelState.AllShow);
+        list.UpdateSortRankBtn();                                           // Down: lowest level first
+        Assert.Equal(new[] { "Dov", "Ada", "Eli", "Ben", "Cleo" }, Names(list.m_pReuseGrid));
+        Assert.Equal("invasion_button_down", list.transform.Find("SortRankBtn").GetComponent<UIButton>().normalSprite);
+        list.SetSortType(LobbyScene_CitizenListPanel.SortType.Name);
+        Assert.Equal(new[] { "Ada", "Ben", "Cleo", "Dov", "Eli" }, Names(list.m_pReuseGrid));
+        list.UpdateSortRankBtn();
+        Assert.Equal(new[] { "Eli", "Dov", "Cleo", "Ben", "Ada" }, Names(list.m_pReuseGrid));
+        list.SetSortType(LobbyScene_CitizenListPanel.SortType.Job);
+        Assert.Equal("Eli", Names(list.m_pReuseGrid)[0]);
+        list.SetSortType(LobbyScene_CitizenListPanel.SortType.Happiness);
+        Assert.Equal(new[] { "Eli", "Ada", "Cleo", "Dov", "Ben" }, Names(list.m_pReuseGrid));
+        list.SetSortType(LobbyScene_CitizenListPanel.SortType.Ability);
+        Assert.Equal("Cleo", Names(list.m_pReuseGrid)[0]);
+        // State is reversed: under Up the lowest state rank comes first (Ben is hurt and sad).
+        list.SetSortType(LobbyScene_CitizenListPanel.SortType.State);
+        Assert.Equal("Ben", Names(list.m_pReuseGrid)[4]);
+        Assert.Equal("상태", Text(list.transform, "SortListBtn/Label"));
+
+        for (int i = 0; i < 5; i++)
+            Assert.Equal(i, list.m_pReuseGrid.transform.GetChild(i).GetComponent<LobbyScene_CitizenListContent>().GetCellData().Index);
+
+        LobbyScene_CitizenListSortContent sortButton = Engine.FindOrMake("SceneController/m_pCitizenListPanel/m_pSortTypeList/Level").AddComponent<LobbyScene_CitizenListSortContent>();
+        list.SortTypeBtn();
+        Assert.True(list.m_pSortTypeList.activeSelf);
+        sortButton.m_eSortType = LobbyScene_CitizenListPanel.SortType.Level;
+        sortButton.OnClick();
+        Assert.False(list.m_pSortTypeList.activeSelf);
+        Assert.Equal("Cleo", Names(list.m_pReuseGrid)[0]);
+    }
+
+    [Fact]
+    public void WaitingCitizensCountRedOnlyAboveTheMaxAndRemovingAllBanishesThem()
+    {
+        Lobby.Start(save =>
+        {
+            for (int i = 0; i < 4; i++) save["waitCharacters"].AsArray().Add(save["waitCharacters"][0].DeepClone());
+        });
+        LobbyScene_CitizenListPanel list = Open(LobbyScene_CitizenListPanel.PanelState.InComeWait);
+        Assert.Equal("5/5", Text(list.transform, "Count"));
+        Assert.Equal(new Color(0.94f, 0.94f, 0.94f), list.transform.Find("Count").GetComponent<UILabel>().color);
+        PlayerManager.GetInst().m_lWaitCharacterList.Add(PlayerManager.GetInst().m_lWaitCharacterList[0]);
+        list.UpdateCitizenList(true);
+        Assert.Equal(new Color(0.9f, 0.21f, 0.21f), list.transform.Find("Count").GetComponent<UILabel>().color);
+
+        list.AllRemoveBtn();
+        UI_BanishOkCancel prompt = Lobby.Controller.m_pFeedBackPanel.m_pBanishOkCancelPanel;
+        Assert.Equal("추방 포인트 12 획득", Text(prompt.transform, "Label2"));   // six level-1 citizens, 2 each
+        prompt.OkBtn();
+        Engine.Step();
+        Assert.Contains("server: banish/wait {\"grade\":2} -> {\"banishPoint\":40", Lobby.Output.ToString());
+        Assert.Equal(2, PlayerManager.GetInst().m_lWaitCharacterList.Count);     // the two mutants stay
+        Assert.Equal(40, PlayerManager.GetInst().GetBanishPoint());
+        Assert.Equal("0/5", Text(list.transform, "Count"));
+    }
+
+    [Fact]
+    public void MutantsListByPollutionAndLeaveTogether()
+    {
+        Lobby.Start();
+        Lobby.Controller.OpenMutationListPanel(LobbyScene_MutationListPanel.PanelState.Cure, true);
+        LobbyScene_MutationListPanel list = Lobby.Controller.m_pMutationListPanel.GetComponent<LobbyScene_MutationListPanel>();
+        Assert.Equal(new[] { "Mutant B", "Mutant A" }, Names(list.m_pReuseGrid));
+        Assert.Equal("오염도 5", Text(list.m_pReuseGrid.transform.GetChild(0), "PollutionLevel"));
+        list.UpdateSortRankBtn();
+        Assert.Equal(new[] { "Mutant A", "Mutant B" }, Names(list.m_pReuseGrid));
+
+        list.AllRemoveBtn();
+        Lobby.Controller.m_pFeedBackPanel.m_pBanishOkCancelPanel.OkBtn();
+        Engine.Step();
+        Assert.Empty(Names(list.m_pReuseGrid));
+        Assert.Equal(30, PlayerManager.GetInst().GetBanishPoint());           // mutants give none
+
+        TutorialManager.Instance.StartTutorial();
+        TutorialManager.Instance.NextStep();
+        TutorialManager.Instance.NextStep();
+        list.ClosePanel();
+        Assert.Equal(4000, TutorialManager.Instance.GetNowStep());
+        Assert.Equal(LobbyScene_RoomPanel.PanelState.Cure, Lobby.Controller.m_pRoomPanel.GetComponent<LobbyScene_RoomPanel>().GetPanelState());
+    }
+
+    [Fact]
+    public void AnAutoExploreCitizenGoesToTheSelectedThema()
+    {
+        Lobby.Start();
+        MapManager.GetInst().SetNowSelectThema(2);
+        Lobby.Controller.OpenAutoExploreCitizenListPanel(LobbyScene_AutoExploreCitizenListPanel.PanelState.AutoExploreAlram, true);
+        LobbyScene_AutoExploreCitizenListPanel panel = Lobby.Controller.m_pAutoExploreCitizenListPanel.GetComponent<LobbyScene_AutoExploreCitizenListPanel>();
+        Assert.Equal("lobby_icon_facilities_4", panel.m_pJobGrid.transform.GetChild(1).GetComponent<UISprite>().spriteName);
+        Assert.Equal(new[] { "Eli", "Dov" }, Names(panel.m_pReuseGrid));       // jobs 3 and 4
+
+        panel.m_pReuseGrid.transform.GetChild(0).GetComponent<LobbyScene_CitizenListContent>().OnClick();
+        Engine.Step();
+        Assert.Contains("server: autoexplore/update {\"list\":[{\"characterSrl\":105,\"themaId\":2}],\"mode\":2}", Lobby.Output.ToString());
+        Assert.Equal(105, MapManager.GetInst().GetMapThemaData(2).m_iAECharacterSrl);
+        Assert.Equal(1, MapManager.GetInst().GetMapThemaData(2).m_iAECharacterState);
+        Assert.True(Lobby.Controller.m_pAutoExploreListPanel.activeSelf);
+        Assert.False(panel.gameObject.activeSelf);
+
+        MapManager.GetInst().SetNowSelectMap(6);                              // level 5, jobs 1 and 4: none
+        Lobby.Controller.OpenAutoExploreCitizenListPanel(LobbyScene_AutoExploreCitizenListPanel.PanelState.ChallengeExplore, true);
+        Assert.Empty(Names(panel.m_pReuseGrid));
+        Assert.Equal("탐사할 시민이 없습니다", Text(panel.transform, "Empty"));
+        panel.ClosePanel();
+        Assert.True(Lobby.Controller.m_pMapSelectPanel.activeSelf);
+    }
+
+    [Fact]
+    public void BanishPointsTweenAndBuyADraw()
+    {
+        Lobby.Start();
+        PlayerManager.GetInst().m_lWaitCharacterList.RemoveAll(c => c.m_pData.m_iGrade == 2);
+        Lobby.Controller.OpenBanishPointPanel(LobbyScene_BanishPointPanel.PanelState.waitCitizenList);
+        LobbyScene_BanishPointPanel panel = Lobby.Controller.m_pBanishPointPanel.GetComponent<LobbyScene_BanishPointPanel>();
+        Assert.Equal("추방 포인트 20점마다 뽑기 1회", Text(panel.transform, "Label (1)"));
+        Assert.Equal("1", panel.m_pRemainCount.text);
+        Engine.Run(1.1f);
+        Assert.Equal("30 / 100", panel.m_pBanishPointLabel.text);
+        Assert.Equal(0.3f, panel.m_pBanishPointSlider.value, 3);
+
+        panel.RewardBtn();
+        Engine.Step();
+        Assert.Contains("server: banish/gacha {} -> {\"banishPoint\":10", Lobby.Output.ToString());
+        panel.RewardBtn();
+        Assert.Equal("추방 포인트가 부족합니다", Text(Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
+        panel.ClosePanel();
+        Assert.False(Lobby.Controller.m_pCitizenListPanel.activeSelf);         // no citizen waits
+    }
+
+    [Fact]
+    public void CustomizingChangesTheCitizensLook()
+    {
+        Lobby.Start();
+        LobbyScene_Controller lobby = Lobby.Controller;
+        lobby.m_pSelectCharacter = PlayerManager.GetInst().m_lCharacterList[0];     // Ada: hair 1, skin 1, woman
+        lobby.OpenCitizenInfoPanel(LobbyScene_CitizenInfoPanel.PanelState.Normal);
+        lobby.OpenCustomizeCharacterPanel(CustomizeCharacterPanel.Type.Hair);
+        Transform table = lobby.m_pCustomizeCharacterPanel.transform.Find("Scroll View/Table");
+        Assert.Equal(4, table.childCount);
+        Assert.True(table.GetChild(0).Find("Applying").gameObject.activeSelf);
+        Assert.Equal("20", Text(table.GetChild(1), "Cube/Cost"));
+
+        lobby.m_pCustomizeCharacterPanel.OnClick_Skin();
+        Assert.True(table.GetChild(3).Find("NewAlram").gameObject.activeSelf);
+        table.GetChild(3).GetComponent<CustomizeCharacterContent>().OnClick_Cube();   // 50 rubies of 40
+        Assert.Equal("루비가 부족합니다", Text(lobby.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
+
+        lobby.m_pCustomizeCharacterPanel.OnClick_Hair();
+        table.GetChild(1).GetComponent<CustomizeCharacterContent>().OnClick_Cube();
+        lobby.m_pFeedBackPanel.m_pOkCancelPanel.OkBtn();
+        Engine.Step();
+        Assert.Contains("server: character/customize {\"characterSrl\":101,\"type\":0,\"id\":2}", Lobby.Output.ToString());
+        Assert.Equal(2, lobby.m_pSelectCharacter.m_pData.m_iHairId);
+        Assert.Equal(20, PlayerManager.GetInst().GetRuby());
+        Assert.True(table.GetChild(1).Find("Applying").gameObject.activeSelf);
+
+        lobby.m_pCustomizeCharacterPanel.OnClick_Random();
+        table.GetChild(0).GetComponent<CustomizeCharacterContent>().OnClick_AD();
+        lobby.m_pFeedBackPanel.m_pOkCancelPanel.OkBtn();
+        Engine.Step();
+        Assert.Contains("server: ad/reward {\"characterSrl\":101,\"state\":2}", Lobby.Output.ToString());
+        Assert.Equal(2, lobby.m_pSelectCharacter.m_pData.m_iHairId);
+        lobby.m_pCustomizeCharacterPanel.Hide();
+        Assert.True(lobby.m_pCitizenInfoPanel.activeSelf);
+    }
+}
