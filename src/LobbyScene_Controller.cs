@@ -119,9 +119,15 @@ public class LobbyScene_Controller : MonoBehaviour
         m_pCustomizeCharacterPanel.Show(m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().GetPanelState(), type);
     }
 
+    /// <summary>One row per thema.</summary>
     public void OpenAutoExploreListPanel()
     {
-        OpenPanel(m_pAutoExploreListPanel);
+        Transform grid = OpenPanel(m_pAutoExploreListPanel).transform.Find("Grid");
+        for (int i = grid.childCount - 1; i >= 0; i--)
+            DestroyImmediate(grid.GetChild(i).gameObject);
+        foreach (MapManager.ThemaData thema in MapManager.GetInst().m_lThemaDataList)
+            NGUITools.AddChild(grid.gameObject, ResourcesManager.GetInst().GetUIResources("AutoExploreListContent") as GameObject).GetComponent<LobbyScene_AutoExploreListContent>().Init(thema);
+        grid.GetComponent<UIGrid>().Reposition();
     }
 
     public void CloseAutoExploreListPanel()
@@ -131,7 +137,7 @@ public class LobbyScene_Controller : MonoBehaviour
 
     public void OpenMapSelectPanel()
     {
-        OpenPanel(m_pMapSelectPanel);
+        OpenPanel(m_pMapSelectPanel).GetComponent<LobbyScene_MapSelectPanel>().OpenPanel();
     }
 
     public void CloseMapSelectPanel()

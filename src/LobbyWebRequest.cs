@@ -104,6 +104,14 @@ public class LobbyWebRequest : MonoBehaviour
         return own;
     }
 
+    public void ChallengeRewardGet(int themaId, int rewardId)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("themaId", themaId);
+        args.Add("rewardId", rewardId);
+        WebServer.Instance.StartWebRequest("challenge/reward", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
     /// <summary>The members of a popup's JSON data as request args.</summary>
     public static Dictionary<string, object> ToArgs(JsonObjectCollection data)
     {
@@ -181,6 +189,12 @@ public class LobbyWebRequest : MonoBehaviour
                 UpdateCharacter((JsonObjectCollection)answer["character"]);
                 PlayerManager.GetInst().SetRuby(ParseInt(answer, "ruby"));
                 GetLobbyScene().m_pCustomizeCharacterPanel.Show(GetLobbyScene().m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().GetPanelState(), (CustomizeCharacterPanel.Type)(int)(double)request.m_dArgs["type"]);
+                break;
+            case "challenge/reward":
+                int themaId = (int)request.m_dArgs["themaId"];
+                MapManager.GetInst().GetMapThemaData(themaId).m_lChallengeRewardData.Find(r => r.m_iId == (int)request.m_dArgs["rewardId"]).m_isGet = true;
+                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                GetLobbyScene().m_pMapSelectPanel.GetComponent<LobbyScene_MapSelectPanel>().OpenChallengeRewardPanel(themaId);
                 break;
             case "purchase/inapp":
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);

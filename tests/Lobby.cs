@@ -19,6 +19,7 @@ public static class Lobby
         LanguageManager.GetInst().Destroy();
         RewardManager.GetInst().Destroy();
         ResourcesManager.GetInst().Destroy();
+        MapManager.GetInst().Destroy();
         JsonObject save = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "save.json"))).AsObject();
         edit?.Invoke(save);
         string path = Path.Combine(Path.GetTempPath(), "lobby-test-" + Guid.NewGuid() + ".json");

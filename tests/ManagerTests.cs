@@ -11,6 +11,7 @@ public class ManagerTests
         PlayerManager.GetInst().Destroy();
         LanguageManager.GetInst().Destroy();
         RoomManager.GetInst().Destroy();
+        MapManager.GetInst().Destroy();
         TitleScene_Controller.LoadTables();
     }
 

@@ -110,6 +110,12 @@ public partial class GameServer
             Save["player"]["ruby"] = ruby;
             return new JsonObject { ["character"] = character.DeepClone(), ["ruby"] = ruby };
         };
+        // A challenge reward taken: marked in its thema.
+        m_dHandlers["challenge/reward"] = args =>
+        {
+            Find(Save["themas"], "id", (int)args["themaId"])["challengeRewardGet"].AsArray().Add((int)args["rewardId"]);
+            return new JsonObject { ["rewards"] = new JsonArray() };
+        };
         // Rewards are the real server's to decide: the stand-in grants none.
         m_dHandlers["purchase/inapp"] = args => new JsonObject { ["rewards"] = new JsonArray() };
         // After a customize ad the random style is the real server's to draw: the character comes back unchanged.
