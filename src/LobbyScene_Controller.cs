@@ -152,7 +152,7 @@ public class LobbyScene_Controller : MonoBehaviour
 
     public void OpenMissionPanel()
     {
-        OpenPanel(m_pMissionPanel);
+        OpenPanel(m_pMissionPanel).GetComponent<LobbyScene_MissionPanel>().OpenPanel();
     }
 
     public void CloseMissionPanel()

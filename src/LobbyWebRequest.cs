@@ -112,6 +112,29 @@ public class LobbyWebRequest : MonoBehaviour
         WebServer.Instance.StartWebRequest("challenge/reward", args, true, WebServer.RequestData.Type.Lobby);
     }
 
+    public void MissionChange(int closeId, int openId)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("closeId", closeId);
+        args.Add("openId", openId);
+        WebServer.Instance.StartWebRequest("mission/change", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
+    public void MissionComplete(int missionId, int nextId)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("completeIds", new List<int>() { missionId });
+        args.Add("openIds", new List<int>() { nextId });
+        WebServer.Instance.StartWebRequest("mission/complete", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
+    public void GetGuideMissionReward(int stepId)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("stepId", stepId);
+        WebServer.Instance.StartWebRequest("guide/reward", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
     /// <summary>The members of a popup's JSON data as request args.</summary>
     public static Dictionary<string, object> ToArgs(JsonObjectCollection data)
     {
@@ -195,6 +218,29 @@ public class LobbyWebRequest : MonoBehaviour
                 MapManager.GetInst().GetMapThemaData(themaId).m_lChallengeRewardData.Find(r => r.m_iId == (int)request.m_dArgs["rewardId"]).m_isGet = true;
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 GetLobbyScene().m_pMapSelectPanel.GetComponent<LobbyScene_MapSelectPanel>().OpenChallengeRewardPanel(themaId);
+                break;
+            case "mission/change":
+                MissionManager.GetInst().ParseMissionChangeData(request.m_dArgs);
+                MissionManager.GetInst().m_iLastFreeMissionChangeTs = ParseInt(answer, "lastFreeMissionChangeTs");
+                PlayerManager.GetInst().SetRuby(ParseInt(answer, "ruby"));
+                GetLobbyScene().m_pMissionPanel.GetComponent<LobbyScene_MissionPanel>().OpenPanel();
+                break;
+            case "mission/complete":
+                MissionManager.GetInst().ParseMissionUpdateData(request.m_dArgs);
+                PlayerManager.GetInst().SetGold(ParseInt(answer, "gold"));
+                PlayerManager.GetInst().m_iMissionClearCnt = ParseInt(answer, "missionClearCnt");
+                GetLobbyScene().m_pLobbyAlarm.CompleteMissionCheck();
+                GetLobbyScene().m_pMissionPanel.GetComponent<LobbyScene_MissionPanel>().OpenPanel();
+                break;
+            case "guide/reward":
+                PlayerManager.GetInst().m_iGuideStep = ParseInt(answer, "guideStep");
+                PlayerManager.GetInst().m_isGuideClear = false;
+                PlayerManager.GetInst().SetGold(ParseInt(answer, "gold"));
+                PlayerManager.GetInst().SetRuby(ParseInt(answer, "ruby"));
+                // The guide list's mission rows stand in step order.
+                LobbyScene_GuideMissionContent[] rows = GetLobbyScene().m_pGuideListPanel.GetComponentsInChildren<LobbyScene_GuideMissionContent>(true);
+                for (int i = 0; i < rows.Length && i < GuideManager.GetInst().m_lGuideStepDataList.Count; i++)
+                    rows[i].Init(GuideManager.GetInst().m_lGuideStepDataList[i]);
                 break;
             case "purchase/inapp":
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);

@@ -42,6 +42,10 @@ public class UI_OkCancel : MonoBehaviour
         LobbyScene_Controller pLobbyScene = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
         switch (m_pState)
         {
+            case State.MissionChange:
+                int closeId = MissionManager.GetInst().m_pSelectMissionData.m_iId;
+                pLobbyScene.m_pLobbyWebRequest.MissionChange(closeId, MissionManager.GetInst().PickNextMission(closeId).m_iId);
+                break;
             case State.MarketProductConfirm:
                 pLobbyScene.m_pLobbyWebRequest.MarketProductBuy(int.Parse(m_pJsonData["id"].GetValue().ToString()));
                 break;

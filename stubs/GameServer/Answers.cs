@@ -116,6 +116,44 @@ public partial class GameServer
             Find(Save["themas"], "id", (int)args["themaId"])["challengeRewardGet"].AsArray().Add((int)args["rewardId"]);
             return new JsonObject { ["rewards"] = new JsonArray() };
         };
+        // Mission progress: the counts are stored.
+        m_dHandlers["mission/progress"] = args =>
+        {
+            foreach (var pair in args["cntPerId"].AsObject())
+                Find(Save["missions"], "missionId", int.Parse(pair.Key))["cnt"] = (int)pair.Value;
+            return new JsonObject();
+        };
+        // A mission change: free a day after the last free one, else for MISSION_CHANGE_RUBY.
+        m_dHandlers["mission/change"] = args =>
+        {
+            JsonObject player = Save["player"].AsObject();
+            if (Clock() - (int)player["lastFreeMissionChangeTs"] > 60 * 60 * 24)
+                player["lastFreeMissionChangeTs"] = Clock();
+            else if ((int)player["ruby"] < Const("MISSION_CHANGE_RUBY"))
+                return new JsonObject { ["result"] = 2 };
+            else
+                player["ruby"] = (int)player["ruby"] - Const("MISSION_CHANGE_RUBY");
+            JsonObject mission = Find(Save["missions"], "missionId", (int)args["closeId"]);
+            mission["missionId"] = (int)args["openId"];
+            mission["cnt"] = 0;
+            return new JsonObject { ["ruby"] = player["ruby"].DeepClone(), ["lastFreeMissionChangeTs"] = player["lastFreeMissionChangeTs"].DeepClone() };
+        };
+        // A completed mission makes way for the next one; the cleared count goes up.
+        m_dHandlers["mission/complete"] = args =>
+        {
+            JsonObject mission = Find(Save["missions"], "missionId", (int)args["completeIds"][0]);
+            mission["missionId"] = (int)args["openIds"][0];
+            mission["cnt"] = 0;
+            Save["player"]["missionClearCnt"] = (int)Save["player"]["missionClearCnt"] + 1;
+            return new JsonObject { ["gold"] = Save["player"]["gold"].DeepClone(), ["missionClearCnt"] = Save["player"]["missionClearCnt"].DeepClone(), ["rewards"] = new JsonArray() };
+        };
+        // A guide mission's reward taken: the guide moves on to its next step, not cleared yet.
+        m_dHandlers["guide/reward"] = args =>
+        {
+            Save["player"]["guideStep"] = (int)args["stepId"] + 1;
+            Save["player"]["guideClear"] = false;
+            return new JsonObject { ["guideStep"] = Save["player"]["guideStep"].DeepClone(), ["gold"] = Save["player"]["gold"].DeepClone(), ["ruby"] = Save["player"]["ruby"].DeepClone() };
+        };
         // Rewards are the real server's to decide: the stand-in grants none.
         m_dHandlers["purchase/inapp"] = args => new JsonObject { ["rewards"] = new JsonArray() };
         // After a customize ad the random style is the real server's to draw: the character comes back unchanged.
