@@ -200,9 +200,21 @@ public class LobbyScene_Controller : MonoBehaviour
         ClosePanel(m_pOccupationSelectPanel);
     }
 
+    /// <summary>The selected occupation's name and its rewards.</summary>
     public void OpenOccupationInfoPanel()
     {
-        OpenPanel(m_pOccupationInfoPanel);
+        Transform panel = OpenPanel(m_pOccupationInfoPanel).transform;
+        InvasionManager.OccupationData occupation = InvasionManager.GetInst().m_pNowSelectOccupation;
+        panel.Find("Name").GetComponent<UILabel>().text = LanguageManager.GetInst().GetText("INVASION_NAME_" + occupation.m_iId);
+        for (int i = 0; i < occupation.m_aRewards.GetLength(0); i++)
+        {
+            Transform reward = panel.Find("Rewards/Reward" + i);
+            int type = occupation.m_aRewards[i, 0], refId = occupation.m_aRewards[i, 1], count = occupation.m_aRewards[i, 2];
+            if (type == (int)Reward.REWARD_GATE_KEEPER.BOX)
+                reward.Find("Name").GetComponent<UILabel>().text = LanguageManager.GetInst().GetText("REWARD_GACHA_NAME_" + refId);
+            else
+                reward.Find("Name").GetComponent<UILabel>().text = LanguageManager.GetInst().GetText(type == (int)Reward.REWARD_GATE_KEEPER.GOLD ? "GOLD" : "RUBY") + " X " + count;
+        }
     }
 
     public void OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState state)

@@ -44,9 +44,7 @@ public class LobbyScene_OccupationContent : MonoBehaviour {
             }
             else
             {
-                // This sprite name ends in a space, so it only matches an atlas entry whose name
-                // has that same trailing space.
-                GetComponent<UISprite>().spriteName = "invasion_maph_lock ";
+                GetComponent<UISprite>().spriteName = "invasion_maph_lock";
             }
         }
     }

@@ -135,6 +135,15 @@ public class LobbyWebRequest : MonoBehaviour
         WebServer.Instance.StartWebRequest("guide/reward", args, true, WebServer.RequestData.Type.Lobby);
     }
 
+    /// <summary>Every citizen not exploring gets its RP back for gold; isCitizenList: opened from the occupation citizens.</summary>
+    public void AllRpCure(int gold, bool isCitizenList)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("gold", gold);
+        args.Add("citizenList", isCitizenList);
+        WebServer.Instance.StartWebRequest("rp/cureall", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
     /// <summary>The members of a popup's JSON data as request args.</summary>
     public static Dictionary<string, object> ToArgs(JsonObjectCollection data)
     {
@@ -241,6 +250,21 @@ public class LobbyWebRequest : MonoBehaviour
                 LobbyScene_GuideMissionContent[] rows = GetLobbyScene().m_pGuideListPanel.GetComponentsInChildren<LobbyScene_GuideMissionContent>(true);
                 for (int i = 0; i < rows.Length && i < GuideManager.GetInst().m_lGuideStepDataList.Count; i++)
                     rows[i].Init(GuideManager.GetInst().m_lGuideStepDataList[i]);
+                break;
+            case "rp/cureall":
+                PlayerManager.GetInst().SetGold(ParseInt(answer, "gold"));
+                foreach (CharacterManager.CharacterOwn own in PlayerManager.GetInst().m_lCharacterList)
+                {
+                    if (own.m_pData.m_iGrade == CharacterData.eGrade.CITIZEN && !MapManager.GetInst().IsAutoExploreCharacter(own.m_iId))
+                        own.m_iRp = CharacterManager.GetInst().GetMaxRp(own);
+                }
+                if ((bool)request.m_dArgs["citizenList"])
+                {
+                    LobbyScene_OccuaptionCitizenPanel citizenPanel = GetLobbyScene().m_pOccupationCitizenListPanel.GetComponent<LobbyScene_OccuaptionCitizenPanel>();
+                    citizenPanel.OpenPanel(citizenPanel.GetPanelState());
+                }
+                else
+                    GetLobbyScene().m_pOccupationSelectPanel.GetComponent<LobbyScene_OccupationPanel>().OpenPanel();
                 break;
             case "purchase/inapp":
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);

@@ -46,6 +46,10 @@ public class UI_OkCancel : MonoBehaviour
                 int closeId = MissionManager.GetInst().m_pSelectMissionData.m_iId;
                 pLobbyScene.m_pLobbyWebRequest.MissionChange(closeId, MissionManager.GetInst().PickNextMission(closeId).m_iId);
                 break;
+            case State.AllRpCureOccupationPanel:
+            case State.AllRpCureOccupationCitizenListPanel:
+                pLobbyScene.m_pLobbyWebRequest.AllRpCure(int.Parse(m_pJsonData["gold"].GetValue().ToString()), m_pState == State.AllRpCureOccupationCitizenListPanel);
+                break;
             case State.MarketProductConfirm:
                 pLobbyScene.m_pLobbyWebRequest.MarketProductBuy(int.Parse(m_pJsonData["id"].GetValue().ToString()));
                 break;

@@ -85,7 +85,7 @@ public partial class GameServer
             foreach (JsonNode waiter in Save["waitCharacters"].AsArray().Where(w => (int)w["grade"] == (int)args["grade"]).ToList())
             {
                 if ((int)waiter["grade"] == 2)
-                    points += (int)Table("CitizenLevel").Where(row => (int)row["m_iExp"] <= (int)waiter["exp"]).OrderBy(row => (int)row["m_iLevel"]).Last()["m_iBanishPoint"];
+                    points += (int)Level(waiter)["m_iBanishPoint"];
                 Save["waitCharacters"].AsArray().Remove(waiter);
             }
             Save["player"]["banishPoint"] = Math.Min(points, Const("MAX_BANISH_POINT"));
@@ -154,6 +154,17 @@ public partial class GameServer
             Save["player"]["guideClear"] = false;
             return new JsonObject { ["guideStep"] = Save["player"]["guideStep"].DeepClone(), ["gold"] = Save["player"]["gold"].DeepClone(), ["ruby"] = Save["player"]["ruby"].DeepClone() };
         };
+        // RP back for every citizen not on an auto explore (its level's RP), for the gold asked.
+        m_dHandlers["rp/cureall"] = args =>
+        {
+            int gold = (int)Save["player"]["gold"] - (int)args["gold"];
+            if (gold < 0) return new JsonObject { ["result"] = 2 };
+            Save["player"]["gold"] = gold;
+            foreach (JsonNode character in Save["characters"].AsArray())
+                if ((int)character["grade"] == 2 && Find(Save["themas"], "aeCharacterSrl", (int)character["srl"]) == null)
+                    character["rp"] = (int)Level(character)["m_iRp"];
+            return new JsonObject { ["gold"] = gold };
+        };
         // Rewards are the real server's to decide: the stand-in grants none.
         m_dHandlers["purchase/inapp"] = args => new JsonObject { ["rewards"] = new JsonArray() };
         // After a customize ad the random style is the real server's to draw: the character comes back unchanged.
@@ -166,6 +177,12 @@ public partial class GameServer
     static JsonArray Table(string name)
     {
         return JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(UnityEngine.Resources.Root, "Data", name + ".json"))).AsArray();
+    }
+
+    /// <summary>A character's row of the level table, by its experience.</summary>
+    static JsonNode Level(JsonNode character)
+    {
+        return Table("CitizenLevel").Where(row => (int)row["m_iExp"] <= (int)character["exp"]).OrderBy(row => (int)row["m_iLevel"]).Last();
     }
 
     static int Const(string key)

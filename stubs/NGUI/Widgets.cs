@@ -99,14 +99,12 @@ public class UITable : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
-    /// <summary>Moves its content back to the start.</summary>
+    /// <summary>How far the content is dragged (0,0: at its start); there is no clipping to show it.</summary>
+    public Vector2 dragAmount { get; private set; }
+
     public void ResetPosition() { SetDragAmount(0f, 0f, false); }
 
-    /// <summary>Moves its content to that share of its length (there is no length: the share itself).</summary>
-    public void SetDragAmount(float x, float y, bool updateScrollbars)
-    {
-        foreach (Transform child in transform) child.localPosition = new Vector3(-x, y, 0f);
-    }
+    public void SetDragAmount(float x, float y, bool updateScrollbars) { dragAmount = new Vector2(x, y); }
 }
 
 public class UIDragScrollView : MonoBehaviour

@@ -1,0 +1,123 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The occupation map, its citizens, curing RP and the room info row.</summary>
+public class OccupationTests
+{
+    static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
+
+    static LobbyScene_OccupationPanel OpenMap()
+    {
+        Lobby.Controller.OpenOccupationPanel();
+        return Lobby.Controller.m_pOccupationSelectPanel.GetComponent<LobbyScene_OccupationPanel>();
+    }
+
+    [Fact]
+    public void TheMapShowsTotalsStaggeredSitesAndTheClearedShare()
+    {
+        Lobby.Start();
+        LobbyScene_OccupationPanel map = OpenMap();
+        Assert.Equal("Survivor의 부대", Text(map.transform, "MyGroupName"));
+        Assert.Equal("공격력 332", Text(map.transform, "Ap"));
+        Assert.Equal("방어력 170 / 317", Text(map.transform, "Dp"));
+        Transform sites = map.m_pOccupationScrollView.transform;
+        Assert.Equal(11, sites.childCount);
+        Assert.Equal(-171f, sites.GetChild(0).localPosition.x);               // rows of 4, 5, then 2
+        Assert.Equal(-230f, sites.GetChild(4).localPosition.x);
+        Assert.Equal(280f - 101.5f * 2, sites.GetChild(9).localPosition.y);
+        Assert.Equal("invasion_map_clear", sites.GetChild(2).GetComponent<UISprite>().spriteName);
+        Assert.Equal("invasion_map_open", sites.GetChild(3).GetComponent<UISprite>().spriteName);
+        Assert.Equal("invasion_maph_lock", sites.GetChild(4).GetComponent<UISprite>().spriteName);
+        Assert.Equal("27%", Text(map.transform, "ProgressRate/Progress/Label"));   // 3 of 11, cut down
+        OpenMap();
+        Assert.Equal(11, sites.childCount);                                    // rebuilt, not added to
+
+        // The active site opens its info; a later one lists its rewards.
+        for (int i = 0; i < 3; i++) Engine.FindOrMake("SceneController/m_pOccupationSelectPanel/m_pInvasionRewardBack/Rewards/Slot" + i);
+        sites.GetChild(4).GetComponent<LobbyScene_OccupationContent>().OnClick();
+        Transform rewards = map.m_pInvasionRewardBack.transform.Find("Rewards");
+        Assert.Equal("X 500", Text(rewards.GetChild(0), "Name"));
+        Assert.Equal("lobby_icon_ruby", rewards.GetChild(1).Find("Sprite").GetComponent<UISprite>().spriteName);
+        Assert.Equal("상자 1", Text(rewards.GetChild(2), "Name"));
+        sites.GetChild(3).GetComponent<LobbyScene_OccupationContent>().OnClick();
+        Assert.False(map.gameObject.activeSelf);
+        Assert.Equal("점령지 4", Text(Lobby.Controller.m_pOccupationInfoPanel.transform, "Name"));
+        Assert.Equal("골드 X 400", Text(Lobby.Controller.m_pOccupationInfoPanel.transform, "Rewards/Reward0/Name"));
+
+        InvasionManager.GetInst().m_lOccupationDataList.Clear();
+        OpenMap();
+        Assert.True(float.IsNaN(map.transform.Find("ProgressRate/Progress/Slider").GetComponent<UISlider>().value));   // 0 / 0
+        Assert.Equal("0%", Text(map.transform, "ProgressRate/Progress/Label"));
+    }
+
+    [Fact]
+    public void OccupationCitizensShowTheirCardsSortAndOpenTheirInfo()
+    {
+        Lobby.Start(save => save["characters"][0]["name"] = "Alexandria");
+        Lobby.Controller.OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
+        LobbyScene_OccuaptionCitizenPanel panel = Lobby.Controller.m_pOccupationCitizenListPanel.GetComponent<LobbyScene_OccuaptionCitizenPanel>();
+        Transform grid = panel.m_pCitizenGrid.transform;
+        string[] names = new string[5];
+        for (int i = 0; i < 5; i++) names[i] = Text(grid.GetChild(i), "Name");
+        Assert.Equal(new[] { "Cleo", "Ben", "Alexand...", "Eli", "Dov" }, names);   // AP, highest first; 70 pixels kept
+        Assert.Equal("AP 150", Text(grid.GetChild(0), "Ap"));
+        Assert.Equal("thumbnail_face_2_angry", grid.GetChild(1).Find("CitizenImg/Face").GetComponent<UISprite>().spriteName);
+        Assert.Equal("invasion_chabox_auto", grid.GetChild(4).GetComponent<UISprite>().spriteName);
+        Assert.False(grid.GetChild(4).Find("Ap").gameObject.activeSelf);
+        Assert.Equal(40f / 90f, grid.GetChild(1).Find("Rp/Slider").GetComponent<UISlider>().value, 3);
+
+        panel.UpdateSortRankBtn();
+        Assert.Equal("Dov", Text(grid.GetChild(0), "Name"));
+        panel.SetSortType(LobbyScene_OccuaptionCitizenPanel.SortType.Level);
+        Assert.Equal("Dov", Text(grid.GetChild(0), "Name"));
+
+        grid.GetChild(4).GetComponent<LobbyScene_OccuaptionCitizenContent>().OnClick();
+        Assert.Equal("Cleo", Text(Lobby.Controller.m_pCitizenInfoPanel.transform, "Name"));
+        Assert.Equal(LobbyScene_CitizenInfoPanel.PanelState.InvasionSelect, Lobby.Controller.m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().GetPanelState());
+        Lobby.Controller.m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().ClosePanel();
+        panel.ClosePanel();
+        Assert.True(Lobby.Controller.m_pOccupationSelectPanel.activeSelf);
+    }
+
+    [Fact]
+    public void CuringAllRpCostsTheMissingPointsOfCitizensNotExploring()
+    {
+        Lobby.Start();
+        LobbyScene_OccupationPanel map = OpenMap();
+        map.AllRpCure();
+        Assert.Equal("골드 1100로 모든 RP를 회복할까요?", Text(Lobby.Controller.m_pFeedBackPanel.m_pOkCancelPanel.transform, "Label"));
+        Lobby.Controller.m_pFeedBackPanel.m_pOkCancelPanel.OkBtn();
+        Engine.Step();
+        Assert.Contains("server: rp/cureall {\"gold\":1100,\"citizenList\":false} -> {\"gold\":400", Lobby.Output.ToString());
+        Assert.Equal(400, PlayerManager.GetInst().GetGold());
+        Assert.Equal(90, PlayerManager.GetInst().m_lCharacterList[1].m_iRp);
+        Assert.Equal(20, PlayerManager.GetInst().m_lCharacterList[3].m_iRp);      // Dov explores
+        Assert.Equal(90, (int)Lobby.Server.Save["characters"][1]["rp"]);
+
+        Lobby.Controller.OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
+        Lobby.Controller.m_pOccupationCitizenListPanel.GetComponent<LobbyScene_OccuaptionCitizenPanel>().AllRpCureBtn();
+        Assert.Equal("회복할 RP가 없습니다", Text(Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
+    }
+
+    [Fact]
+    public void FuelAndGuideButtonsOpenTheirPanelsAndComeBack()
+    {
+        Lobby.Start();
+        LobbyScene_OccupationPanel map = OpenMap();
+        map.FuelCharge();
+        Assert.Equal(LobbyScene_InventoryPanel.Type.Fuel, Lobby.Controller.m_pInventoryPanel.GetComponent<LobbyScene_InventoryPanel>().GetTabType());
+        Lobby.Controller.m_pInventoryPanel.GetComponent<LobbyScene_InventoryPanel>().ClosePanel();
+        Assert.True(map.gameObject.activeSelf);
+        map.DirectGuideBtn();
+        Assert.Equal("가이드 10", Text(Lobby.Controller.m_pGuidePanel.transform, "Title"));
+        Lobby.Controller.m_pGuidePanel.GetComponent<LobbyScene_GuidePanel>().ClosePanel();
+        Assert.True(map.gameObject.activeSelf);
+
+        LobbyScene_RoomInfoContent row = Engine.FindOrMake("SceneController/RoomInfo").AddComponent<LobbyScene_RoomInfoContent>();
+        row.Init(LobbyScene_RoomInfoContent.Type.Output, 30);
+        Assert.Equal("생산량 : 30", Text(row.transform, "Label"));
+        row.Init(LobbyScene_RoomInfoContent.Type.Hp, 500);
+        Assert.Equal("정문 체력 : 500", Text(row.transform, "Label"));
+        Assert.Equal("lobby_checkbox", row.GetComponent<UISprite>().spriteName);
+    }
+}
