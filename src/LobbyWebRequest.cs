@@ -144,6 +144,31 @@ public class LobbyWebRequest : MonoBehaviour
         WebServer.Instance.StartWebRequest("rp/cureall", args, true, WebServer.RequestData.Type.Lobby);
     }
 
+    public void SetNationCode(int nationCode)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("nationCode", nationCode);
+        WebServer.Instance.StartWebRequest("user/nation", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
+    /// <summary>Links the account to an id and password.</summary>
+    public void MappingRegist(string id, string password)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("id", id);
+        args.Add("password", password);
+        WebServer.Instance.StartWebRequest("account/regist", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
+    /// <summary>Signs in to a linked account: its player comes back as at login.</summary>
+    public void MappingGet(string id, string password)
+    {
+        Dictionary<string, object> args = new Dictionary<string, object>();
+        args.Add("id", id);
+        args.Add("password", password);
+        WebServer.Instance.StartWebRequest("account/get", args, true, WebServer.RequestData.Type.Lobby);
+    }
+
     /// <summary>The members of a popup's JSON data as request args.</summary>
     public static Dictionary<string, object> ToArgs(JsonObjectCollection data)
     {
@@ -265,6 +290,17 @@ public class LobbyWebRequest : MonoBehaviour
                 }
                 else
                     GetLobbyScene().m_pOccupationSelectPanel.GetComponent<LobbyScene_OccupationPanel>().OpenPanel();
+                break;
+            case "user/nation":
+                PlayerManager.GetInst().m_iNationCode = ParseInt(answer, "nationCode");
+                break;
+            case "account/regist":
+                GetLobbyScene().OpenOkPanel(LanguageManager.GetInst().GetText("MAPPING_REGIST_SUCCESS"));
+                break;
+            case "account/get":
+                ParseLogin(answer);
+                PlayerManager.GetInst().m_isLobbySceneRandomEventCheck = false;
+                AutoFade.LoadLevel("LobbyScene");
                 break;
             case "purchase/inapp":
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);

@@ -84,7 +84,7 @@ public static class PublicFunction
             case RewardManager.Type.PrepareBuff: return lm.GetText("PREPARE_BUFF_NAME_" + refId) + " x " + count;
             case RewardManager.Type.Gacha: return lm.GetText("REWARD_GACHA_NAME_" + refId) + " x " + count;
             case RewardManager.Type.Character: return lm.GetText("CITIZEN_NAMED_NAME_" + refId);
-            case RewardManager.Type.Item: return lm.GetText("ITEM_NAME_" + refId) + " x " + count;
+            case RewardManager.Type.Item: return lm.GetText("ITEM_" + refId) + " x " + count;
         }
         return string.Empty;
     }

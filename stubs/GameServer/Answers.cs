@@ -8,12 +8,23 @@ public partial class GameServer
     partial void AddHandlers()
     {
         // The login answers with the player's save and the server time.
-        m_dHandlers["user/login"] = args =>
+        m_dHandlers["user/login"] = args => Login();
+        m_dHandlers["user/nation"] = args =>
         {
-            JsonObject answer = Save.DeepClone().AsObject();
-            answer.Remove("account");
-            answer["serverTime"] = Clock();
-            return answer;
+            Save["player"]["nationCode"] = (int)args["nationCode"];
+            return new JsonObject { ["nationCode"] = (int)args["nationCode"] };
+        };
+        // A linked account: its id and password are kept; signing in with them gives the player.
+        m_dHandlers["account/regist"] = args =>
+        {
+            Save["account"] = new JsonObject { ["id"] = (string)args["id"], ["password"] = (string)args["password"] };
+            return new JsonObject();
+        };
+        m_dHandlers["account/get"] = args =>
+        {
+            JsonNode account = Save["account"];
+            bool isMatch = account != null && (string)account["id"] != "" && (string)account["id"] == (string)args["id"] && (string)account["password"] == (string)args["password"];
+            return isMatch ? Login() : new JsonObject { ["result"] = 4 };
         };
         // A collection event claim: the needed items leave the save and the event's count goes up
         // (a repeating event counts within its current cycle).
@@ -177,6 +188,14 @@ public partial class GameServer
     static JsonArray Table(string name)
     {
         return JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(UnityEngine.Resources.Root, "Data", name + ".json"))).AsArray();
+    }
+
+    JsonObject Login()
+    {
+        JsonObject answer = Save.DeepClone().AsObject();
+        answer.Remove("account");
+        answer["serverTime"] = Clock();
+        return answer;
     }
 
     /// <summary>A character's row of the level table, by its experience.</summary>

@@ -176,12 +176,15 @@ namespace UnityEngine
         }
 
         /// <summary>Sets each null inspector field of a GameObject or Component type: the nearest
-        /// ancestor holding that component, else the child named after the field (made if missing).</summary>
+        /// ancestor holding that component, else the child named after the field (made if missing).
+        /// A null string field is empty, as Unity's serializer leaves it.</summary>
         internal static void FillInspectorFields(Component c)
         {
             foreach (FieldInfo f in SerializedFields(c.GetType()))
             {
-                if (f.IsDefined(typeof(HideInInspector), true) || f.GetValue(c) != null) continue;
+                if (f.GetValue(c) != null) continue;
+                if (f.FieldType == typeof(string)) { f.SetValue(c, ""); continue; }
+                if (f.IsDefined(typeof(HideInInspector), true)) continue;
                 bool isObject = f.FieldType == typeof(GameObject);
                 if (!isObject && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
                 object value = null;
