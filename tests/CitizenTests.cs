@@ -152,7 +152,14 @@ public class CitizenTests
         Lobby.Controller.OpenAutoExploreCitizenListPanel(LobbyScene_AutoExploreCitizenListPanel.PanelState.AutoExploreAlram, true);
         LobbyScene_AutoExploreCitizenListPanel panel = Lobby.Controller.m_pAutoExploreCitizenListPanel.GetComponent<LobbyScene_AutoExploreCitizenListPanel>();
         Assert.Equal("lobby_icon_facilities_4", panel.m_pJobGrid.transform.GetChild(1).GetComponent<UISprite>().spriteName);
-        Assert.Equal(new[] { "Eli", "Dov" }, Names(panel.m_pReuseGrid));       // jobs 3 and 4
+        Assert.Equal(new[] { "Eli", "Dov" }, Names(panel.m_pReuseGrid));       // jobs 3 and 4, highest level first
+        LobbyScene_ChallengeCitizenListSortContent byName = Engine.FindOrMake("SceneController/m_pAutoExploreCitizenListPanel/m_pSortTypeList/Name").AddComponent<LobbyScene_ChallengeCitizenListSortContent>();
+        byName.m_eSortType = LobbyScene_AutoExploreCitizenListPanel.SortType.Name;
+        byName.OnClick();                                                     // sorts the panel it stands in
+        Assert.Equal(new[] { "Eli", "Dov" }, Names(panel.m_pReuseGrid));       // Up: Z before A
+        panel.UpdateSortRankBtn();
+        Assert.Equal(new[] { "Dov", "Eli" }, Names(panel.m_pReuseGrid));
+        panel.UpdateSortRankBtn();
 
         panel.m_pReuseGrid.transform.GetChild(0).GetComponent<LobbyScene_CitizenListContent>().OnClick();
         Engine.Step();
