@@ -49,9 +49,4 @@ public class GuideManager
     {
         return m_lGuideDataList.Find(r => r.m_iId == id);
     }
-
-    public GuideStepData GetGuideStepData(int id)
-    {
-        return m_lGuideStepDataList.Find(r => r.m_iId == id);
-    }
 }

@@ -82,8 +82,6 @@ namespace ChemiJson
             get { return m_lItems.Find(o => o.Name == name); }
         }
 
-        public bool Remove(string name) { return m_lItems.RemoveAll(o => o.Name == name) > 0; }
-
         internal override void Write(Utf8JsonWriter w)
         {
             w.WriteStartObject();

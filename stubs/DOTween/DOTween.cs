@@ -1,13 +1,13 @@
 // Stand-in for the DOTween tween library (DG.Tweening): tweens of ints, floats and a transform's
 // scale, and sequences of them, advanced by the engine stand-in's frames; each reaches its end value
-// at its duration. Eases other than Linear shape the path only, not the end.
+// at its duration. Every tween eases out (quad), DOTween's default and the one ease the game sets.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, OutBack }
+    public enum Ease { OutQuad }
     public enum LoopType { Restart, Yoyo }
 
     public delegate T DOGetter<T>();
@@ -19,7 +19,6 @@ namespace DG.Tweening
         internal float m_fElapsed;
         internal int m_iLoops = 1;
         internal LoopType m_eLoopType = LoopType.Restart;
-        internal Ease m_eEase = Ease.OutQuad;
         internal bool m_isPlaying = true;
         internal bool m_isKilled;
         internal bool m_isNested;
@@ -35,19 +34,10 @@ namespace DG.Tweening
             m_isKilled = true;
         }
         public Tween Play() { m_isPlaying = true; return this; }
-        public Tween SetEase(Ease ease) { m_eEase = ease; return this; }
+        public Tween SetEase(Ease ease) { return this; }
         public Tween SetLoops(int loops, LoopType loopType = LoopType.Restart) { m_iLoops = loops; m_eLoopType = loopType; return this; }
 
-        internal float Eased(float t)
-        {
-            switch (m_eEase)
-            {
-                case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-                default: return 1f - (1f - t) * (1f - t);
-            }
-        }
+        internal static float Eased(float t) { return 1f - (1f - t) * (1f - t); }
 
         /// <summary>Moves the tween on by dt; false once it has ended.</summary>
         internal bool Advance(float dt)

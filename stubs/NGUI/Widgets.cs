@@ -15,7 +15,6 @@ public class UIWidget : MonoBehaviour
     public float alpha { get { return m_color.a; } set { m_color.a = value; } }
     public virtual int width { get { return m_iWidth; } set { m_iWidth = value; } }
     public int height { get { return m_iHeight; } set { m_iHeight = value; } }
-    public int depth { get; set; }
     public virtual void MakePixelPerfect() { }
 }
 
@@ -46,7 +45,6 @@ public class UIButton : MonoBehaviour
 {
     [SerializeField] string m_strNormalSprite = "";
     public string normalSprite { get { return m_strNormalSprite; } set { m_strNormalSprite = value; } }
-    public bool isEnabled { get { return enabled; } set { enabled = value; } }
 }
 
 public class UISlider : MonoBehaviour

@@ -17,7 +17,6 @@ namespace Spine
 
         public void SetSkin(string skinName) { Skin = new Skin(skinName); }
         public void SetAttachment(string slotName, string attachmentName) { Attachments[slotName] = attachmentName; }
-        public void SetSlotsToSetupPose() { }
     }
 }
 

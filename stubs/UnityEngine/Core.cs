@@ -7,11 +7,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get { return time; } }
         public static int frameCount { get; private set; }
-        public static float timeScale = 1f;
 
         internal static void Advance(float dt) { deltaTime = dt; time += dt; frameCount++; }
         internal static void Reset() { deltaTime = 0f; time = 0f; frameCount = 0; }
@@ -20,21 +18,14 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine(message); }
-        public static void LogFormat(string format, params object[] args) { Console.WriteLine(format, args); }
         public static void LogWarningFormat(string format, params object[] args) { Console.WriteLine(format, args); }
-        public static void LogErrorFormat(string format, params object[] args) { Console.WriteLine(format, args); }
     }
 
     public static class Mathf
     {
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static float Clamp01(float f) { return f < 0f ? 0f : f > 1f ? 1f : f; }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-        public static float Abs(float f) { return Math.Abs(f); }
         public static int Min(int a, int b) { return Math.Min(a, b); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
     }
@@ -44,15 +35,12 @@ namespace UnityEngine
         static System.Random s_random = new System.Random();
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
-        public static float value { get { return (float)s_random.NextDouble(); } }
     }
 
     public struct Vector2
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
 
     public struct Vector3
@@ -77,11 +65,6 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white { get { return new Color(1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f); } }
-        public static Color red { get { return new Color(1f, 0f, 0f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f); } }
-        public static Color yellow { get { return new Color(1f, 0.92f, 0.016f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
         public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
         public static bool operator !=(Color x, Color y) { return !(x == y); }
         public override bool Equals(object o) { return o is Color c && c == this; }
@@ -92,7 +75,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
         public TextAsset(string text) { this.text = text; }
     }
 

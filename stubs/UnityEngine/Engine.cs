@@ -22,7 +22,6 @@ namespace UnityEngine
         /// <summary>Stand-in only: called once a frame after Update and coroutines (tweens hook in here).</summary>
         public static event Action OnFrame;
 
-        internal static IEnumerable<GameObject> Roots() { return s_roots.ToArray(); }
         /// <summary>Stand-in only: the scene's root objects, for the host's `show`.</summary>
         public static GameObject[] GetRoots() { return s_roots.ToArray(); }
         internal static void AddRoot(GameObject go) { if (!s_roots.Contains(go)) s_roots.Add(go); }
@@ -247,10 +246,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour target, string method)
         {
             s_invokes.RemoveAll(e => e.target == (object)target && (method == null || e.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_invokes.Exists(e => e.target == (object)target && e.method == method);
         }
 
         static void RunInvokes()

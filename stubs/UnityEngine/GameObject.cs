@@ -43,8 +43,6 @@ namespace UnityEngine
 
         public Transform transform { get { return m_transform; } }
         public GameObject gameObject { get { return this; } }
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf { get { return m_activeSelf; } }
         public bool activeInHierarchy
         {
@@ -119,7 +117,7 @@ namespace UnityEngine
             if (name.Contains("/"))
             {
                 string[] parts = name.TrimStart('/').Split('/');
-                foreach (GameObject root in Engine.Roots())
+                foreach (GameObject root in Engine.GetRoots())
                 {
                     if (root.name != parts[0] || !root.activeInHierarchy) continue;
                     Transform t = root.transform;
@@ -128,7 +126,7 @@ namespace UnityEngine
                 }
                 return null;
             }
-            foreach (GameObject root in Engine.Roots())
+            foreach (GameObject root in Engine.GetRoots())
             {
                 GameObject found = FindByName(root, name);
                 if (found != null) return found;

@@ -37,16 +37,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.m_isKept = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject root in Engine.Roots())
-            {
-                T found = root.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return null;
-        }
-
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }
 

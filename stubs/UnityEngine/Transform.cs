@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public Vector3 localPosition = Vector3.zero;
         public Vector3 localScale = Vector3.one;
-        public Vector3 localEulerAngles = Vector3.zero;
 
         public Vector3 position
         {
@@ -31,10 +30,7 @@ namespace UnityEngine
             return m_children[index];
         }
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
-        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-        public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
         public void SetSiblingIndex(int index) { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Insert(System.Math.Min(index, m_parent.m_children.Count), this); } }
-        public void SetAsFirstSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Insert(0, this); } }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -56,11 +52,6 @@ namespace UnityEngine
                 gameObject.m_isAsset = newParent.gameObject.m_isAsset;
             }
             else if (!gameObject.m_isAsset) Engine.AddRoot(gameObject);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_children.ToArray()) child.SetParent(null);
         }
 
         internal Transform FindExisting(string childName)

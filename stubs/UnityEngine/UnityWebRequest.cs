@@ -33,17 +33,10 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public bool isNetworkError { get { return error != null; } }
         public bool isHttpError { get { return false; } }
-        public int timeout { get; set; }
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            return new UnityWebRequest(uri, "POST") { uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData)), downloadHandler = new DownloadHandlerBuffer() };
-        }
 
         public void SetRequestHeader(string name, string value) { m_headers[name] = value; }
 
@@ -55,7 +48,6 @@ namespace UnityEngine.Networking
             {
                 if (!url.StartsWith(pair.Key + "/") && url != pair.Key) continue;
                 downloadHandler.m_strText = pair.Value(url.Substring(pair.Key.Length).TrimStart('/'), body);
-                responseCode = 200;
                 isDone = true;
                 return new UnityWebRequestAsyncOperation { webRequest = this };
             }
