@@ -270,40 +270,35 @@ public class CharacterManager
     public CharacterOwn CreateCharacterOwn(JsonObjectCollection data)
     {
         CharacterOwn own = new CharacterOwn();
-        own.m_iId = ParseInt(data, "srl");
-        own.m_iNamedId = ParseInt(data, "namedId");
-        own.m_iExp = ParseInt(data, "exp");
-        own.m_iHp = ParseInt(data, "hp");
-        own.m_iRp = ParseInt(data, "rp");
-        own.m_iDp = ParseInt(data, "dp");
-        own.m_iHappiness = ParseInt(data, "happiness");
-        own.m_iDesireId = ParseInt(data, "desireId");
-        own.m_iExploreWaitType = ParseInt(data, "exploreWaitType");
+        own.m_iId = SubUtill.ParseInt(data, "srl");
+        own.m_iNamedId = SubUtill.ParseInt(data, "namedId");
+        own.m_iExp = SubUtill.ParseInt(data, "exp");
+        own.m_iHp = SubUtill.ParseInt(data, "hp");
+        own.m_iRp = SubUtill.ParseInt(data, "rp");
+        own.m_iDp = SubUtill.ParseInt(data, "dp");
+        own.m_iHappiness = SubUtill.ParseInt(data, "happiness");
+        own.m_iDesireId = SubUtill.ParseInt(data, "desireId");
+        own.m_iExploreWaitType = SubUtill.ParseInt(data, "exploreWaitType");
 
         own.m_pData = new CharacterBaseData();
         own.m_pData.m_strName = data["name"].GetValue().ToString();
-        own.m_pData.m_iGrade = ParseInt(data, "grade");
-        own.m_pData.m_iJobId = ParseInt(data, "jobId");
-        own.m_pData.m_iRareType = ParseInt(data, "rareType");
-        own.m_pData.m_iSexType = ParseInt(data, "sexType");
-        own.m_pData.m_iSkinColorId = ParseInt(data, "skinColorId");
-        own.m_pData.m_iHairId = ParseInt(data, "hairId");
-        own.m_pData.m_iFaceId = ParseInt(data, "faceId");
-        own.m_pData.m_iStartPollutionLevel = ParseInt(data, "pollutionLevel");
-        own.m_pData.m_iStr = ParseInt(data, "str");
-        own.m_pData.m_iDex = ParseInt(data, "dex");
-        own.m_pData.m_iCon = ParseInt(data, "con");
-        own.m_pData.m_iLuck = ParseInt(data, "luck");
+        own.m_pData.m_iGrade = SubUtill.ParseInt(data, "grade");
+        own.m_pData.m_iJobId = SubUtill.ParseInt(data, "jobId");
+        own.m_pData.m_iRareType = SubUtill.ParseInt(data, "rareType");
+        own.m_pData.m_iSexType = SubUtill.ParseInt(data, "sexType");
+        own.m_pData.m_iSkinColorId = SubUtill.ParseInt(data, "skinColorId");
+        own.m_pData.m_iHairId = SubUtill.ParseInt(data, "hairId");
+        own.m_pData.m_iFaceId = SubUtill.ParseInt(data, "faceId");
+        own.m_pData.m_iStartPollutionLevel = SubUtill.ParseInt(data, "pollutionLevel");
+        own.m_pData.m_iStr = SubUtill.ParseInt(data, "str");
+        own.m_pData.m_iDex = SubUtill.ParseInt(data, "dex");
+        own.m_pData.m_iCon = SubUtill.ParseInt(data, "con");
+        own.m_pData.m_iLuck = SubUtill.ParseInt(data, "luck");
 
         JsonArrayCollection equip = (JsonArrayCollection)data["equipItems"];
         for (int i = 0; i < equip.Count; i++)
             own.m_lEquipItem.Add(new ItemManager.Item() { m_iId = int.Parse(equip[i].GetValue().ToString()), m_iCount = 1 });
         return own;
-    }
-
-    static int ParseInt(JsonObjectCollection data, string key)
-    {
-        return int.Parse(data[key].GetValue().ToString());
     }
 
     /// <summary>The skin by sex and skin colour, and the hair.</summary>

@@ -46,7 +46,7 @@ public class InventoryManager
         for (int i = 0; i < items.Count; i++)
         {
             JsonObjectCollection item = (JsonObjectCollection)items[i];
-            AddItems(int.Parse(item["id"].GetValue().ToString()), int.Parse(item["cnt"].GetValue().ToString()));
+            AddItems(SubUtill.ParseInt(item, "id"), SubUtill.ParseInt(item, "cnt"));
         }
     }
 

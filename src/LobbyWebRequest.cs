@@ -94,14 +94,13 @@ public class LobbyWebRequest : MonoBehaviour
         WebServer.Instance.StartWebRequest("character/customize", args, true, WebServer.RequestData.Type.Lobby);
     }
 
-    /// <summary>The answer's character takes the place of the held one of its srl (its looks and state).</summary>
-    static CharacterManager.CharacterOwn UpdateCharacter(JsonObjectCollection data)
+    /// <summary>The answer's character gives the held one of its srl its looks.</summary>
+    static void UpdateCharacter(JsonObjectCollection data)
     {
         CharacterManager.CharacterOwn changed = CharacterManager.GetInst().CreateCharacterOwn(data);
         CharacterManager.CharacterOwn own = PlayerManager.GetInst().m_lCharacterList.Find(r => r.m_iId == changed.m_iId);
         if (own != null)
             own.m_pData = changed.m_pData;
-        return own;
     }
 
     public void ChallengeRewardGet(int themaId, int rewardId)
@@ -204,7 +203,7 @@ public class LobbyWebRequest : MonoBehaviour
                 AutoFade.LoadLevel("LobbyScene");
                 break;
             case "event/collect":
-                CollectionEventManager.Instance.ParseCollectionReward(ParseInt(answer, "srl"), ParseInt(answer, "count"), ParseInt(answer, "cycle"));
+                CollectionEventManager.Instance.ParseCollectionReward(SubUtill.ParseInt(answer, "srl"), SubUtill.ParseInt(answer, "count"), SubUtill.ParseInt(answer, "cycle"));
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 GetLobbyScene().m_pCollectionEventPanel.Refersh();
                 break;
@@ -215,8 +214,8 @@ public class LobbyWebRequest : MonoBehaviour
                 GetLobbyScene().m_pCollectionRewardPanel.Refersh();
                 break;
             case "market/buy":
-                PlayerManager.GetInst().SetRuby(ParseInt(answer, "ruby"));
-                PlayerManager.GetInst().SetGold(ParseInt(answer, "gold"));
+                PlayerManager.GetInst().SetRuby(SubUtill.ParseInt(answer, "ruby"));
+                PlayerManager.GetInst().SetGold(SubUtill.ParseInt(answer, "gold"));
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
                 break;
@@ -230,22 +229,22 @@ public class LobbyWebRequest : MonoBehaviour
             case "banish/wait":
                 int grade = (int)request.m_dArgs["grade"];
                 PlayerManager.GetInst().m_lWaitCharacterList.RemoveAll(r => r.m_pData.m_iGrade == grade);
-                PlayerManager.GetInst().SetBanishPoint(ParseInt(answer, "banishPoint"));
+                PlayerManager.GetInst().SetBanishPoint(SubUtill.ParseInt(answer, "banishPoint"));
                 if (grade == CharacterData.eGrade.CITIZEN)
                     GetLobbyScene().m_pCitizenListPanel.GetComponent<LobbyScene_CitizenListPanel>().UpdateCitizenList(true);
                 else
                     GetLobbyScene().m_pMutationListPanel.GetComponent<LobbyScene_MutationListPanel>().UpdateMutationList(true);
                 break;
             case "banish/gacha":
-                PlayerManager.GetInst().SetBanishPoint(ParseInt(answer, "banishPoint"));
+                PlayerManager.GetInst().SetBanishPoint(SubUtill.ParseInt(answer, "banishPoint"));
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 LobbyScene_BanishPointPanel banishPanel = GetLobbyScene().m_pBanishPointPanel.GetComponent<LobbyScene_BanishPointPanel>();
                 banishPanel.OpenPanel(banishPanel.GetPanelState());
                 break;
             case "character/customize":
                 UpdateCharacter((JsonObjectCollection)answer["character"]);
-                PlayerManager.GetInst().SetRuby(ParseInt(answer, "ruby"));
-                GetLobbyScene().m_pCustomizeCharacterPanel.Show(GetLobbyScene().m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().GetPanelState(), (CustomizeCharacterPanel.Type)(int)(double)request.m_dArgs["type"]);
+                PlayerManager.GetInst().SetRuby(SubUtill.ParseInt(answer, "ruby"));
+                GetLobbyScene().OpenCustomizeCharacterPanel((CustomizeCharacterPanel.Type)(int)(double)request.m_dArgs["type"]);
                 break;
             case "challenge/reward":
                 int themaId = (int)request.m_dArgs["themaId"];
@@ -255,29 +254,29 @@ public class LobbyWebRequest : MonoBehaviour
                 break;
             case "mission/change":
                 MissionManager.GetInst().ParseMissionChangeData(request.m_dArgs);
-                MissionManager.GetInst().m_iLastFreeMissionChangeTs = ParseInt(answer, "lastFreeMissionChangeTs");
-                PlayerManager.GetInst().SetRuby(ParseInt(answer, "ruby"));
+                MissionManager.GetInst().m_iLastFreeMissionChangeTs = SubUtill.ParseInt(answer, "lastFreeMissionChangeTs");
+                PlayerManager.GetInst().SetRuby(SubUtill.ParseInt(answer, "ruby"));
                 GetLobbyScene().m_pMissionPanel.GetComponent<LobbyScene_MissionPanel>().OpenPanel();
                 break;
             case "mission/complete":
                 MissionManager.GetInst().ParseMissionUpdateData(request.m_dArgs);
-                PlayerManager.GetInst().SetGold(ParseInt(answer, "gold"));
-                PlayerManager.GetInst().m_iMissionClearCnt = ParseInt(answer, "missionClearCnt");
+                PlayerManager.GetInst().SetGold(SubUtill.ParseInt(answer, "gold"));
+                PlayerManager.GetInst().m_iMissionClearCnt = SubUtill.ParseInt(answer, "missionClearCnt");
                 GetLobbyScene().m_pLobbyAlarm.CompleteMissionCheck();
                 GetLobbyScene().m_pMissionPanel.GetComponent<LobbyScene_MissionPanel>().OpenPanel();
                 break;
             case "guide/reward":
-                PlayerManager.GetInst().m_iGuideStep = ParseInt(answer, "guideStep");
+                PlayerManager.GetInst().m_iGuideStep = SubUtill.ParseInt(answer, "guideStep");
                 PlayerManager.GetInst().m_isGuideClear = false;
-                PlayerManager.GetInst().SetGold(ParseInt(answer, "gold"));
-                PlayerManager.GetInst().SetRuby(ParseInt(answer, "ruby"));
+                PlayerManager.GetInst().SetGold(SubUtill.ParseInt(answer, "gold"));
+                PlayerManager.GetInst().SetRuby(SubUtill.ParseInt(answer, "ruby"));
                 // The guide list's mission rows stand in step order.
                 LobbyScene_GuideMissionContent[] rows = GetLobbyScene().m_pGuideListPanel.GetComponentsInChildren<LobbyScene_GuideMissionContent>(true);
                 for (int i = 0; i < rows.Length && i < GuideManager.GetInst().m_lGuideStepDataList.Count; i++)
                     rows[i].Init(GuideManager.GetInst().m_lGuideStepDataList[i]);
                 break;
             case "rp/cureall":
-                PlayerManager.GetInst().SetGold(ParseInt(answer, "gold"));
+                PlayerManager.GetInst().SetGold(SubUtill.ParseInt(answer, "gold"));
                 foreach (CharacterManager.CharacterOwn own in PlayerManager.GetInst().m_lCharacterList)
                 {
                     if (own.m_pData.m_iGrade == CharacterData.eGrade.CITIZEN && !MapManager.GetInst().IsAutoExploreCharacter(own.m_iId))
@@ -292,7 +291,7 @@ public class LobbyWebRequest : MonoBehaviour
                     GetLobbyScene().m_pOccupationSelectPanel.GetComponent<LobbyScene_OccupationPanel>().OpenPanel();
                 break;
             case "user/nation":
-                PlayerManager.GetInst().m_iNationCode = ParseInt(answer, "nationCode");
+                PlayerManager.GetInst().m_iNationCode = SubUtill.ParseInt(answer, "nationCode");
                 break;
             case "account/regist":
                 GetLobbyScene().OpenOkPanel(LanguageManager.GetInst().GetText("MAPPING_REGIST_SUCCESS"));
@@ -311,7 +310,7 @@ public class LobbyWebRequest : MonoBehaviour
                 {
                     // The random style: the answer's character.
                     UpdateCharacter((JsonObjectCollection)answer["character"]);
-                    GetLobbyScene().m_pCustomizeCharacterPanel.Show(GetLobbyScene().m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().GetPanelState(), CustomizeCharacterPanel.Type.Random);
+                    GetLobbyScene().OpenCustomizeCharacterPanel(CustomizeCharacterPanel.Type.Random);
                     break;
                 }
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
@@ -320,11 +319,6 @@ public class LobbyWebRequest : MonoBehaviour
                 GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
                 break;
         }
-    }
-
-    static int ParseInt(JsonObjectCollection data, string key)
-    {
-        return int.Parse(data[key].GetValue().ToString());
     }
 
     static List<CharacterManager.CharacterOwn> ParseCharacters(JsonArrayCollection data)
@@ -338,26 +332,26 @@ public class LobbyWebRequest : MonoBehaviour
     /// <summary>The player's whole state from the login answer (the save's format, see README).</summary>
     public static void ParseLogin(JsonObjectCollection answer)
     {
-        SubUtill.SetServerTime(ParseInt(answer, "serverTime"));
+        SubUtill.SetServerTime(SubUtill.ParseInt(answer, "serverTime"));
 
         JsonObjectCollection player = (JsonObjectCollection)answer["player"];
         PlayerManager pm = PlayerManager.GetInst();
         pm.SetNickName(player["nickName"].GetValue().ToString());
-        pm.SetGold(ParseInt(player, "gold"));
-        pm.SetRuby(ParseInt(player, "ruby"));
-        pm.SetFuel(ParseInt(player, "fuel"));
-        pm.SetBanishPoint(ParseInt(player, "banishPoint"));
-        pm.m_iGuideStep = ParseInt(player, "guideStep");
+        pm.SetGold(SubUtill.ParseInt(player, "gold"));
+        pm.SetRuby(SubUtill.ParseInt(player, "ruby"));
+        pm.SetFuel(SubUtill.ParseInt(player, "fuel"));
+        pm.SetBanishPoint(SubUtill.ParseInt(player, "banishPoint"));
+        pm.m_iGuideStep = SubUtill.ParseInt(player, "guideStep");
         pm.m_isGuideClear = (bool)player["guideClear"].GetValue();
-        pm.m_iLastDailyRewardDay = ParseInt(player, "lastDailyRewardDay");
+        pm.m_iLastDailyRewardDay = SubUtill.ParseInt(player, "lastDailyRewardDay");
         pm.m_isGetDailyReward = (bool)player["getDailyReward"].GetValue();
-        pm.m_iShelterUpgradeCnt = ParseInt(player, "shelterUpgradeCnt");
-        pm.m_iMissionClearCnt = ParseInt(player, "missionClearCnt");
-        pm.m_skipAdCount = ParseInt(player, "skipAdCount");
-        pm.m_iNationCode = ParseInt(player, "nationCode");
-        InventoryManager.GetInst().m_iNowInventoryLevel = ParseInt(player, "inventoryLevel");
-        MissionManager.GetInst().m_iLastFreeMissionChangeTs = ParseInt(player, "lastFreeMissionChangeTs");
-        InvasionManager.GetInst().SetNowActiveOccupation(ParseInt(player, "occupation"));
+        pm.m_iShelterUpgradeCnt = SubUtill.ParseInt(player, "shelterUpgradeCnt");
+        pm.m_iMissionClearCnt = SubUtill.ParseInt(player, "missionClearCnt");
+        pm.m_skipAdCount = SubUtill.ParseInt(player, "skipAdCount");
+        pm.m_iNationCode = SubUtill.ParseInt(player, "nationCode");
+        InventoryManager.GetInst().m_iNowInventoryLevel = SubUtill.ParseInt(player, "inventoryLevel");
+        MissionManager.GetInst().m_iLastFreeMissionChangeTs = SubUtill.ParseInt(player, "lastFreeMissionChangeTs");
+        InvasionManager.GetInst().SetNowActiveOccupation(SubUtill.ParseInt(player, "occupation"));
 
         pm.m_lCharacterList = ParseCharacters((JsonArrayCollection)answer["characters"]);
         pm.m_lWaitCharacterList = ParseCharacters((JsonArrayCollection)answer["waitCharacters"]);
@@ -383,12 +377,12 @@ public class LobbyWebRequest : MonoBehaviour
         for (int i = 0; i < maps.Count; i++)
         {
             JsonObjectCollection map = (JsonObjectCollection)maps[i];
-            MapManager.MapData data = MapManager.GetInst().GetMapData(ParseInt(map, "id"));
+            MapManager.MapData data = MapManager.GetInst().GetMapData(SubUtill.ParseInt(map, "id"));
             if (data == null)
                 continue;
             data.m_isLock = (bool)map["lock"].GetValue();
             data.m_isClear = (bool)map["clear"].GetValue();
-            data.m_iNowStar = ParseInt(map, "star");
+            data.m_iNowStar = SubUtill.ParseInt(map, "star");
         }
         ParseThemas((JsonArrayCollection)answer["themas"]);
 
@@ -411,9 +405,9 @@ public class LobbyWebRequest : MonoBehaviour
         JsonArrayCollection buffs = (JsonArrayCollection)answer["buffs"];
         for (int i = 0; i < buffs.Count; i++)
         {
-            BuffManager.PrepareBuff buff = BuffManager.GetInst().GetPrepareBuff(ParseInt((JsonObjectCollection)buffs[i], "id"));
+            BuffManager.PrepareBuff buff = BuffManager.GetInst().GetPrepareBuff(SubUtill.ParseInt((JsonObjectCollection)buffs[i], "id"));
             if (buff != null)
-                buff.m_iCount = ParseInt((JsonObjectCollection)buffs[i], "cnt");
+                buff.m_iCount = SubUtill.ParseInt((JsonObjectCollection)buffs[i], "cnt");
         }
     }
 
@@ -423,13 +417,13 @@ public class LobbyWebRequest : MonoBehaviour
         for (int i = 0; i < themas.Count; i++)
         {
             JsonObjectCollection thema = (JsonObjectCollection)themas[i];
-            MapManager.ThemaData data = MapManager.GetInst().GetMapThemaData(ParseInt(thema, "id"));
+            MapManager.ThemaData data = MapManager.GetInst().GetMapThemaData(SubUtill.ParseInt(thema, "id"));
             if (data == null)
                 continue;
             data.m_isClear = (bool)thema["clear"].GetValue();
-            data.m_iNowStar = ParseInt(thema, "star");
-            data.m_iAECharacterSrl = ParseInt(thema, "aeCharacterSrl");
-            data.m_iAECharacterState = ParseInt(thema, "aeCharacterState");
+            data.m_iNowStar = SubUtill.ParseInt(thema, "star");
+            data.m_iAECharacterSrl = SubUtill.ParseInt(thema, "aeCharacterSrl");
+            data.m_iAECharacterState = SubUtill.ParseInt(thema, "aeCharacterState");
             JsonArrayCollection got = (JsonArrayCollection)thema["challengeRewardGet"];
             for (int j = 0; j < data.m_lChallengeRewardData.Count; j++)
             {

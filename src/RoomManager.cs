@@ -58,9 +58,9 @@ public class RoomManager
         {
             JsonObjectCollection floor = (JsonObjectCollection)floors[i];
             RoomFloorData data = new RoomFloorData();
-            data.m_iId = int.Parse(floor["floor"].GetValue().ToString());
-            data.m_iShelterRoomId = int.Parse(floor["roomId"].GetValue().ToString());
-            data.m_iLevel = int.Parse(floor["level"].GetValue().ToString());
+            data.m_iId = SubUtill.ParseInt(floor, "floor");
+            data.m_iShelterRoomId = SubUtill.ParseInt(floor, "roomId");
+            data.m_iLevel = SubUtill.ParseInt(floor, "level");
             data.m_isLock = (bool)floor["lock"].GetValue();
             JsonArrayCollection characters = (JsonArrayCollection)floor["characters"];
             for (int j = 0; j < characters.Count; j++)

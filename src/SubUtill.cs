@@ -61,6 +61,12 @@ public static class SubUtill
         return true;
     }
 
+    /// <summary>An int member of a JSON object; a missing key or a non-numeric value throws.</summary>
+    public static int ParseInt(JsonObjectCollection data, string key)
+    {
+        return int.Parse(data[key].GetValue().ToString());
+    }
+
     /// <summary>
     /// Reads a table's rows into T: each key of a row sets the field of that name (ints, floats,
     /// strings, bools, enums, int arrays, rows of ints as int[,], lists of ints or of rows). Unknown
