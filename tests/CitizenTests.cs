@@ -6,14 +6,13 @@ using Xunit;
 /// <summary>Citizen lists, mutants, banish points and customizing, through the lobby.</summary>
 public class CitizenTests
 {
-    static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
 
     /// <summary>The names the active cells show, in order.</summary>
     static List<string> Names(UIReuseGrid grid)
     {
         List<string> names = new List<string>();
         foreach (Transform cell in grid.transform)
-            if (cell.gameObject.activeSelf) names.Add(Text(cell, "Name"));
+            if (cell.gameObject.activeSelf) names.Add(Lobby.Text(cell, "Name"));
         return names;
     }
 
@@ -29,7 +28,7 @@ public class CitizenTests
         Lobby.Start();
         LobbyScene_CitizenListPanel list = Open(LobbyScene_CitizenListPanel.PanelState.AllShow);
         Assert.Equal(new[] { "Cleo", "Ben", "Eli", "Ada", "Dov" }, Names(list.m_pReuseGrid));
-        Assert.Equal("전체 시민", Text(list.transform, "Title"));
+        Assert.Equal("전체 시민", Lobby.Text(list.transform, "Title"));
         Assert.False(list.transform.Find("AllRemoveBtn").gameObject.activeSelf);
 
         Open(LobbyScene_CitizenListPanel.PanelState.Create);                // not placed, not exploring
@@ -44,19 +43,19 @@ public class CitizenTests
         MapManager.GetInst().SetNowSelectMap(3);                            // level 3 and up
         Open(LobbyScene_CitizenListPanel.PanelState.ExploreStart);
         Assert.Equal(new[] { "Cleo", "Eli" }, Names(list.m_pReuseGrid));
-        Assert.Equal("지역 3 (Lv.3)", Text(list.transform, "SelectMap"));
+        Assert.Equal("지역 3 (Lv.3)", Lobby.Text(list.transform, "SelectMap"));
         Assert.False(list.transform.Find("SendPvP").gameObject.activeSelf);
         list.ClosePanel();
         Assert.True(Lobby.Controller.m_pMapSelectPanel.activeSelf);
 
         Open(LobbyScene_CitizenListPanel.PanelState.ExploreWait);           // the one waiter: a prompt
         Assert.Equal(new[] { "Eli" }, Names(list.m_pReuseGrid));
-        Assert.Equal("귀환할 시민을 선택하세요", Text(list.transform, "Empty"));
+        Assert.Equal("귀환할 시민을 선택하세요", Lobby.Text(list.transform, "Empty"));
 
         PlayerManager.GetInst().m_lCharacterList.RemoveAll(c => c.m_iId == 103 || c.m_iId == 105);
         Open(LobbyScene_CitizenListPanel.PanelState.Live);
         Assert.Empty(Names(list.m_pReuseGrid));
-        Assert.Equal("입주할 시민이 없습니다", Text(list.transform, "Empty"));
+        Assert.Equal("입주할 시민이 없습니다", Lobby.Text(list.transform, "Empty"));
     }
 
     [Fact]
@@ -80,7 +79,7 @@ public class CitizenTests
         // State is reversed: under Up the lowest state rank comes first (Ben is hurt and sad).
         list.SetSortType(LobbyScene_CitizenListPanel.SortType.State);
         Assert.Equal("Ben", Names(list.m_pReuseGrid)[4]);
-        Assert.Equal("상태", Text(list.transform, "SortListBtn/Label"));
+        Assert.Equal("상태", Lobby.Text(list.transform, "SortListBtn/Label"));
 
         for (int i = 0; i < 5; i++)
             Assert.Equal(i, list.m_pReuseGrid.transform.GetChild(i).GetComponent<LobbyScene_CitizenListContent>().GetCellData().Index);
@@ -102,7 +101,7 @@ public class CitizenTests
             for (int i = 0; i < 4; i++) save["waitCharacters"].AsArray().Add(save["waitCharacters"][0].DeepClone());
         });
         LobbyScene_CitizenListPanel list = Open(LobbyScene_CitizenListPanel.PanelState.InComeWait);
-        Assert.Equal("5/5", Text(list.transform, "Count"));
+        Assert.Equal("5/5", Lobby.Text(list.transform, "Count"));
         Assert.Equal(new Color(0.94f, 0.94f, 0.94f), list.transform.Find("Count").GetComponent<UILabel>().color);
         PlayerManager.GetInst().m_lWaitCharacterList.Add(PlayerManager.GetInst().m_lWaitCharacterList[0]);
         list.UpdateCitizenList(true);
@@ -110,13 +109,13 @@ public class CitizenTests
 
         list.AllRemoveBtn();
         UI_BanishOkCancel prompt = Lobby.Controller.m_pFeedBackPanel.m_pBanishOkCancelPanel;
-        Assert.Equal("추방 포인트 12 획득", Text(prompt.transform, "Label2"));   // six level-1 citizens, 2 each
+        Assert.Equal("추방 포인트 12 획득", Lobby.Text(prompt.transform, "Label2"));   // six level-1 citizens, 2 each
         prompt.OkBtn();
         Engine.Step();
         Assert.Contains("server: banish/wait {\"grade\":2} -> {\"banishPoint\":40", Lobby.Output.ToString());
         Assert.Equal(2, PlayerManager.GetInst().m_lWaitCharacterList.Count);     // the two mutants stay
         Assert.Equal(40, PlayerManager.GetInst().GetBanishPoint());
-        Assert.Equal("0/5", Text(list.transform, "Count"));
+        Assert.Equal("0/5", Lobby.Text(list.transform, "Count"));
     }
 
     [Fact]
@@ -126,7 +125,7 @@ public class CitizenTests
         Lobby.Controller.OpenMutationListPanel(LobbyScene_MutationListPanel.PanelState.Cure, true);
         LobbyScene_MutationListPanel list = Lobby.Controller.m_pMutationListPanel.GetComponent<LobbyScene_MutationListPanel>();
         Assert.Equal(new[] { "Mutant B", "Mutant A" }, Names(list.m_pReuseGrid));
-        Assert.Equal("오염도 5", Text(list.m_pReuseGrid.transform.GetChild(0), "PollutionLevel"));
+        Assert.Equal("오염도 5", Lobby.Text(list.m_pReuseGrid.transform.GetChild(0), "PollutionLevel"));
         list.UpdateSortRankBtn();
         Assert.Equal(new[] { "Mutant A", "Mutant B" }, Names(list.m_pReuseGrid));
 
@@ -172,7 +171,7 @@ public class CitizenTests
         MapManager.GetInst().SetNowSelectMap(6);                              // level 5, jobs 1 and 4: none
         Lobby.Controller.OpenAutoExploreCitizenListPanel(LobbyScene_AutoExploreCitizenListPanel.PanelState.ChallengeExplore, true);
         Assert.Empty(Names(panel.m_pReuseGrid));
-        Assert.Equal("탐사할 시민이 없습니다", Text(panel.transform, "Empty"));
+        Assert.Equal("탐사할 시민이 없습니다", Lobby.Text(panel.transform, "Empty"));
         panel.ClosePanel();
         Assert.True(Lobby.Controller.m_pMapSelectPanel.activeSelf);
     }
@@ -184,7 +183,7 @@ public class CitizenTests
         PlayerManager.GetInst().m_lWaitCharacterList.RemoveAll(c => c.m_pData.m_iGrade == 2);
         Lobby.Controller.OpenBanishPointPanel(LobbyScene_BanishPointPanel.PanelState.waitCitizenList);
         LobbyScene_BanishPointPanel panel = Lobby.Controller.m_pBanishPointPanel.GetComponent<LobbyScene_BanishPointPanel>();
-        Assert.Equal("추방 포인트 20점마다 뽑기 1회", Text(panel.transform, "Label (1)"));
+        Assert.Equal("추방 포인트 20점마다 뽑기 1회", Lobby.Text(panel.transform, "Label (1)"));
         Assert.Equal("1", panel.m_pRemainCount.text);
         Engine.Run(1.1f);
         Assert.Equal("30 / 100", panel.m_pBanishPointLabel.text);
@@ -194,7 +193,7 @@ public class CitizenTests
         Engine.Step();
         Assert.Contains("server: banish/gacha {} -> {\"banishPoint\":10", Lobby.Output.ToString());
         panel.RewardBtn();
-        Assert.Equal("추방 포인트가 부족합니다", Text(Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
+        Assert.Equal("추방 포인트가 부족합니다", Lobby.OkText());
         panel.ClosePanel();
         Assert.False(Lobby.Controller.m_pCitizenListPanel.activeSelf);         // no citizen waits
     }
@@ -210,12 +209,12 @@ public class CitizenTests
         Transform table = lobby.m_pCustomizeCharacterPanel.transform.Find("Scroll View/Table");
         Assert.Equal(4, table.childCount);
         Assert.True(table.GetChild(0).Find("Applying").gameObject.activeSelf);
-        Assert.Equal("20", Text(table.GetChild(1), "Cube/Cost"));
+        Assert.Equal("20", Lobby.Text(table.GetChild(1), "Cube/Cost"));
 
         lobby.m_pCustomizeCharacterPanel.OnClick_Skin();
         Assert.True(table.GetChild(3).Find("NewAlram").gameObject.activeSelf);
         table.GetChild(3).GetComponent<CustomizeCharacterContent>().OnClick_Cube();   // 50 rubies of 40
-        Assert.Equal("루비가 부족합니다", Text(lobby.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
+        Assert.Equal("루비가 부족합니다", Lobby.Text(lobby.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
 
         lobby.m_pCustomizeCharacterPanel.OnClick_Hair();
         table.GetChild(1).GetComponent<CustomizeCharacterContent>().OnClick_Cube();

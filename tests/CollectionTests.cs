@@ -7,7 +7,6 @@ using Xunit;
 public class CollectionTests
 {
     static JsonArrayCollection Json(string text) { return (JsonArrayCollection)new JsonTextParser().Parse(text); }
-    static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
 
     static CollectionEventPanel OpenEvents()
     {
@@ -25,7 +24,7 @@ public class CollectionTests
         Assert.False(table.GetChild(2).gameObject.activeSelf);            // over
         Assert.False(table.GetChild(0).gameObject.activeSelf);            // its title has no row left
         Assert.True(table.GetChild(4).gameObject.activeSelf);             // a repeating event stays
-        Assert.Equal("0/0", Text(table.GetChild(4), "Label_Count"));      // a stale cycle's count is dropped
+        Assert.Equal("0/0", Lobby.Text(table.GetChild(4), "Label_Count"));      // a stale cycle's count is dropped
         Assert.True(Lobby.Controller.m_pCollectionEventBtn.activeSelf);
 
         Lobby.Start(save => { save["events"].AsArray().RemoveAt(2); save["events"][0]["eventEnd"] = 1700000001; });
@@ -46,11 +45,11 @@ public class CollectionTests
         Engine.Step();
         CollectionEventManager.EventItem ev = CollectionEventManager.Instance.GetEventList()[2];
         Assert.InRange(CollectionEventManager.Instance.CheckEventCycleRemain(ev), 2, 5);
-        Assert.Equal(SubUtill.GetStringTimeBySecond(CollectionEventManager.Instance.CheckEventCycleRemain(ev)), Text(table.GetChild(3), "Label_RemainTimeValue"));
-        Assert.Equal("2/0", Text(table.GetChild(4), "Label_Count"));
+        Assert.Equal(SubUtill.GetStringTimeBySecond(CollectionEventManager.Instance.CheckEventCycleRemain(ev)), Lobby.Text(table.GetChild(3), "Label_RemainTimeValue"));
+        Assert.Equal("2/0", Lobby.Text(table.GetChild(4), "Label_Count"));
         Engine.Run(6f);
         Assert.Equal(1, ev.eventCycle);
-        Assert.Equal("0/0", Text(table.GetChild(4), "Label_Count"));
+        Assert.Equal("0/0", Lobby.Text(table.GetChild(4), "Label_Count"));
     }
 
     [Fact]
@@ -58,12 +57,12 @@ public class CollectionTests
     {
         Lobby.Start(save => save["items"][5]["cnt"] = 1);
         Transform row = OpenEvents().transform.Find("Scroll View/Table").GetChild(1);
-        Assert.Equal("5/2", Text(row, "NeedItem0/Count"));
+        Assert.Equal("5/2", Lobby.Text(row, "NeedItem0/Count"));
         row.GetComponent<CollectionEventContent>().OnClick_Claim();
         Engine.Step();
         Assert.Contains("server: event/collect {\"eventSrl\":1} -> {\"srl\":1,\"count\":2,\"cycle\":0", Lobby.Output.ToString());
-        Assert.Equal("3/2", Text(row, "NeedItem0/Count"));
-        Assert.Equal("2/3", Text(row, "Label_Count"));
+        Assert.Equal("3/2", Lobby.Text(row, "NeedItem0/Count"));
+        Assert.Equal("2/3", Lobby.Text(row, "Label_Count"));
         Assert.DoesNotContain(InventoryManager.GetInst().m_lItemInventory, i => i.m_iId == 41);   // its only seed was used
         Assert.Equal(3, (int)Lobby.Server.Save["items"][0]["cnt"]);
         Assert.Equal(7, Lobby.Server.Save["items"].AsArray().Count);
@@ -82,21 +81,21 @@ public class CollectionTests
         Engine.Step();
         Transform table = Lobby.Controller.m_pCollectionRewardPanel.transform.Find("Scroll View/Table");
         Transform thema2 = table.GetChild(1);
-        Assert.Equal("컬렉션 2  (0/3)", Text(thema2, "Title/Label_Title"));
+        Assert.Equal("컬렉션 2  (0/3)", Lobby.Text(thema2, "Title/Label_Title"));
         Transform oona = thema2.Find("BG/Grid").GetChild(0);
-        Assert.Equal("Oona", Text(oona, "Label_Name"));
+        Assert.Equal("Oona", Lobby.Text(oona, "Label_Name"));
         Assert.Equal(0.65f, oona.Find("AbilityGrid/Con/Slider").GetComponent<UISprite>().fillAmount, 3);
         Assert.False(oona.Find("Block").gameObject.activeSelf);           // Oona is held: collected
         Assert.True(thema2.Find("BG/Grid").GetChild(1).Find("Block").gameObject.activeSelf);
 
         // The theme's reward is refused until every character is claimed.
         thema2.GetComponent<CollectionRewardContent>().OnClick_Recive();
-        Assert.Equal("보상 조건을 만족하지 않았습니다", Text(Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
+        Assert.Equal("보상 조건을 만족하지 않았습니다", Lobby.OkText());
 
         oona.GetComponent<CollectionRewardCharacterContent>().OnClick_Reward();
         Engine.Step();
         Assert.Contains("server: collection/character {\"characterId\":3,\"themaId\":2}", Lobby.Output.ToString());
-        Assert.Equal("컬렉션 2  (1/3)", Text(thema2, "Title/Label_Title"));
+        Assert.Equal("컬렉션 2  (1/3)", Lobby.Text(thema2, "Title/Label_Title"));
         Assert.True(oona.Find("Button_Complete").gameObject.activeSelf);
 
         // Theme 1 with its one record: claimed once, then refused as already claimed.
@@ -108,9 +107,9 @@ public class CollectionTests
         thema1.GetComponent<CollectionRewardContent>().OnClick_Recive();
         Engine.Step();
         Assert.Contains("server: collection/thema {\"themaId\":1}", Lobby.Output.ToString());
-        Assert.Equal("완료", Text(thema1, "BG/ResiveButton/Label"));
+        Assert.Equal("완료", Lobby.Text(thema1, "BG/ResiveButton/Label"));
         thema1.GetComponent<CollectionRewardContent>().OnClick_Recive();
-        Assert.Equal("이미 받은 보상입니다", Text(Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
+        Assert.Equal("이미 받은 보상입니다", Lobby.OkText());
     }
 
     [Fact]

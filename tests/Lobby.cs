@@ -34,6 +34,18 @@ public static class Lobby
         Engine.Run(2f);
     }
 
+    /// <summary>The text of the label at path under t.</summary>
+    public static string Text(Transform t, string path)
+    {
+        return t.Find(path).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>The text the OK popup shows.</summary>
+    public static string OkText()
+    {
+        return Text(Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label");
+    }
+
     public static LobbyScene_Controller Controller
     {
         get { return GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>(); }

@@ -4,7 +4,6 @@ using Xunit;
 /// <summary>Map select, auto explore, challenge rewards, unlock lines and the play scene's rows.</summary>
 public class MapTests
 {
-    static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
     static string Sprite(Transform t) { return t.GetComponent<UISprite>().spriteName; }
 
     /// <summary>The map select panel with stage icons for maps 1 to 6 and the two thema cards, as the scene places them.</summary>
@@ -59,7 +58,7 @@ public class MapTests
         Assert.Equal("lobby_btn_autored", thema2.Find("AutoExploreBtn").GetComponent<UIButton>().normalSprite);
 
         thema2.GetComponent<LobbyScene_MapThemaContent>().AutoExploreBtn();
-        Assert.Equal("지역 6의 테마 2 클리어 후 자동 탐사가 가능합니다", Text(Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
+        Assert.Equal("지역 6의 테마 2 클리어 후 자동 탐사가 가능합니다", Lobby.OkText());
 
         thema1.GetComponent<LobbyScene_MapThemaContent>().AutoExploreBtn();
         Engine.Step();
@@ -79,11 +78,11 @@ public class MapTests
         LobbyScene_MapSelectPanel panel = OpenMapSelect();
         panel.transform.Find("Thema1").GetComponent<LobbyScene_MapThemaContent>().ChallengeRewardBtn();
         Transform rows = panel.m_pChallengeRewardGrid.transform;
-        Assert.Equal("4", Text(panel.m_pChallengeRewardPanel.transform, "StarCount"));
+        Assert.Equal("4", Lobby.Text(panel.m_pChallengeRewardPanel.transform, "StarCount"));
         Assert.Equal("challenge_btn_blue", rows.GetChild(0).Find("GetBtn").GetComponent<UIButton>().normalSprite);   // taken
         Assert.True(rows.GetChild(1).Find("GetBtn").GetComponent<BoxCollider>().enabled);                               // 4 of 4
         Assert.False(rows.GetChild(2).Find("GetBtn").GetComponent<BoxCollider>().enabled);                              // 4 of 6
-        Assert.Equal("상자 1", Text(rows.GetChild(2), "Label"));
+        Assert.Equal("상자 1", Lobby.Text(rows.GetChild(2), "Label"));
 
         rows.GetChild(1).GetComponent<LobbyScene_ChallengeRewardContent>().GetReward();
         Engine.Step();
@@ -121,7 +120,7 @@ public class MapTests
         Assert.Equal("auto_content_red_btn", grid.GetChild(1).Find("InfoBtn").GetComponent<UIButton>().normalSprite);
 
         grid.GetChild(1).GetComponent<LobbyScene_AutoExploreListContent>().AutoExploreBtn();
-        Assert.Equal("지역 6의 테마 2 클리어 후 자동 탐사가 가능합니다", Text(Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
+        Assert.Equal("지역 6의 테마 2 클리어 후 자동 탐사가 가능합니다", Lobby.OkText());
         grid.GetChild(0).GetComponent<LobbyScene_AutoExploreListContent>().AutoExploreBtn();
         Engine.Step();
         Assert.Contains("\"mode\":2}", Lobby.Output.ToString());
@@ -134,12 +133,12 @@ public class MapTests
         Lobby.Start();
         PlayScene_ItemContent row = Engine.FindOrMake("SceneController/ItemRow").AddComponent<PlayScene_ItemContent>();
         row.InitContent(32, 2);
-        Assert.Equal("[ 아이템 32 ]", Text(row.transform, "Name"));
-        Assert.Equal("120", Text(row.transform, "Gold"));
+        Assert.Equal("[ 아이템 32 ]", Lobby.Text(row.transform, "Name"));
+        Assert.Equal("120", Lobby.Text(row.transform, "Gold"));
         Assert.Equal("lobby_content_box_small_uniq", Sprite(row.transform));          // Legend
         Assert.Equal("inven_pet_tank", Sprite(row.transform.Find("ItemImg/Img")));
-        Assert.Equal(": 40\n: 0.8\n: 6.5", Text(row.transform, "AbilityValue1"));     // three stats, then the rest
-        Assert.Equal(": 유도/폭발/넉백", Text(row.transform, "AbilityValue2"));
+        Assert.Equal(": 40\n: 0.8\n: 6.5", Lobby.Text(row.transform, "AbilityValue1"));     // three stats, then the rest
+        Assert.Equal(": 유도/폭발/넉백", Lobby.Text(row.transform, "AbilityValue2"));
         Assert.True(row.transform.Find("NewAlram").gameObject.activeSelf);            // never held: new
         row.InitContent(2, 1);
         Assert.Equal("lobby_content_box_small_rare", Sprite(row.transform));          // Unique

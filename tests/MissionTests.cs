@@ -5,7 +5,6 @@ using Xunit;
 /// <summary>Missions, guide missions and daily rewards.</summary>
 public class MissionTests
 {
-    static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
     static List<int> Held() { return PlayerManager.GetInst().m_pMissionList.ConvertAll(m => m.m_iId); }
 
     static Transform OpenMissions()
@@ -20,15 +19,15 @@ public class MissionTests
         Lobby.Start();
         Transform grid = OpenMissions();
         Assert.Equal(3, grid.childCount);
-        Assert.Equal("골드 500 생산", Text(grid.GetChild(0), "MissionName"));
+        Assert.Equal("골드 500 생산", Lobby.Text(grid.GetChild(0), "MissionName"));
         Assert.True(grid.GetChild(0).Find("CompleteBtn").gameObject.activeSelf);
-        Assert.Equal("완료", Text(grid.GetChild(0), "ProgressBar/Label"));
+        Assert.Equal("완료", Lobby.Text(grid.GetChild(0), "ProgressBar/Label"));
         Transform distance = grid.GetChild(2);
-        Assert.Equal("지역 1", Text(distance, "Place"));
-        Assert.Equal("120m / 300m", Text(distance, "ProgressBar/Label"));
+        Assert.Equal("지역 1", Lobby.Text(distance, "Place"));
+        Assert.Equal("120m / 300m", Lobby.Text(distance, "ProgressBar/Label"));
         Assert.Equal(0.4f, distance.Find("ProgressBar/Progress").GetComponent<UISlider>().value, 3);
         Assert.True(distance.Find("CloseBtn").gameObject.activeSelf);
-        Assert.Equal("400", Text(distance, "Reward/Label"));
+        Assert.Equal("400", Lobby.Text(distance, "Reward/Label"));
         Lobby.Controller.CloseMissionPanel();
         Assert.False(Lobby.Controller.m_pMissionPanel.activeSelf);
 
@@ -45,7 +44,7 @@ public class MissionTests
         Transform grid = OpenMissions();
         UI_OkCancel confirm = Lobby.Controller.m_pFeedBackPanel.m_pOkCancelPanel;
         grid.GetChild(2).GetComponent<LobbyScene_MissionContent>().ChangeMission();
-        Assert.Equal("무료로 미션을 바꿀까요?", Text(confirm.transform, "Label"));
+        Assert.Equal("무료로 미션을 바꿀까요?", Lobby.Text(confirm.transform, "Label"));
         confirm.OkBtn();
         Engine.Step();
         Assert.Contains("server: mission/change {\"closeId\":4,\"openId\":", Lobby.Output.ToString());
@@ -55,7 +54,7 @@ public class MissionTests
         Assert.Equal(3, grid.childCount);
 
         grid.GetChild(1).GetComponent<LobbyScene_MissionContent>().ChangeMission();
-        Assert.Equal("루비 10개로 미션을 바꿀까요?", Text(confirm.transform, "Label"));
+        Assert.Equal("루비 10개로 미션을 바꿀까요?", Lobby.Text(confirm.transform, "Label"));
         confirm.OkBtn();
         Engine.Step();
         Assert.Equal(30, PlayerManager.GetInst().GetRuby());
@@ -63,7 +62,7 @@ public class MissionTests
 
         PlayerManager.GetInst().SetRuby(9);
         grid.GetChild(1).GetComponent<LobbyScene_MissionContent>().ChangeMission();
-        Assert.Equal("루비가 부족합니다", Text(Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
+        Assert.Equal("루비가 부족합니다", Lobby.OkText());
 
         // Free again strictly after 24 hours.
         MissionManager.GetInst().m_iLastFreeMissionChangeTs = SubUtill.GetServerTime() - 86400;
@@ -162,11 +161,11 @@ public class MissionTests
             rows[i] = Engine.FindOrMake("SceneController/m_pGuideListPanel/Missions/Step" + i).AddComponent<LobbyScene_GuideMissionContent>();
             rows[i].Init(GuideManager.GetInst().m_lGuideStepDataList[i]);
         }
-        Assert.Equal("완료", Text(rows[0].transform, "LockBack/Label"));
+        Assert.Equal("완료", Lobby.Text(rows[0].transform, "LockBack/Label"));
         Assert.True(rows[1].transform.Find("RewardBtn").gameObject.activeSelf);          // current and cleared
         Assert.False(rows[1].transform.Find("LockBack").gameObject.activeSelf);
         Assert.Equal("lobby_icon_ruby", rows[1].transform.Find("Sprite").GetComponent<UISprite>().spriteName);
-        Assert.Equal("다음 가이드 미션", Text(rows[2].transform, "LockBack/Label"));
+        Assert.Equal("다음 가이드 미션", Lobby.Text(rows[2].transform, "LockBack/Label"));
         Assert.Equal(new Vector3(0, -30, 0), rows[1].transform.Find("Guide_2(Clone)").localPosition);
 
         rows[1].GetReward();
@@ -181,7 +180,7 @@ public class MissionTests
 
         LobbyScene_GuideListContent guide = Engine.FindOrMake("SceneController/m_pGuideListPanel/Guides/Guide1").AddComponent<LobbyScene_GuideListContent>();
         guide.Init(GuideManager.GetInst().GetGuideData(2));
-        Assert.Equal("가이드 2", Text(guide.transform, "Label"));
+        Assert.Equal("가이드 2", Lobby.Text(guide.transform, "Label"));
         guide.OpenGuide();
         Assert.False(Lobby.Controller.m_pGuideListPanel.activeSelf);
         Lobby.Controller.m_pGuidePanel.GetComponent<LobbyScene_GuidePanel>().ClosePanel();

@@ -4,7 +4,6 @@ using Xunit;
 /// <summary>The occupation map, its citizens, curing RP and the room info row.</summary>
 public class OccupationTests
 {
-    static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
 
     static LobbyScene_OccupationPanel OpenMap()
     {
@@ -17,9 +16,9 @@ public class OccupationTests
     {
         Lobby.Start();
         LobbyScene_OccupationPanel map = OpenMap();
-        Assert.Equal("Survivor의 부대", Text(map.transform, "MyGroupName"));
-        Assert.Equal("공격력 332", Text(map.transform, "Ap"));
-        Assert.Equal("방어력 170 / 317", Text(map.transform, "Dp"));
+        Assert.Equal("Survivor의 부대", Lobby.Text(map.transform, "MyGroupName"));
+        Assert.Equal("공격력 332", Lobby.Text(map.transform, "Ap"));
+        Assert.Equal("방어력 170 / 317", Lobby.Text(map.transform, "Dp"));
         Transform sites = map.m_pOccupationScrollView.transform;
         Assert.Equal(11, sites.childCount);
         Assert.Equal(-171f, sites.GetChild(0).localPosition.x);               // rows of 4, 5, then 2
@@ -28,7 +27,7 @@ public class OccupationTests
         Assert.Equal("invasion_map_clear", sites.GetChild(2).GetComponent<UISprite>().spriteName);
         Assert.Equal("invasion_map_open", sites.GetChild(3).GetComponent<UISprite>().spriteName);
         Assert.Equal("invasion_maph_lock", sites.GetChild(4).GetComponent<UISprite>().spriteName);
-        Assert.Equal("27%", Text(map.transform, "ProgressRate/Progress/Label"));   // 3 of 11, cut down
+        Assert.Equal("27%", Lobby.Text(map.transform, "ProgressRate/Progress/Label"));   // 3 of 11, cut down
         OpenMap();
         Assert.Equal(11, sites.childCount);                                    // rebuilt, not added to
 
@@ -36,18 +35,18 @@ public class OccupationTests
         for (int i = 0; i < 3; i++) Engine.FindOrMake("SceneController/m_pOccupationSelectPanel/m_pInvasionRewardBack/Rewards/Slot" + i);
         sites.GetChild(4).GetComponent<LobbyScene_OccupationContent>().OnClick();
         Transform rewards = map.m_pInvasionRewardBack.transform.Find("Rewards");
-        Assert.Equal("X 500", Text(rewards.GetChild(0), "Name"));
+        Assert.Equal("X 500", Lobby.Text(rewards.GetChild(0), "Name"));
         Assert.Equal("lobby_icon_ruby", rewards.GetChild(1).Find("Sprite").GetComponent<UISprite>().spriteName);
-        Assert.Equal("상자 1", Text(rewards.GetChild(2), "Name"));
+        Assert.Equal("상자 1", Lobby.Text(rewards.GetChild(2), "Name"));
         sites.GetChild(3).GetComponent<LobbyScene_OccupationContent>().OnClick();
         Assert.False(map.gameObject.activeSelf);
-        Assert.Equal("점령지 4", Text(Lobby.Controller.m_pOccupationInfoPanel.transform, "Name"));
-        Assert.Equal("골드 X 400", Text(Lobby.Controller.m_pOccupationInfoPanel.transform, "Rewards/Reward0/Name"));
+        Assert.Equal("점령지 4", Lobby.Text(Lobby.Controller.m_pOccupationInfoPanel.transform, "Name"));
+        Assert.Equal("골드 X 400", Lobby.Text(Lobby.Controller.m_pOccupationInfoPanel.transform, "Rewards/Reward0/Name"));
 
         InvasionManager.GetInst().m_lOccupationDataList.Clear();
         OpenMap();
         Assert.True(float.IsNaN(map.transform.Find("ProgressRate/Progress/Slider").GetComponent<UISlider>().value));   // 0 / 0
-        Assert.Equal("0%", Text(map.transform, "ProgressRate/Progress/Label"));
+        Assert.Equal("0%", Lobby.Text(map.transform, "ProgressRate/Progress/Label"));
     }
 
     [Fact]
@@ -58,21 +57,21 @@ public class OccupationTests
         LobbyScene_OccuaptionCitizenPanel panel = Lobby.Controller.m_pOccupationCitizenListPanel.GetComponent<LobbyScene_OccuaptionCitizenPanel>();
         Transform grid = panel.m_pCitizenGrid.transform;
         string[] names = new string[5];
-        for (int i = 0; i < 5; i++) names[i] = Text(grid.GetChild(i), "Name");
+        for (int i = 0; i < 5; i++) names[i] = Lobby.Text(grid.GetChild(i), "Name");
         Assert.Equal(new[] { "Cleo", "Ben", "Alexand...", "Eli", "Dov" }, names);   // AP, highest first; 70 pixels kept
-        Assert.Equal("AP 150", Text(grid.GetChild(0), "Ap"));
+        Assert.Equal("AP 150", Lobby.Text(grid.GetChild(0), "Ap"));
         Assert.Equal("thumbnail_face_2_angry", grid.GetChild(1).Find("CitizenImg/Face").GetComponent<UISprite>().spriteName);
         Assert.Equal("invasion_chabox_auto", grid.GetChild(4).GetComponent<UISprite>().spriteName);
         Assert.False(grid.GetChild(4).Find("Ap").gameObject.activeSelf);
         Assert.Equal(40f / 90f, grid.GetChild(1).Find("Rp/Slider").GetComponent<UISlider>().value, 3);
 
         panel.UpdateSortRankBtn();
-        Assert.Equal("Dov", Text(grid.GetChild(0), "Name"));
+        Assert.Equal("Dov", Lobby.Text(grid.GetChild(0), "Name"));
         panel.SetSortType(LobbyScene_OccuaptionCitizenPanel.SortType.Level);
-        Assert.Equal("Dov", Text(grid.GetChild(0), "Name"));
+        Assert.Equal("Dov", Lobby.Text(grid.GetChild(0), "Name"));
 
         grid.GetChild(4).GetComponent<LobbyScene_OccuaptionCitizenContent>().OnClick();
-        Assert.Equal("Cleo", Text(Lobby.Controller.m_pCitizenInfoPanel.transform, "Name"));
+        Assert.Equal("Cleo", Lobby.Text(Lobby.Controller.m_pCitizenInfoPanel.transform, "Name"));
         Assert.Equal(LobbyScene_CitizenInfoPanel.PanelState.InvasionSelect, Lobby.Controller.m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().GetPanelState());
         Lobby.Controller.m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().ClosePanel();
         panel.ClosePanel();
@@ -85,7 +84,7 @@ public class OccupationTests
         Lobby.Start();
         LobbyScene_OccupationPanel map = OpenMap();
         map.AllRpCure();
-        Assert.Equal("골드 1100로 모든 RP를 회복할까요?", Text(Lobby.Controller.m_pFeedBackPanel.m_pOkCancelPanel.transform, "Label"));
+        Assert.Equal("골드 1100로 모든 RP를 회복할까요?", Lobby.Text(Lobby.Controller.m_pFeedBackPanel.m_pOkCancelPanel.transform, "Label"));
         Lobby.Controller.m_pFeedBackPanel.m_pOkCancelPanel.OkBtn();
         Engine.Step();
         Assert.Contains("server: rp/cureall {\"gold\":1100,\"citizenList\":false} -> {\"gold\":400", Lobby.Output.ToString());
@@ -96,7 +95,7 @@ public class OccupationTests
 
         Lobby.Controller.OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
         Lobby.Controller.m_pOccupationCitizenListPanel.GetComponent<LobbyScene_OccuaptionCitizenPanel>().AllRpCureBtn();
-        Assert.Equal("회복할 RP가 없습니다", Text(Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label"));
+        Assert.Equal("회복할 RP가 없습니다", Lobby.OkText());
     }
 
     [Fact]
@@ -109,15 +108,15 @@ public class OccupationTests
         Lobby.Controller.m_pInventoryPanel.GetComponent<LobbyScene_InventoryPanel>().ClosePanel();
         Assert.True(map.gameObject.activeSelf);
         map.DirectGuideBtn();
-        Assert.Equal("가이드 10", Text(Lobby.Controller.m_pGuidePanel.transform, "Title"));
+        Assert.Equal("가이드 10", Lobby.Text(Lobby.Controller.m_pGuidePanel.transform, "Title"));
         Lobby.Controller.m_pGuidePanel.GetComponent<LobbyScene_GuidePanel>().ClosePanel();
         Assert.True(map.gameObject.activeSelf);
 
         LobbyScene_RoomInfoContent row = Engine.FindOrMake("SceneController/RoomInfo").AddComponent<LobbyScene_RoomInfoContent>();
         row.Init(LobbyScene_RoomInfoContent.Type.Output, 30);
-        Assert.Equal("생산량 : 30", Text(row.transform, "Label"));
+        Assert.Equal("생산량 : 30", Lobby.Text(row.transform, "Label"));
         row.Init(LobbyScene_RoomInfoContent.Type.Hp, 500);
-        Assert.Equal("정문 체력 : 500", Text(row.transform, "Label"));
+        Assert.Equal("정문 체력 : 500", Lobby.Text(row.transform, "Label"));
         Assert.Equal("lobby_checkbox", row.GetComponent<UISprite>().spriteName);
     }
 }

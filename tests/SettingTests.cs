@@ -5,7 +5,6 @@ using Xunit;
 /// <summary>Settings: language, nation flag and account link.</summary>
 public class SettingTests
 {
-    static string OkText() { return Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform.Find("Label").GetComponent<UILabel>().text; }
 
     static UILabel KeyedLabel(string key)
     {
@@ -89,7 +88,7 @@ public class SettingTests
             regist.m_pPw1Input.value = fields[1];
             regist.m_pPw2Input.value = fields[2];
             regist.OkBtn();
-            Assert.Equal("아이디와 비밀번호는 영문과 숫자 5~10자입니다", OkText());
+            Assert.Equal("아이디와 비밀번호는 영문과 숫자 5~10자입니다", Lobby.OkText());
             Assert.Equal("", regist.m_pIdInput.value + regist.m_pPw1Input.value + regist.m_pPw2Input.value);
         }
         Engine.Step();
@@ -100,7 +99,7 @@ public class SettingTests
         regist.OkBtn();
         Engine.Step();
         Assert.Contains("server: account/regist {\"id\":\"abcdefghij\",\"password\":\"Pass1\"}", Lobby.Output.ToString());
-        Assert.Equal("계정이 연동되었습니다", OkText());
+        Assert.Equal("계정이 연동되었습니다", Lobby.OkText());
     }
 
     [Fact]
@@ -115,13 +114,13 @@ public class SettingTests
         login.OpenPanel();
         login.m_pIdInput.value = "abcde";
         login.OkBtn();                                                    // no password
-        Assert.Equal("아이디와 비밀번호는 영문과 숫자 5~10자입니다", OkText());
+        Assert.Equal("아이디와 비밀번호는 영문과 숫자 5~10자입니다", Lobby.OkText());
 
         login.m_pIdInput.value = "abcde";
         login.m_pPwInput.value = "wrong1";
         login.OkBtn();
         Engine.Step();
-        Assert.Equal("서버 오류 (4)", OkText());
+        Assert.Equal("서버 오류 (4)", Lobby.OkText());
 
         Lobby.Server.Save["player"]["gold"] = 4242;
         login.m_pIdInput.value = "abcde";

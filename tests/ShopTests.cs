@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>The shop, purchases, rewards, prepare buffs and the item rows.</summary>
 public class ShopTests
 {
-    static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
-    static string OkText() { return Text(Lobby.Controller.m_pFeedBackPanel.m_pOkPanel.transform, "Label"); }
 
     static Transform OpenShop()
     {
@@ -23,13 +21,13 @@ public class ShopTests
         Assert.Equal(5, grid.childCount);                  // entry 6 ended long ago
         Transform card = grid.GetChild(0);
         Assert.Equal("shop_contents_bg_uniq", card.GetComponent<UISprite>().spriteName);
-        Assert.Equal("₩5,900", Text(card, "InAppPrice"));
+        Assert.Equal("₩5,900", Lobby.Text(card, "InAppPrice"));
         Assert.True(card.Find("Hot").gameObject.activeSelf);
-        Assert.Equal("한 번만 구매할 수 있습니다", Text(card, "Warning"));   // type 2 before the ad-skip line
-        Assert.Equal("+10", Text(grid.GetChild(1), "Bonus/Bonus"));
-        Assert.Equal("50", Text(grid.GetChild(2), "RubyPrice"));
+        Assert.Equal("한 번만 구매할 수 있습니다", Lobby.Text(card, "Warning"));   // type 2 before the ad-skip line
+        Assert.Equal("+10", Lobby.Text(grid.GetChild(1), "Bonus/Bonus"));
+        Assert.Equal("50", Lobby.Text(grid.GetChild(2), "RubyPrice"));
         Assert.False(grid.GetChild(2).Find("Warning").gameObject.activeSelf);
-        Assert.Equal("1000", Text(grid.GetChild(3), "GoldPrice"));
+        Assert.Equal("1000", Lobby.Text(grid.GetChild(3), "GoldPrice"));
 
         Engine.Run(3f);
         Assert.Equal(4, grid.childCount);
@@ -56,9 +54,9 @@ public class ShopTests
 
         // Reward type 5 names the product in the feedback popup; an in-app product is refused unpaid.
         grid.GetChild(4).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
-        Assert.Equal("상품 5", Text(feedback.m_pImgOkPanel.transform, "Label"));
+        Assert.Equal("상품 5", Lobby.Text(feedback.m_pImgOkPanel.transform, "Label"));
         grid.GetChild(1).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
-        Assert.Equal("구매하지 못했습니다 (unpaid)", OkText());
+        Assert.Equal("구매하지 못했습니다 (unpaid)", Lobby.OkText());
 
         // Too few rubies: the server refuses and the refusal is shown.
         grid.GetChild(2).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
@@ -66,7 +64,7 @@ public class ShopTests
         grid.GetChild(2).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
         feedback.m_pOkCancelPanel.OkBtn();
         Engine.Step();
-        Assert.Equal("서버 오류 (2)", OkText());
+        Assert.Equal("서버 오류 (2)", Lobby.OkText());
         Assert.Equal(0, PlayerManager.GetInst().GetRuby());
     }
 
@@ -125,7 +123,7 @@ public class ShopTests
         Transform explore = lobby.m_pCitizenInfoPanel.GetComponent<LobbyScene_CitizenInfoPanel>().m_pExploreBack.transform;
         Transform full = explore.Find("PrepareBuff0"), empty = explore.Find("PrepareBuff1");
         Assert.Equal("prepare_buff_1", full.GetComponent<UIButton>().normalSprite);
-        Assert.Equal("X 2", Text(full, "Count"));
+        Assert.Equal("X 2", Lobby.Text(full, "Count"));
         Assert.False(full.Find("Ad").gameObject.activeSelf);
         Assert.True(empty.Find("Ad").gameObject.activeSelf);
 
@@ -133,7 +131,7 @@ public class ShopTests
         full.GetComponent<LobbyScene_PrepareBuffContent>().Select();
         Assert.True(full.Find("Select").gameObject.activeSelf);
         Assert.Equal(40f, explore.Find("PrepareBuffExplain/Point").localPosition.x);
-        Assert.Equal("준비 버프 1", Text(explore, "PrepareBuffExplain/Name"));
+        Assert.Equal("준비 버프 1", Lobby.Text(explore, "PrepareBuffExplain/Name"));
         full.GetComponent<LobbyScene_PrepareBuffContent>().Select();
         Assert.False(full.Find("Select").gameObject.activeSelf);
 
@@ -153,7 +151,7 @@ public class ShopTests
         Assert.Equal("lobby_content_profilebox_uniq", panel.transform.Find("ItemImg").GetComponent<UISprite>().spriteName);
         Assert.Equal("inven_armor", panel.transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName);
         Assert.Same(Lobby.Controller.m_pInvenAtlas, panel.transform.Find("ItemImg/Img").GetComponent<UISprite>().atlas);
-        Assert.Equal(": 20\n: 10\n: 5\n: 2\n: 10\n", Text(panel.transform, "AbilityValue"));
+        Assert.Equal(": 20\n: 10\n: 5\n: 2\n: 10\n", Lobby.Text(panel.transform, "AbilityValue"));
         Assert.True(panel.transform.Find("NewAlram").gameObject.activeSelf);
         panel.ClosePanel();
         panel.OpenPanel(12);
@@ -170,12 +168,12 @@ public class ShopTests
         Lobby.Start();
         LobbyScene_PvPRewardContent row = Engine.FindOrMake("SceneController/PvPReward").AddComponent<LobbyScene_PvPRewardContent>();
         row.Init(1, 0, 500);
-        Assert.Equal("일반 상품 x 500", Text(row.transform, "Label"));
+        Assert.Equal("일반 상품 x 500", Lobby.Text(row.transform, "Label"));
         row.Init(3, 3, 2);
         Assert.Equal("lobby_1_icon_citizenbox", row.transform.Find("Sprite").GetComponent<UISprite>().spriteName);
         Assert.Equal(0.5f, row.transform.Find("Sprite").localScale.x);
         row.Init(3, 42, 1);
-        Assert.Equal("랜덤 상자 x 1", Text(row.transform, "Label"));
+        Assert.Equal("랜덤 상자 x 1", Lobby.Text(row.transform, "Label"));
         row.Init(4, 11, 1);
         Assert.Equal("inven_jacket", row.transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName);
         row.Init(4, 32, 1);
