@@ -14,7 +14,7 @@ public static class Host
 {
     public static void Main(string[] args)
     {
-        string save = "stubs/GameServer/save.json";
+        string save = "save.json";
         for (int i = 0; i + 1 < args.Length; i++)
             if (args[i] == "--save") save = args[i + 1];
         new GameServer(save).Plug();

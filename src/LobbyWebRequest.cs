@@ -180,6 +180,13 @@ public class LobbyWebRequest : MonoBehaviour
         return args;
     }
 
+    /// <summary>The player's gold and ruby, the new totals an answer carries.</summary>
+    static void ParseTotals(JsonObjectCollection answer)
+    {
+        PlayerManager.GetInst().SetRuby(SubUtill.ParseInt(answer, "ruby"));
+        PlayerManager.GetInst().SetGold(SubUtill.ParseInt(answer, "gold"));
+    }
+
     LobbyScene_Controller GetLobbyScene()
     {
         GameObject sceneController = GameObject.Find("SceneController");
@@ -204,18 +211,19 @@ public class LobbyWebRequest : MonoBehaviour
                 break;
             case "event/collect":
                 CollectionEventManager.Instance.ParseCollectionReward(SubUtill.ParseInt(answer, "srl"), SubUtill.ParseInt(answer, "count"), SubUtill.ParseInt(answer, "cycle"));
+                ParseTotals(answer);
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 GetLobbyScene().m_pCollectionEventPanel.Refersh();
                 break;
             case "collection/character":
             case "collection/thema":
                 CollectionRewardManager.Instance.ParseEventOne((JsonObjectCollection)answer["collection"]);
+                ParseTotals(answer);
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 GetLobbyScene().m_pCollectionRewardPanel.Refersh();
                 break;
             case "market/buy":
-                PlayerManager.GetInst().SetRuby(SubUtill.ParseInt(answer, "ruby"));
-                PlayerManager.GetInst().SetGold(SubUtill.ParseInt(answer, "gold"));
+                ParseTotals(answer);
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
                 break;
@@ -237,9 +245,11 @@ public class LobbyWebRequest : MonoBehaviour
                 break;
             case "banish/gacha":
                 PlayerManager.GetInst().SetBanishPoint(SubUtill.ParseInt(answer, "banishPoint"));
+                ParseTotals(answer);
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 LobbyScene_BanishPointPanel banishPanel = GetLobbyScene().m_pBanishPointPanel.GetComponent<LobbyScene_BanishPointPanel>();
                 banishPanel.OpenPanel(banishPanel.GetPanelState());
+                GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
                 break;
             case "character/customize":
                 UpdateCharacter((JsonObjectCollection)answer["character"]);
@@ -249,6 +259,7 @@ public class LobbyWebRequest : MonoBehaviour
             case "challenge/reward":
                 int themaId = (int)request.m_dArgs["themaId"];
                 MapManager.GetInst().GetMapThemaData(themaId).m_lChallengeRewardData.Find(r => r.m_iId == (int)request.m_dArgs["rewardId"]).m_isGet = true;
+                ParseTotals(answer);
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 GetLobbyScene().m_pMapSelectPanel.GetComponent<LobbyScene_MapSelectPanel>().OpenChallengeRewardPanel(themaId);
                 break;
@@ -260,7 +271,8 @@ public class LobbyWebRequest : MonoBehaviour
                 break;
             case "mission/complete":
                 MissionManager.GetInst().ParseMissionUpdateData(request.m_dArgs);
-                PlayerManager.GetInst().SetGold(SubUtill.ParseInt(answer, "gold"));
+                ParseTotals(answer);
+                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 PlayerManager.GetInst().m_iMissionClearCnt = SubUtill.ParseInt(answer, "missionClearCnt");
                 GetLobbyScene().m_pLobbyAlarm.CompleteMissionCheck();
                 GetLobbyScene().m_pMissionPanel.GetComponent<LobbyScene_MissionPanel>().OpenPanel();
@@ -268,8 +280,7 @@ public class LobbyWebRequest : MonoBehaviour
             case "guide/reward":
                 PlayerManager.GetInst().m_iGuideStep = SubUtill.ParseInt(answer, "guideStep");
                 PlayerManager.GetInst().m_isGuideClear = false;
-                PlayerManager.GetInst().SetGold(SubUtill.ParseInt(answer, "gold"));
-                PlayerManager.GetInst().SetRuby(SubUtill.ParseInt(answer, "ruby"));
+                ParseTotals(answer);
                 // The guide list's mission rows stand in step order.
                 LobbyScene_GuideMissionContent[] rows = GetLobbyScene().m_pGuideListPanel.GetComponentsInChildren<LobbyScene_GuideMissionContent>(true);
                 for (int i = 0; i < rows.Length && i < GuideManager.GetInst().m_lGuideStepDataList.Count; i++)
@@ -302,6 +313,7 @@ public class LobbyWebRequest : MonoBehaviour
                 AutoFade.LoadLevel("LobbyScene");
                 break;
             case "purchase/inapp":
+                ParseTotals(answer);
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
                 break;
@@ -313,6 +325,7 @@ public class LobbyWebRequest : MonoBehaviour
                     GetLobbyScene().OpenCustomizeCharacterPanel(CustomizeCharacterPanel.Type.Random);
                     break;
                 }
+                ParseTotals(answer);
                 RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
                 if ((AdManager.State)(int)request.m_dArgs["state"] == AdManager.State.VideoRandom)
                     GetLobbyScene().m_pBoxRewardInfoPanel.GetComponent<LobbyScene_BoxRewardInfoPanel>().ClosePanel();

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -189,9 +190,12 @@ public class CitizenTests
         Assert.Equal("30 / 100", panel.m_pBanishPointLabel.text);
         Assert.Equal(0.3f, panel.m_pBanishPointSlider.value, 3);
 
+        int items = InventoryManager.GetInst().m_lItemInventory.Sum(i => i.m_iCount);
         panel.RewardBtn();
         Engine.Step();
-        Assert.Contains("server: banish/gacha {} -> {\"banishPoint\":10", Lobby.Output.ToString());
+        Assert.Equal(10, PlayerManager.GetInst().GetBanishPoint());
+        Assert.Equal(items + 1, InventoryManager.GetInst().m_lItemInventory.Sum(i => i.m_iCount));   // one item drawn
+        Assert.True(Lobby.Controller.m_pRewardResultPanel.activeSelf);
         panel.RewardBtn();
         Assert.Equal("추방 포인트가 부족합니다", Lobby.OkText());
         panel.ClosePanel();
@@ -227,10 +231,10 @@ public class CitizenTests
 
         lobby.m_pCustomizeCharacterPanel.OnClick_Random();
         table.GetChild(0).GetComponent<CustomizeCharacterContent>().OnClick_AD();
+        lobby.m_pSelectCharacter.m_pData.m_iHairId = 0;
         lobby.m_pFeedBackPanel.m_pOkCancelPanel.OkBtn();
         Engine.Step();
-        Assert.Contains("server: ad/reward {\"characterSrl\":101,\"state\":2}", Lobby.Output.ToString());
-        Assert.Equal(2, lobby.m_pSelectCharacter.m_pData.m_iHairId);
+        Assert.InRange(lobby.m_pSelectCharacter.m_pData.m_iHairId, 1, 4);             // a drawn hair of the table
         lobby.m_pCustomizeCharacterPanel.Hide();
         Assert.True(lobby.m_pCitizenInfoPanel.activeSelf);
     }

@@ -60,7 +60,7 @@ public class CollectionTests
         Assert.Equal("5/2", Lobby.Text(row, "NeedItem0/Count"));
         row.GetComponent<CollectionEventContent>().OnClick_Claim();
         Engine.Step();
-        Assert.Contains("server: event/collect {\"eventSrl\":1} -> {\"srl\":1,\"count\":2,\"cycle\":0", Lobby.Output.ToString());
+        Assert.Equal(60, PlayerManager.GetInst().GetRuby());                    // the event's 20 rubies
         Assert.Equal("3/2", Lobby.Text(row, "NeedItem0/Count"));
         Assert.Equal("2/3", Lobby.Text(row, "Label_Count"));
         Assert.DoesNotContain(InventoryManager.GetInst().m_lItemInventory, i => i.m_iId == 41);   // its only seed was used
@@ -94,7 +94,7 @@ public class CollectionTests
 
         oona.GetComponent<CollectionRewardCharacterContent>().OnClick_Reward();
         Engine.Step();
-        Assert.Contains("server: collection/character {\"characterId\":3,\"themaId\":2}", Lobby.Output.ToString());
+        Assert.Equal(70, PlayerManager.GetInst().GetRuby());                    // Oona's 30 rubies
         Assert.Equal("컬렉션 2  (1/3)", Lobby.Text(thema2, "Title/Label_Title"));
         Assert.True(oona.Find("Button_Complete").gameObject.activeSelf);
 
@@ -106,7 +106,7 @@ public class CollectionTests
         Lobby.Controller.m_pCollectionRewardPanel.Refersh();
         thema1.GetComponent<CollectionRewardContent>().OnClick_Recive();
         Engine.Step();
-        Assert.Contains("server: collection/thema {\"themaId\":1}", Lobby.Output.ToString());
+        Assert.Equal(120, PlayerManager.GetInst().GetRuby());                   // the theme's 50 rubies
         Assert.Equal("완료", Lobby.Text(thema1, "BG/ResiveButton/Label"));
         thema1.GetComponent<CollectionRewardContent>().OnClick_Recive();
         Assert.Equal("이미 받은 보상입니다", Lobby.OkText());

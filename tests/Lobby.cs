@@ -21,6 +21,7 @@ public static class Lobby
         ResourcesManager.GetInst().Destroy();
         MapManager.GetInst().Destroy();
         JsonObject save = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "save.json"))).AsObject();
+        save["player"]["lastLoginDay"] = Today;                     // today's login was made: no daily reward
         edit?.Invoke(save);
         string path = Path.Combine(Path.GetTempPath(), "lobby-test-" + Guid.NewGuid() + ".json");
         File.WriteAllText(path, save.ToJsonString());
@@ -33,6 +34,9 @@ public static class Lobby
         SceneManager.LoadScene("TitleScene");
         Engine.Run(2f);
     }
+
+    /// <summary>The day of the fixed server clock.</summary>
+    public const int Today = 1800000000 / 86400;
 
     /// <summary>The text of the label at path under t.</summary>
     public static string Text(Transform t, string path)

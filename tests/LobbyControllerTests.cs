@@ -9,7 +9,7 @@ public class LobbyControllerTests
     [Fact]
     public void BossBoxOpensTheRewardResultAndRandomBoxPlaysTheAd()
     {
-        Lobby.Start(save => save["player"]["getDailyReward"] = false);
+        Lobby.Start();
         LobbyScene_Controller lobby = Lobby.Controller;
         Assert.NotNull(lobby.m_pLobbyRandomAdBoxObj);
 
@@ -24,7 +24,7 @@ public class LobbyControllerTests
         Assert.True(lobby.m_pBoxRewardInfoPanel.transform.Find("CloseBtn").gameObject.activeSelf);
         Panel<LobbyScene_BoxRewardInfoPanel>(lobby.m_pBoxRewardInfoPanel).OkBtn();
         Engine.Run(0.2f);
-        Assert.Contains("server: ad/reward {\"state\":0} -> {\"rewards\":[],\"result\":0}", Lobby.Output.ToString());
+        Assert.Equal(RewardManager.Type.Item, RewardManager.GetInst().m_lParseRewardDataList[0].m_eType);   // an item drawn
         Assert.True(lobby.m_pLobbyRandomAdBoxObj == null);
         Assert.False(lobby.m_pBoxRewardInfoPanel.activeSelf);
         Assert.True(lobby.m_pRewardResultPanel.activeSelf);
@@ -60,7 +60,7 @@ public class LobbyControllerTests
     {
         Lobby.Start();
         UI_FeedbackPanel feedback = Lobby.Controller.m_pFeedBackPanel;
-        Lobby.Controller.m_pLobbyWebRequest.AdReward(AdManager.State.PrepareBuff, null);
+        Lobby.Controller.m_pLobbyWebRequest.SetNationCode(1);
         Assert.True(feedback.m_pLoadingPanel.activeSelf);
         Assert.Equal("불러오는 중", feedback.m_pLoadingPanel.transform.GetChild(0).GetComponent<UILabel>().text);
         Engine.Step();
@@ -80,28 +80,33 @@ public class LobbyControllerTests
         feedback.CloseStarerPackage();
         Assert.False(feedback.isStaterPackBuying);
 
+        // A made-up receipt is refused; a paid one grants the package once.
+        Lobby.Controller.m_pLobbyWebRequest.InAppPurchase("starter_package", "starter_package-1");
+        Engine.Step();
+        Assert.Equal("서버 오류 (3)", Lobby.OkText());
         Billing.Store.SetPaidForTest(true);
         try
         {
             feedback.StaterPackageOkBtn();
             Engine.Step();
+            Assert.True(Lobby.Controller.m_pRewardResultPanel.activeSelf);
+            Assert.Equal(6500, PlayerManager.GetInst().GetGold());
+            Assert.Equal(140, PlayerManager.GetInst().GetRuby());
+            Assert.Contains(InventoryManager.GetInst().m_lItemInventory, i => i.m_iId == 12);
+            feedback.StaterPackageOkBtn();
+            Engine.Step();
         }
         finally { Billing.Store.SetPaidForTest(false); }
-        Assert.Contains("server: purchase/inapp {\"productId\":\"starter_package\"", Lobby.Output.ToString());
-        Assert.True(Lobby.Controller.m_pRewardResultPanel.activeSelf);
+        Assert.Equal("서버 오류 (3)", Lobby.OkText());
+        Assert.Equal(6500, PlayerManager.GetInst().GetGold());
     }
 
     [Fact]
-    public void TheStepCheckOpensTodaysRewardElseTheAdBoxOnce()
+    public void WithoutADailyRewardTheStepCheckMakesTheAdBoxOnce()
     {
         Lobby.Start();
         LobbyScene_Controller lobby = Lobby.Controller;
-        Assert.True(lobby.m_pDailyRewardPanel.activeSelf);
-        Assert.True(lobby.m_pDailyRewardPanel.transform.GetChild(0).GetChild(2).Find("Checker").gameObject.activeSelf);
-        Assert.False(PlayerManager.GetInst().m_isGetDailyReward);
-        Assert.Null((object)lobby.m_pLobbyRandomAdBoxObj);
-
-        lobby.LobbySceneStepCheck();
+        Assert.False(lobby.m_pDailyRewardPanel.activeSelf);
         GameObject box = lobby.m_pLobbyRandomAdBoxObj;
         Assert.NotNull(box);
         lobby.LobbySceneStepCheck();

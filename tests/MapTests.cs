@@ -86,9 +86,15 @@ public class MapTests
 
         rows.GetChild(1).GetComponent<LobbyScene_ChallengeRewardContent>().GetReward();
         Engine.Step();
-        Assert.Contains("server: challenge/reward {\"themaId\":1,\"rewardId\":2}", Lobby.Output.ToString());
         Assert.Equal("challenge_btn_blue", rows.GetChild(1).Find("GetBtn").GetComponent<UIButton>().normalSprite);
-        Assert.Equal(2, Lobby.Server.Save["themas"][0]["challengeRewardGet"].AsArray().Count);
+        Assert.Equal(60, PlayerManager.GetInst().GetRuby());                    // its 20 rubies
+
+        // A second claim of the same reward is refused.
+        MapManager.GetInst().GetMapThemaData(1).m_lChallengeRewardData[1].m_isGet = false;
+        rows.GetChild(1).GetComponent<LobbyScene_ChallengeRewardContent>().GetReward();
+        Engine.Step();
+        Assert.Equal("서버 오류 (3)", Lobby.OkText());
+        Assert.Equal(60, PlayerManager.GetInst().GetRuby());
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Missions, guide missions and daily rewards.</summary>
@@ -78,8 +79,8 @@ public class MissionTests
         Transform grid = OpenMissions();
         grid.GetChild(0).GetComponent<LobbyScene_MissionContent>().OnClickComplete();
         Engine.Step();
-        Assert.Contains("server: mission/complete {\"completeIds\":[1],\"openIds\":[", Lobby.Output.ToString());
         Assert.DoesNotContain(1, Held());
+        Assert.Equal(1600, PlayerManager.GetInst().GetGold());                  // its 100 gold
         Assert.Equal(5, PlayerManager.GetInst().m_iMissionClearCnt);
 
         Lobby.Start();
@@ -170,8 +171,8 @@ public class MissionTests
 
         rows[1].GetReward();
         Engine.Step();
-        Assert.Contains("server: guide/reward {\"stepId\":2}", Lobby.Output.ToString());
         Assert.Equal(3, PlayerManager.GetInst().m_iGuideStep);
+        Assert.Equal(50, PlayerManager.GetInst().GetRuby());                    // step 2's 10 rubies
         Assert.False(rows[2].transform.Find("LockBack").gameObject.activeSelf);
         Assert.False(rows[2].transform.Find("RewardBtn").gameObject.activeSelf);        // not cleared yet
         rows[2].GetReward();
@@ -188,14 +189,16 @@ public class MissionTests
     }
 
     [Fact]
-    public void DailyRewardsMarkPastDaysAndAnimateTodaysOnce()
+    public void TheFirstLoginOfADayGrantsTheNextDailyRewardAndAnimatesItOnce()
     {
-        Lobby.Start();
+        Lobby.Start(save => save["player"]["lastLoginDay"] = Lobby.Today - 1);
+        Assert.True(Lobby.Controller.m_pDailyRewardPanel.activeSelf);
+        Assert.Equal(2500, PlayerManager.GetInst().GetGold());                  // day 4: 1000 gold
         Transform grid = Lobby.Controller.m_pDailyRewardPanel.GetComponent<LobbyScene_DailyRewardPanel>().m_pDailyRewardGrid.transform;
         Assert.Equal(7, grid.childCount);
         Assert.True(grid.GetChild(1).Find("Checker").gameObject.activeSelf);
-        Assert.False(grid.GetChild(3).Find("Checker").gameObject.activeSelf);
-        Transform today = grid.GetChild(2).Find("Checker");
+        Assert.False(grid.GetChild(4).Find("Checker").gameObject.activeSelf);
+        Transform today = grid.GetChild(3).Find("Checker");
         PlayerManager.GetInst().m_isGetDailyReward = true;
         Lobby.Controller.m_pDailyRewardPanel.GetComponent<LobbyScene_DailyRewardPanel>().OpenPanel(false);
         Assert.Equal(2f, today.localScale.x);
@@ -210,5 +213,15 @@ public class MissionTests
         Assert.Equal(1f, today.localScale.x, 3);                                        // no second animation
         Lobby.Controller.m_pDailyRewardPanel.GetComponent<LobbyScene_DailyRewardPanel>().ClosePanel();
         Assert.True(Lobby.Controller.m_pSettingPanel.activeSelf);
+
+        // The second login of the day grants nothing; the first of the next day grants day 5.
+        SceneManager.LoadScene("TitleScene");
+        Engine.Run(2f);
+        Assert.False(Lobby.Controller.m_pDailyRewardPanel.activeSelf);
+        Lobby.Server.Clock = () => 1800000000 + 60 * 60 * 24;
+        SceneManager.LoadScene("TitleScene");
+        Engine.Run(2f);
+        Assert.True(Lobby.Controller.m_pDailyRewardPanel.activeSelf);
+        Assert.Equal(5, PlayerManager.GetInst().m_iLastDailyRewardDay);
     }
 }

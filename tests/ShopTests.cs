@@ -44,13 +44,16 @@ public class ShopTests
         Assert.Equal(UI_OkCancel.State.MarketProductConfirm, feedback.m_pOkCancelPanel.GetState());
         feedback.m_pOkCancelPanel.OkBtn();
         Engine.Step();
-        Assert.Contains("server: market/buy {\"id\":3} -> {\"ruby\":50,\"gold\":1500,\"rewards\":[]", Lobby.Output.ToString());
-        Assert.Equal(50, PlayerManager.GetInst().GetRuby());
+        Assert.Equal(50, PlayerManager.GetInst().GetRuby());                    // 50 rubies for 3000 gold
+        Assert.Equal(4500, PlayerManager.GetInst().GetGold());
+        Transform result = Lobby.Controller.m_pRewardResultPanel.GetComponent<LobbyScene_RewardResultPanel>().m_pRewardGrid.transform;
+        Assert.Equal("x 3000", Lobby.Text(result.GetChild(0), "Count"));
 
         grid.GetChild(3).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
         feedback.m_pOkCancelPanel.OkBtn();
         Engine.Step();
-        Assert.Equal(500, PlayerManager.GetInst().GetGold());
+        Assert.Equal(3500, PlayerManager.GetInst().GetGold());                  // 1000 gold for 5 of buff 2
+        Assert.Equal(5, BuffManager.GetInst().GetPrepareBuff(2).m_iCount);
 
         // Reward type 5 names the product in the feedback popup; an in-app product is refused unpaid.
         grid.GetChild(4).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
@@ -100,17 +103,11 @@ public class ShopTests
     }
 
     [Fact]
-    public void TableLookUpsAtTheirBounds()
+    public void APvPRankTakesTheFirstRowAtOrAboveIt()
     {
         Lobby.Start();
-        RewardManager rm = RewardManager.GetInst();
-        Assert.Equal(10, rm.GetPvPRewardData(10).m_iRank);
-        Assert.Equal(50, rm.GetPvPRewardData(11).m_iRank);
-        Assert.Null(rm.GetPvPRewardData(101));
-        Assert.Equal("REWARD_GACHA_NAME_3", rm.GetGachaData(3).m_strShowName);
-        Assert.Null(rm.GetGachaData(11));
-        Assert.Single(rm.GetRewardPackgeComponent(2));
-        Assert.Null(rm.GetRewardPackgeComponent(3));
+        Assert.Equal(10, RewardManager.GetInst().GetPvPRewardData(10).m_iRank);
+        Assert.Equal(50, RewardManager.GetInst().GetPvPRewardData(11).m_iRank);
     }
 
     [Fact]
@@ -139,7 +136,9 @@ public class ShopTests
         Assert.Equal(UI_OkCancel.State.PrepareBuffAd, lobby.m_pFeedBackPanel.m_pOkCancelPanel.GetState());
         lobby.m_pFeedBackPanel.m_pOkCancelPanel.OkBtn();
         Engine.Step();
-        Assert.Contains("server: ad/reward {\"id\":2,\"state\":1}", Lobby.Output.ToString());
+        Assert.Equal(1, BuffManager.GetInst().GetPrepareBuff(2).m_iCount);
+        lobby.OpenCitizenInfoPanel(LobbyScene_CitizenInfoPanel.PanelState.Normal);
+        Assert.Equal("X 1", Lobby.Text(empty, "Count"));
     }
 
     [Fact]

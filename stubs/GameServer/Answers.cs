@@ -26,8 +26,8 @@ public partial class GameServer
             bool isMatch = account != null && (string)account["id"] != "" && (string)account["id"] == (string)args["id"] && (string)account["password"] == (string)args["password"];
             return isMatch ? Login() : new JsonObject { ["result"] = 4 };
         };
-        // A collection event claim: the needed items leave the save and the event's count goes up
-        // (a repeating event counts within its current cycle).
+        // A collection event claim: the needed items leave the save, the event's count goes up
+        // (a repeating event counts within its current cycle) and its reward is granted.
         m_dHandlers["event/collect"] = args =>
         {
             int srl = (int)args["eventSrl"];
@@ -44,26 +44,37 @@ public partial class GameServer
                 item["cnt"] = (int)item["cnt"] - (int)need["cnt"];
                 if ((int)item["cnt"] <= 0) Save["items"].AsArray().Remove(item);
             }
-            return new JsonObject { ["srl"] = srl, ["count"] = count["eventCounter"].DeepClone(), ["cycle"] = cycle, ["rewards"] = new JsonArray() };
+            JsonNode reward = ev["eventReward"];
+            JsonObject answer = Rewarded(Grant((int)reward["type"], (int)reward["refId"], (int)reward["ref"]));
+            answer["srl"] = srl;
+            answer["count"] = count["eventCounter"].DeepClone();
+            answer["cycle"] = cycle;
+            return answer;
         };
         // Collection claims: a character's reward marks it in the theme's record, the theme's
-        // reward marks the record complete.
+        // reward marks the record complete; each grants its reward of the CollectionThema table.
         m_dHandlers["collection/character"] = args =>
         {
             JsonObject record = Collection((int)args["themaId"]);
             int characterId = (int)args["characterId"];
             if (!record["characterReward"].AsArray().Any(id => (int)id == characterId))
                 record["characterReward"].AsArray().Add(characterId);
-            return new JsonObject { ["collection"] = record.DeepClone(), ["rewards"] = new JsonArray() };
+            JsonNode row = Table("CollectionThema").First(r => (int)r["id"] == (int)record["id"])["list_Character"].AsArray().First(r => (int)r["characterId"] == characterId);
+            JsonObject answer = Rewarded(Grant((int)row["reward_Type"], (int)row["reward_RefId"], (int)row["reward_Ref"]));
+            answer["collection"] = record.DeepClone();
+            return answer;
         };
         m_dHandlers["collection/thema"] = args =>
         {
             JsonObject record = Collection((int)args["themaId"]);
             record["rewardComplete"] = 1;
-            return new JsonObject { ["collection"] = record.DeepClone(), ["rewards"] = new JsonArray() };
+            JsonNode row = Table("CollectionThema").First(r => (int)r["id"] == (int)record["id"]);
+            JsonObject answer = Rewarded(Grant((int)row["reward_Type"], (int)row["reward_RefId"], (int)row["reward_Ref"]));
+            answer["collection"] = record.DeepClone();
+            return answer;
         };
-        // A ruby or gold purchase: its price (from the game's sale table) leaves the save; with too
-        // little the purchase is refused.
+        // A ruby or gold purchase: its price (from the game's sale table) leaves the save and the
+        // sale's package rows are granted; with too little the purchase is refused.
         m_dHandlers["market/buy"] = args =>
         {
             JsonNode sale = Table("MarketSale").First(row => (int)row["m_iId"] == (int)args["id"]);
@@ -71,7 +82,7 @@ public partial class GameServer
             int left = (int)Save["player"][currency] - int.Parse((string)sale["m_strPrice"]);
             if (left < 0) return new JsonObject { ["result"] = 2 };
             Save["player"][currency] = left;
-            return new JsonObject { ["ruby"] = Save["player"]["ruby"].DeepClone(), ["gold"] = Save["player"]["gold"].DeepClone(), ["rewards"] = new JsonArray() };
+            return Rewarded(Package((int)sale["m_iId"]));
         };
         // Each citizen goes onto its thema's auto explore (a new one starts at state 1); every
         // thema's citizen and state come back.
@@ -102,11 +113,13 @@ public partial class GameServer
             Save["player"]["banishPoint"] = Math.Min(points, Const("MAX_BANISH_POINT"));
             return new JsonObject { ["banishPoint"] = Save["player"]["banishPoint"].DeepClone() };
         };
-        // A banish point draw spends GACHA_BANISH_POINT points.
+        // A banish point draw spends GACHA_BANISH_POINT points for one item drawn.
         m_dHandlers["banish/gacha"] = args =>
         {
             Save["player"]["banishPoint"] = (int)Save["player"]["banishPoint"] - Const("GACHA_BANISH_POINT");
-            return new JsonObject { ["banishPoint"] = Save["player"]["banishPoint"].DeepClone(), ["rewards"] = new JsonArray() };
+            JsonObject answer = Rewarded(Draw());
+            answer["banishPoint"] = Save["player"]["banishPoint"].DeepClone();
+            return answer;
         };
         // A paid look change (type 0 hair, 1 skin, 2 gender) at the Const table's price.
         m_dHandlers["character/customize"] = args =>
@@ -121,11 +134,17 @@ public partial class GameServer
             Save["player"]["ruby"] = ruby;
             return new JsonObject { ["character"] = character.DeepClone(), ["ruby"] = ruby };
         };
-        // A challenge reward taken: marked in its thema.
+        // A challenge reward taken: marked in its thema and its row granted; refused below the
+        // row's stars or when taken before.
         m_dHandlers["challenge/reward"] = args =>
         {
-            Find(Save["themas"], "id", (int)args["themaId"])["challengeRewardGet"].AsArray().Add((int)args["rewardId"]);
-            return new JsonObject { ["rewards"] = new JsonArray() };
+            JsonObject thema = Find(Save["themas"], "id", (int)args["themaId"]);
+            JsonNode row = Table("ChallengeReward").First(r => (int)r["m_iId"] == (int)args["rewardId"]);
+            JsonArray got = thema["challengeRewardGet"].AsArray();
+            if ((int)thema["star"] < (int)row["m_iStar"] || got.Any(id => (int)id == (int)row["m_iId"]))
+                return new JsonObject { ["result"] = 3 };
+            got.Add((int)row["m_iId"]);
+            return Rewarded(Grant((int)row["m_iRewardType"], (int)row["m_iRewardRefId"], (int)row["m_iRewardRef"]));
         };
         // Mission progress: the counts are stored.
         m_dHandlers["mission/progress"] = args =>
@@ -149,21 +168,28 @@ public partial class GameServer
             mission["cnt"] = 0;
             return new JsonObject { ["ruby"] = player["ruby"].DeepClone(), ["lastFreeMissionChangeTs"] = player["lastFreeMissionChangeTs"].DeepClone() };
         };
-        // A completed mission makes way for the next one; the cleared count goes up.
+        // A completed mission makes way for the next one and grants its reward; the cleared count goes up.
         m_dHandlers["mission/complete"] = args =>
         {
+            JsonNode row = Table("Mission").First(r => (int)r["m_iId"] == (int)args["completeIds"][0]);
+            JsonObject answer = Rewarded(Grant((int)row["m_eRewardType"], (int)row["m_iRewardRefId"], (int)row["m_iRewardRef"]));
             JsonObject mission = Find(Save["missions"], "missionId", (int)args["completeIds"][0]);
             mission["missionId"] = (int)args["openIds"][0];
             mission["cnt"] = 0;
             Save["player"]["missionClearCnt"] = (int)Save["player"]["missionClearCnt"] + 1;
-            return new JsonObject { ["gold"] = Save["player"]["gold"].DeepClone(), ["missionClearCnt"] = Save["player"]["missionClearCnt"].DeepClone(), ["rewards"] = new JsonArray() };
+            answer["missionClearCnt"] = Save["player"]["missionClearCnt"].DeepClone();
+            return answer;
         };
-        // A guide mission's reward taken: the guide moves on to its next step, not cleared yet.
+        // A guide mission's reward (its GuideStep row) taken: the guide moves on to its next step,
+        // not cleared yet.
         m_dHandlers["guide/reward"] = args =>
         {
+            JsonNode row = Table("GuideStep").First(r => (int)r["m_iId"] == (int)args["stepId"]);
+            JsonObject answer = Rewarded(Grant((int)row["m_iRewardType"], 0, (int)row["m_iRewardValue"]));
             Save["player"]["guideStep"] = (int)args["stepId"] + 1;
             Save["player"]["guideClear"] = false;
-            return new JsonObject { ["guideStep"] = Save["player"]["guideStep"].DeepClone(), ["gold"] = Save["player"]["gold"].DeepClone(), ["ruby"] = Save["player"]["ruby"].DeepClone() };
+            answer["guideStep"] = Save["player"]["guideStep"].DeepClone();
+            return answer;
         };
         // RP back for every citizen not on an auto explore (its level's RP), for the gold asked.
         m_dHandlers["rp/cureall"] = args =>
@@ -176,12 +202,31 @@ public partial class GameServer
                     character["rp"] = (int)Level(character)["m_iRp"];
             return new JsonObject { ["gold"] = gold };
         };
-        // Rewards are the real server's to decide: the stand-in grants none.
-        m_dHandlers["purchase/inapp"] = args => new JsonObject { ["rewards"] = new JsonArray() };
-        // After a customize ad the random style is the real server's to draw: the character comes back unchanged.
-        m_dHandlers["ad/reward"] = args => args.ContainsKey("characterSrl")
-            ? new JsonObject { ["rewards"] = new JsonArray(), ["character"] = Find(Save["characters"], "srl", (int)args["characterSrl"]).DeepClone() }
-            : new JsonObject { ["rewards"] = new JsonArray() };
+        // An in-app purchase: only with a receipt that the store issued for a paid purchase; the
+        // sale of that in-app name grants its package rows, a one-purchase sale only once.
+        m_dHandlers["purchase/inapp"] = args =>
+        {
+            JsonNode sale = Table("MarketSale").First(row => (string)row["m_strInAppName"] == (string)args["productId"]);
+            JsonArray bought = Save["purchases"].AsArray();
+            if (!Billing.Store.Redeem((string)args["receipt"]) || ((int)sale["m_iProductType"] == 2 && bought.Any(id => (string)id == (string)args["productId"])))
+                return new JsonObject { ["result"] = 3 };
+            if ((int)sale["m_iProductType"] == 2)
+                bought.Add((string)args["productId"]);
+            return Rewarded(Package((int)sale["m_iId"]));
+        };
+        // An ad watched: state 0 (the lobby's ad box) draws an item, 1 gives one more of the named
+        // prepare buff, 2 gives the citizen a hair and a skin drawn from the Hair table.
+        m_dHandlers["ad/reward"] = args =>
+        {
+            int state = (int)args["state"];
+            if (state == 0) return Rewarded(Draw());
+            if (state == 1) return Rewarded(Grant(3, (int)args["id"], 1));
+            JsonObject character = Find(Save["characters"], "srl", (int)args["characterSrl"]);
+            JsonArray hairs = Table("Hair");
+            character["hairId"] = (int)hairs[s_pRandom.Next(hairs.Count)]["m_iId"];
+            character["skinColorId"] = (int)hairs[s_pRandom.Next(hairs.Count)]["m_iId"];
+            return new JsonObject { ["rewards"] = new JsonArray(), ["character"] = character.DeepClone() };
+        };
     }
 
     /// <summary>A game table, as the client ships it.</summary>
@@ -190,8 +235,61 @@ public partial class GameServer
         return JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(UnityEngine.Resources.Root, "Data", name + ".json"))).AsArray();
     }
 
+    static readonly Random s_pRandom = new Random();
+
+    /// <summary>Adds a reward (type, refId, count as in the client's tables) to the save: gold and
+    /// ruby to the player, a prepare buff (3) or an item (7) to its list; other types are only sent.</summary>
+    JsonObject Grant(int type, int refId, int count)
+    {
+        JsonObject player = Save["player"].AsObject();
+        if (type == 1 || type == 2)
+            player[type == 1 ? "gold" : "ruby"] = (int)player[type == 1 ? "gold" : "ruby"] + count;
+        else if (type == 3 || type == 7)
+        {
+            JsonNode list = Save[type == 3 ? "buffs" : "items"];
+            JsonObject entry = Find(list, "id", refId);
+            if (entry == null)
+                list.AsArray().Add(entry = new JsonObject { ["id"] = refId, ["cnt"] = 0 });
+            entry["cnt"] = (int)entry["cnt"] + count;
+        }
+        return new JsonObject { ["type"] = type, ["refId"] = refId, ["ref"] = count };
+    }
+
+    /// <summary>The rows of a sale's package (the PackageReward table), granted.</summary>
+    JsonObject[] Package(int saleId)
+    {
+        return Table("PackageReward").Where(row => (int)row["m_iPackageId"] == saleId)
+            .Select(row => Grant((int)row["m_eType"], (int)row["m_iRefId"], int.Parse((string)row["m_strRef"]))).ToArray();
+    }
+
+    /// <summary>A draw: one row of the Item table at random, granted.</summary>
+    JsonObject Draw()
+    {
+        JsonArray items = Table("Item");
+        return Grant(7, (int)items[s_pRandom.Next(items.Count)]["m_iId"], 1);
+    }
+
+    /// <summary>An answer with the rewards granted and the player's new gold and ruby.</summary>
+    JsonObject Rewarded(params JsonObject[] rewards)
+    {
+        return new JsonObject { ["rewards"] = new JsonArray(rewards), ["gold"] = Save["player"]["gold"].DeepClone(), ["ruby"] = Save["player"]["ruby"].DeepClone() };
+    }
+
+    /// <summary>The login: the first of a new day moves the daily reward on a day and grants that
+    /// day's row (getDailyReward is true on that login only).</summary>
     JsonObject Login()
     {
+        JsonObject player = Save["player"].AsObject();
+        int today = Clock() / (60 * 60 * 24);
+        player["getDailyReward"] = (int)player["lastLoginDay"] < today;
+        if ((bool)player["getDailyReward"])
+        {
+            JsonArray days = Table("DailyReward");
+            player["lastDailyRewardDay"] = (int)player["lastDailyRewardDay"] % days.Count + 1;
+            JsonNode row = days.First(r => (int)r["m_iDay"] == (int)player["lastDailyRewardDay"]);
+            Grant((int)row["m_eType"], (int)row["m_iRefId"], (int)row["m_iRef"]);
+        }
+        player["lastLoginDay"] = today;
         JsonObject answer = Save.DeepClone().AsObject();
         answer.Remove("account");
         answer["serverTime"] = Clock();
