@@ -15,6 +15,7 @@ public class LobbyScene_Controller : MonoBehaviour
     public UIAtlas m_pItemAtlas;
     public UIAtlas m_pInvenAtlas;
     public UILabel m_pGoldLabel;
+    public UILabel m_pRubyLabel;
 
     public GameObject m_pCitizenInfoPanel;
     public GameObject m_pCitizenListPanel;
@@ -28,6 +29,7 @@ public class LobbyScene_Controller : MonoBehaviour
     public GameObject m_pOccupationInfoPanel;
     public GameObject m_pGuideListPanel;
     public GameObject m_pGuidePanel;
+    public GameObject m_pProductItemResultPanel;
     public GameObject m_pSettingPanel;
     public GameObject m_pRoomPanel;
     public GameObject m_pRewardResultPanel;
@@ -52,12 +54,20 @@ public class LobbyScene_Controller : MonoBehaviour
     void Start()
     {
         SetActiveCollectionEventButton(CollectionEventManager.Instance.RemainEventCount());
+        m_pLobbyAlarm.CompleteMissionCheck();
         LobbySceneStepCheck();
     }
 
     void Update()
     {
         MissionManager.GetInst().Update(Time.deltaTime);
+    }
+
+    /// <summary>The gold and ruby labels follow the player's, after the frame's answers.</summary>
+    void LateUpdate()
+    {
+        m_pGoldLabel.text = PlayerManager.GetInst().GetGold().ToString();
+        m_pRubyLabel.text = PlayerManager.GetInst().GetRuby().ToString();
     }
 
     public void OpenOkPanel(string str)
@@ -175,6 +185,22 @@ public class LobbyScene_Controller : MonoBehaviour
         ClosePanel(m_pSettingPanel);
     }
 
+    /// <summary>One row per guide and one per guide mission step.</summary>
+    public void OpenGuideListPanel()
+    {
+        Transform guides = OpenPanel(m_pGuideListPanel).transform.Find("GuideGrid"), missions = m_pGuideListPanel.transform.Find("MissionGrid");
+        for (int i = guides.childCount - 1; i >= 0; i--)
+            DestroyImmediate(guides.GetChild(i).gameObject);
+        for (int i = missions.childCount - 1; i >= 0; i--)
+            DestroyImmediate(missions.GetChild(i).gameObject);
+        foreach (GuideManager.GuideData guide in GuideManager.GetInst().m_lGuideDataList)
+            NGUITools.AddChild(guides.gameObject, ResourcesManager.GetInst().GetUIResources("GuideListContent") as GameObject).GetComponent<LobbyScene_GuideListContent>().Init(guide);
+        foreach (GuideManager.GuideStepData step in GuideManager.GetInst().m_lGuideStepDataList)
+            NGUITools.AddChild(missions.gameObject, ResourcesManager.GetInst().GetUIResources("GuideMissionContent") as GameObject).GetComponent<LobbyScene_GuideMissionContent>().Init(step);
+        guides.GetComponent<UIGrid>().Reposition();
+        missions.GetComponent<UIGrid>().Reposition();
+    }
+
     public void OpenGuidePanel(GuideManager.GuideData guide, LobbyScene_GuidePanel.PanelState state)
     {
         OpenPanel(m_pGuidePanel).GetComponent<LobbyScene_GuidePanel>().OpenPanel(guide, state);
@@ -183,6 +209,11 @@ public class LobbyScene_Controller : MonoBehaviour
     public void OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState state, LobbyScene_RewardResultPanel.BoxType boxType)
     {
         OpenPanel(m_pRewardResultPanel).GetComponent<LobbyScene_RewardResultPanel>().OpenPanel(state, boxType);
+    }
+
+    public void OpenProductItemResultPanel(int itemId)
+    {
+        OpenPanel(m_pProductItemResultPanel).GetComponent<LobbyScene_ProductItemResultPanel>().OpenPanel(itemId);
     }
 
     public void OpenItemListPanel(bool isInit, LobbyScene_InventoryPanel.Type type, LobbyScene_InventoryPanel.PanelState state)

@@ -108,4 +108,17 @@ public class LobbyScene_MapSelectContent : MonoBehaviour
 
 		m_pChallengeStarGrid.Reposition();
 	}
+
+	/// <summary>The icon's click: selects its map; an unlocked one closes map select and lists the
+	/// citizens that can explore it.</summary>
+	public void OnClick()
+	{
+		MapManager.GetInst().SetNowSelectMap(m_iMapId);
+		if (MapManager.GetInst().GetNowSelectMap().m_isLock == false)
+		{
+			LobbyScene_Controller pLobbyScene = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
+			pLobbyScene.CloseMapSelectPanel();
+			pLobbyScene.OpenCitizenListPanel(LobbyScene_CitizenListPanel.PanelState.ExploreStart, true);
+		}
+	}
 }

@@ -193,12 +193,16 @@ public class LobbyWebRequest : MonoBehaviour
         return sceneController == null ? null : sceneController.GetComponent<LobbyScene_Controller>();
     }
 
-    /// <summary>A refusal (result not 0), logged by WebServer, is shown in the lobby's OK popup.</summary>
+    /// <summary>A refusal (result not 0), logged by WebServer, is shown in the lobby's or the title's OK popup.</summary>
     public void OnRefused(WebServer.RequestData request, int result)
     {
+        string text = LanguageManager.GetInst().GetText("SERVER_ERROR", result.ToString());
         LobbyScene_Controller pLobbyScene = GetLobbyScene();
+        TitleScene_Controller pTitleScene = GameObject.Find("SceneController").GetComponent<TitleScene_Controller>();
         if (pLobbyScene != null)
-            pLobbyScene.OpenOkPanel(LanguageManager.GetInst().GetText("SERVER_ERROR", result.ToString()));
+            pLobbyScene.OpenOkPanel(text);
+        else if (pTitleScene != null)
+            pTitleScene.m_pFeedBackPanel.OpenOkPanel(text, UI_Ok.State.Normal);
     }
 
     public void OnWebResponse(WebServer.RequestData request, JsonObjectCollection answer)
@@ -281,10 +285,7 @@ public class LobbyWebRequest : MonoBehaviour
                 PlayerManager.GetInst().m_iGuideStep = SubUtill.ParseInt(answer, "guideStep");
                 PlayerManager.GetInst().m_isGuideClear = false;
                 ParseTotals(answer);
-                // The guide list's mission rows stand in step order.
-                LobbyScene_GuideMissionContent[] rows = GetLobbyScene().m_pGuideListPanel.GetComponentsInChildren<LobbyScene_GuideMissionContent>(true);
-                for (int i = 0; i < rows.Length && i < GuideManager.GetInst().m_lGuideStepDataList.Count; i++)
-                    rows[i].Init(GuideManager.GetInst().m_lGuideStepDataList[i]);
+                GetLobbyScene().OpenGuideListPanel();
                 break;
             case "rp/cureall":
                 PlayerManager.GetInst().SetGold(SubUtill.ParseInt(answer, "gold"));
@@ -362,6 +363,8 @@ public class LobbyWebRequest : MonoBehaviour
         pm.m_iMissionClearCnt = SubUtill.ParseInt(player, "missionClearCnt");
         pm.m_skipAdCount = SubUtill.ParseInt(player, "skipAdCount");
         pm.m_iNationCode = SubUtill.ParseInt(player, "nationCode");
+        if (!(bool)player["tutorialClear"].GetValue())
+            TutorialManager.Instance.StartTutorial();
         InventoryManager.GetInst().m_iNowInventoryLevel = SubUtill.ParseInt(player, "inventoryLevel");
         MissionManager.GetInst().m_iLastFreeMissionChangeTs = SubUtill.ParseInt(player, "lastFreeMissionChangeTs");
         InvasionManager.GetInst().SetNowActiveOccupation(SubUtill.ParseInt(player, "occupation"));

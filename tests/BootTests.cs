@@ -41,5 +41,8 @@ public class BootTests
         Engine.Run(2f);
         Assert.Equal("TitleScene", SceneManager.GetActiveScene().name);
         Assert.Contains("user/login refused : result 3", Lobby.Output.ToString());
+        Transform ok = GameObject.Find("SceneController").GetComponent<TitleScene_Controller>().m_pFeedBackPanel.m_pOkPanel.transform;
+        Assert.True(ok.gameObject.activeInHierarchy);
+        Assert.Equal("서버 오류 (3)", Lobby.Text(ok, "Label"));
     }
 }

@@ -17,6 +17,15 @@ public class CitizenTests
         return names;
     }
 
+    /// <summary>Stage id's icon on the open map select panel, as the scene places it.</summary>
+    static LobbyScene_MapSelectContent Stage(int id)
+    {
+        LobbyScene_MapSelectContent stage = Engine.FindOrMake("SceneController/m_pMapSelectPanel/Map" + id).AddComponent<LobbyScene_MapSelectContent>();
+        stage.m_iMapId = id;
+        Lobby.Controller.OpenMapSelectPanel();
+        return stage;
+    }
+
     static LobbyScene_CitizenListPanel Open(LobbyScene_CitizenListPanel.PanelState state)
     {
         Lobby.Controller.OpenCitizenListPanel(state, true);
@@ -41,8 +50,10 @@ public class CitizenTests
         Assert.Equal(new[] { "Cleo", "Eli", "Ada" }, Names(list.m_pReuseGrid));
         Assert.True(list.transform.Find("SendPvP").gameObject.activeSelf);
 
-        MapManager.GetInst().SetNowSelectMap(3);                            // level 3 and up
-        Open(LobbyScene_CitizenListPanel.PanelState.ExploreStart);
+        // A click on stage 3's icon (level 3 and up) lists who can explore it.
+        Stage(3).OnClick();
+        Assert.False(Lobby.Controller.m_pMapSelectPanel.activeSelf);
+        Assert.True(list.gameObject.activeSelf);
         Assert.Equal(new[] { "Cleo", "Eli" }, Names(list.m_pReuseGrid));
         Assert.Equal("지역 3 (Lv.3)", Lobby.Text(list.transform, "SelectMap"));
         Assert.False(list.transform.Find("SendPvP").gameObject.activeSelf);
@@ -169,7 +180,9 @@ public class CitizenTests
         Assert.True(Lobby.Controller.m_pAutoExploreListPanel.activeSelf);
         Assert.False(panel.gameObject.activeSelf);
 
-        MapManager.GetInst().SetNowSelectMap(6);                              // level 5, jobs 1 and 4: none
+        Stage(6).OnClick();                                                   // locked: selected, map select stays
+        Assert.True(Lobby.Controller.m_pMapSelectPanel.activeSelf);
+        Lobby.Controller.CloseMapSelectPanel();                               // level 5, jobs 1 and 4: none
         Lobby.Controller.OpenAutoExploreCitizenListPanel(LobbyScene_AutoExploreCitizenListPanel.PanelState.ChallengeExplore, true);
         Assert.Empty(Names(panel.m_pReuseGrid));
         Assert.Equal("탐사할 시민이 없습니다", Lobby.Text(panel.transform, "Empty"));

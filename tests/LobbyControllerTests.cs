@@ -118,8 +118,7 @@ public class LobbyControllerTests
     {
         Lobby.Start();
         LobbyScene_Alarm alarm = Lobby.Controller.m_pLobbyAlarm;
-        alarm.CompleteMissionCheck();
-        Assert.False(alarm.m_pMissionAlarm.activeSelf);
+        Assert.False(alarm.m_pMissionAlarm.activeSelf);                         // checked on entering the lobby
         MissionManager.GetInst().SetActiveMissionData(MissionManager.MissionType.BestDistance, 300, 0, 1);
         alarm.CompleteMissionCheck();
         Assert.True(alarm.m_pMissionAlarm.activeSelf);

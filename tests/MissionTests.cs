@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -83,9 +84,8 @@ public class MissionTests
         Assert.Equal(1600, PlayerManager.GetInst().GetGold());                  // its 100 gold
         Assert.Equal(5, PlayerManager.GetInst().m_iMissionClearCnt);
 
-        Lobby.Start();
+        Lobby.Start(save => save["player"]["tutorialClear"] = false);
         grid = OpenMissions();
-        TutorialManager.Instance.StartTutorial();
         grid.GetChild(0).GetComponent<LobbyScene_MissionContent>().OnClickComplete();
         Assert.Equal(new[] { 901, 2, 4 }, Held());
         Assert.Equal(1600, PlayerManager.GetInst().GetGold());
@@ -156,12 +156,10 @@ public class MissionTests
     public void GuideMissionsShowEachStepsLookAndTakeTheReward()
     {
         Lobby.Start();
-        LobbyScene_GuideMissionContent[] rows = new LobbyScene_GuideMissionContent[3];
-        for (int i = 0; i < 3; i++)
-        {
-            rows[i] = Engine.FindOrMake("SceneController/m_pGuideListPanel/Missions/Step" + i).AddComponent<LobbyScene_GuideMissionContent>();
-            rows[i].Init(GuideManager.GetInst().m_lGuideStepDataList[i]);
-        }
+        Lobby.Controller.OpenGuideListPanel();
+        Transform grid = Lobby.Controller.m_pGuideListPanel.transform.Find("MissionGrid");
+        Assert.Equal(3, grid.childCount);
+        LobbyScene_GuideMissionContent[] rows = grid.GetComponentsInChildren<LobbyScene_GuideMissionContent>();
         Assert.Equal("완료", Lobby.Text(rows[0].transform, "LockBack/Label"));
         Assert.True(rows[1].transform.Find("RewardBtn").gameObject.activeSelf);          // current and cleared
         Assert.False(rows[1].transform.Find("LockBack").gameObject.activeSelf);
@@ -173,14 +171,16 @@ public class MissionTests
         Engine.Step();
         Assert.Equal(3, PlayerManager.GetInst().m_iGuideStep);
         Assert.Equal(50, PlayerManager.GetInst().GetRuby());                    // step 2's 10 rubies
+        Assert.Equal(3, grid.childCount);                                       // the list reopened, not added to
+        rows = grid.GetComponentsInChildren<LobbyScene_GuideMissionContent>();
+        Assert.Single(rows[2].transform.Cast<Transform>(), t => t.name == "Guide_3(Clone)");
         Assert.False(rows[2].transform.Find("LockBack").gameObject.activeSelf);
         Assert.False(rows[2].transform.Find("RewardBtn").gameObject.activeSelf);        // not cleared yet
         rows[2].GetReward();
         Engine.Step();
         Assert.DoesNotContain("stepId\":3", Lobby.Output.ToString());
 
-        LobbyScene_GuideListContent guide = Engine.FindOrMake("SceneController/m_pGuideListPanel/Guides/Guide1").AddComponent<LobbyScene_GuideListContent>();
-        guide.Init(GuideManager.GetInst().GetGuideData(2));
+        LobbyScene_GuideListContent guide = Lobby.Controller.m_pGuideListPanel.transform.Find("GuideGrid").GetChild(1).GetComponent<LobbyScene_GuideListContent>();
         Assert.Equal("가이드 2", Lobby.Text(guide.transform, "Label"));
         guide.OpenGuide();
         Assert.False(Lobby.Controller.m_pGuideListPanel.activeSelf);

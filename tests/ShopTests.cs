@@ -44,8 +44,8 @@ public class ShopTests
         Assert.Equal(UI_OkCancel.State.MarketProductConfirm, feedback.m_pOkCancelPanel.GetState());
         feedback.m_pOkCancelPanel.OkBtn();
         Engine.Step();
-        Assert.Equal(50, PlayerManager.GetInst().GetRuby());                    // 50 rubies for 3000 gold
-        Assert.Equal(4500, PlayerManager.GetInst().GetGold());
+        Assert.Equal("50", Lobby.Controller.m_pRubyLabel.text);                // 50 rubies for 3000 gold
+        Assert.Equal("4500", Lobby.Controller.m_pGoldLabel.text);
         Transform result = Lobby.Controller.m_pRewardResultPanel.GetComponent<LobbyScene_RewardResultPanel>().m_pRewardGrid.transform;
         Assert.Equal("x 3000", Lobby.Text(result.GetChild(0), "Count"));
 
@@ -145,8 +145,9 @@ public class ShopTests
     public void TheProducedItemShowsItsFrameSpriteStatsAndNewMarkOnce()
     {
         Lobby.Start();
-        LobbyScene_ProductItemResultPanel panel = Engine.FindOrMake("SceneController/ItemResult").AddComponent<LobbyScene_ProductItemResultPanel>();
-        panel.OpenPanel(12);
+        Lobby.Controller.OpenProductItemResultPanel(12);
+        LobbyScene_ProductItemResultPanel panel = Lobby.Controller.m_pProductItemResultPanel.GetComponent<LobbyScene_ProductItemResultPanel>();
+        Assert.True(panel.gameObject.activeSelf);
         Assert.Equal("lobby_content_profilebox_uniq", panel.transform.Find("ItemImg").GetComponent<UISprite>().spriteName);
         Assert.Equal("inven_armor", panel.transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName);
         Assert.Same(Lobby.Controller.m_pInvenAtlas, panel.transform.Find("ItemImg/Img").GetComponent<UISprite>().atlas);

@@ -181,9 +181,11 @@ public partial class GameServer
             return answer;
         };
         // A guide mission's reward (its GuideStep row) taken: the guide moves on to its next step,
-        // not cleared yet.
+        // not cleared yet; refused for a step other than the current cleared one.
         m_dHandlers["guide/reward"] = args =>
         {
+            if ((int)args["stepId"] != (int)Save["player"]["guideStep"] || !(bool)Save["player"]["guideClear"])
+                return new JsonObject { ["result"] = 3 };
             JsonNode row = Table("GuideStep").First(r => (int)r["m_iId"] == (int)args["stepId"]);
             JsonObject answer = Rewarded(Grant((int)row["m_iRewardType"], 0, (int)row["m_iRewardValue"]));
             Save["player"]["guideStep"] = (int)args["stepId"] + 1;

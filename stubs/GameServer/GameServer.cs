@@ -47,13 +47,16 @@ public partial class GameServer
     {
         JsonObject args = string.IsNullOrEmpty(body) ? new JsonObject() : JsonNode.Parse(body).AsObject();
         JsonObject answer;
-        if (m_dHandlers.TryGetValue(path, out Func<JsonObject, JsonObject> handler))
+        if (!m_dHandlers.TryGetValue(path, out Func<JsonObject, JsonObject> handler))
+            answer = new JsonObject { ["result"] = 404 };
+        else
         {
-            answer = handler(args);
+            // A save or a request the handler cannot read is the server's error (500), as a real server answers it.
+            try { answer = handler(args); }
+            catch (Exception) { answer = new JsonObject { ["result"] = 500 }; }
             if (!answer.ContainsKey("result")) answer["result"] = 0;
-            WriteSave();
+            if ((int)answer["result"] == 0) WriteSave();
         }
-        else answer = new JsonObject { ["result"] = 404 };
         string text = answer.ToJsonString();
         Console.WriteLine("server: " + path + " " + args.ToJsonString() + " -> " + text);
         return text;
