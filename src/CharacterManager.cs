@@ -321,6 +321,9 @@ public class CharacterManager
     /// <summary>Each equipped mask, suit and bot as the attachment of its slot, by its resource name.</summary>
     public void SetEquipItemCostume(Spine.Unity.SkeletonAnimation anim, CharacterBaseData info, List<ItemManager.Item> equipItems)
     {
+        anim.skeleton.SetAttachment("mask", null);
+        anim.skeleton.SetAttachment("suit", null);
+        anim.skeleton.SetAttachment("bot", null);
         for (int i = 0; i < equipItems.Count; i++)
         {
             ItemManager.ItemData item = ItemManager.GetInst().GetItemData(equipItems[i].m_iId);

@@ -37,10 +37,10 @@ public class CollectionEventContent : MonoBehaviour
         return item == null ? 0 : item.m_iCount;
     }
 
-    /// <summary>The inventory holds every needed item.</summary>
+    /// <summary>The count is below its maximum (0: none) and the inventory holds every needed item.</summary>
     public bool IsClaimable()
     {
-        return data.li_NeedItem.TrueForAll(r => GetHaveCount(r.id) >= r.count);
+        return (data.maxCount == 0 || data.currentCount < data.maxCount) && data.li_NeedItem.TrueForAll(r => GetHaveCount(r.id) >= r.count);
     }
 
     public void OnClick_Claim()

@@ -71,12 +71,12 @@ public class LanguageManager
 
     /// <summary>
     /// The text of key in the base language with {0}, {1} and {2} replaced by the values given. A
-    /// key the table lacks comes back as the key.
+    /// key the base language lacks comes in English; one that English lacks too comes back as the key.
     /// </summary>
     public string GetText(string key, params object[] values)
     {
         string text;
-        if (!m_dLanguageTables[m_strBaseLanguage].TryGetValue(key, out text))
+        if (!m_dLanguageTables[m_strBaseLanguage].TryGetValue(key, out text) && !m_dLanguageTables["English"].TryGetValue(key, out text))
             return key;
         for (int i = 0; i < values.Length && i < 3; i++)
             text = text.Replace("{" + i + "}", values[i] == null ? string.Empty : values[i].ToString());

@@ -9,7 +9,6 @@ public class LobbyScene_MapSelectPanel : MonoBehaviour
     /// <summary>The star a stage icon shows per two challenge records.</summary>
     public GameObject m_pChallengeStarContent;
     public GameObject m_pChallengeRewardPanel;
-    public UIGrid m_pChallengeRewardGrid;
 
     public void OpenPanel()
     {
@@ -27,15 +26,16 @@ public class LobbyScene_MapSelectPanel : MonoBehaviour
         MapManager.ThemaData thema = MapManager.GetInst().GetMapThemaData(themaId);
         m_pChallengeRewardPanel.SetActive(true);
         m_pChallengeRewardPanel.transform.Find("StarCount").GetComponent<UILabel>().text = thema.m_iNowStar.ToString();
+        UIGrid grid = m_pChallengeRewardPanel.transform.Find("Grid").GetComponent<UIGrid>();
 
-        for (int i = m_pChallengeRewardGrid.transform.childCount - 1; i >= 0; i--)
-            DestroyImmediate(m_pChallengeRewardGrid.transform.GetChild(i).gameObject);
+        for (int i = grid.transform.childCount - 1; i >= 0; i--)
+            DestroyImmediate(grid.transform.GetChild(i).gameObject);
         for (int i = 0; i < thema.m_lChallengeRewardData.Count; i++)
         {
-            GameObject row = NGUITools.AddChild(m_pChallengeRewardGrid.gameObject, ResourcesManager.GetInst().GetUIResources("ChallengeRewardContent") as GameObject);
+            GameObject row = NGUITools.AddChild(grid.gameObject, ResourcesManager.GetInst().GetUIResources("ChallengeRewardContent") as GameObject);
             row.GetComponent<LobbyScene_ChallengeRewardContent>().Init(thema.m_iNowStar, themaId, thema.m_lChallengeRewardData[i]);
         }
-        m_pChallengeRewardGrid.Reposition();
+        grid.Reposition();
     }
 
     public void CloseChallengeRewardPanel()

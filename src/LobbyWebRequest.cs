@@ -373,16 +373,14 @@ public class LobbyWebRequest : MonoBehaviour
         pm.m_lWaitCharacterList = ParseCharacters((JsonArrayCollection)answer["waitCharacters"]);
         pm.m_lExploreWaitList = ParseCharacters((JsonArrayCollection)answer["exploreWaitCharacters"]);
 
-        // Citizens per job, indexed by job id.
+        // Citizens per job, indexed by job id, for every job.
         pm.list_CureList.Clear();
+        for (int i = 0; i < CharacterData.eJob.COUNT; i++)
+            pm.list_CureList.Add(new PlayerManager.CureData());
         for (int i = 0; i < pm.m_lCharacterList.Count; i++)
         {
-            CharacterManager.CharacterBaseData data = pm.m_lCharacterList[i].m_pData;
-            if (data.m_iGrade != CharacterData.eGrade.CITIZEN)
-                continue;
-            while (pm.list_CureList.Count <= data.m_iJobId)
-                pm.list_CureList.Add(new PlayerManager.CureData());
-            pm.list_CureList[data.m_iJobId].count++;
+            if (pm.m_lCharacterList[i].m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
+                pm.list_CureList[pm.m_lCharacterList[i].m_pData.m_iJobId].count++;
         }
 
         MissionManager.GetInst().ParseMissionData((JsonArrayCollection)answer["missions"]);
@@ -407,14 +405,16 @@ public class LobbyWebRequest : MonoBehaviour
         CollectionEventManager.Instance.ParseEventCount_Json((JsonArrayCollection)answer["eventCounts"]);
         CollectionRewardManager.Instance.ParseEvent((JsonArrayCollection)answer["collections"]);
 
-        // What the player holds counts as collected: named citizens and items.
+        // What the player holds counts as collected, as when received: named citizens with their
+        // mask, suit and bot, and items.
         List<CharacterManager.CharacterOwn> all = new List<CharacterManager.CharacterOwn>(pm.m_lCharacterList);
         all.AddRange(pm.m_lWaitCharacterList);
         for (int i = 0; i < all.Count; i++)
         {
-            if (all[i].m_iNamedId != 0 && CharacterManager.GetInst().GetCitizenNamedData(all[i].m_iNamedId) != null)
-                CharacterManager.GetInst().GetCitizenNamedData(all[i].m_iNamedId).m_isCollect = true;
+            if (all[i].m_iNamedId != 0)
+                RewardManager.GetInst().list_Get.Add(new RewardManager.GetItemData() { m_eType = RewardManager.Type.Character, m_iRefId = all[i].m_iNamedId });
         }
+        RewardManager.GetInst().NewCollectionAdd();
         for (int i = 0; i < InventoryManager.GetInst().m_lItemInventory.Count; i++)
             RewardManager.GetInst().CheckCharacterItem(InventoryManager.GetInst().m_lItemInventory[i].m_iId);
 

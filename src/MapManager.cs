@@ -175,7 +175,7 @@ public class MapManager
             case UnlockType.QUEST_CLEAR:
                 return PlayerManager.GetInst().m_iMissionClearCnt >= data.m_iRef;
             case UnlockType.JOB_COUNT:
-                return data.m_iRefId < PlayerManager.GetInst().list_CureList.Count && PlayerManager.GetInst().list_CureList[data.m_iRefId].count >= data.m_iRef;
+                return PlayerManager.GetInst().list_CureList[data.m_iRefId].count >= data.m_iRef;
         }
         return false;
     }

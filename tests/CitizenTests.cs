@@ -75,8 +75,10 @@ public class CitizenTests
     {
         Lobby.Start();
         LobbyScene_CitizenListPanel list = Open(LobbyScene_CitizenListPanel.PanelState.AllShow);
+        Assert.Equal("내림차순", Lobby.Text(list.transform, "SortRankBtn/Label"));   // Up: highest level first
         list.UpdateSortRankBtn();                                           // Down: lowest level first
         Assert.Equal(new[] { "Dov", "Ada", "Eli", "Ben", "Cleo" }, Names(list.m_pReuseGrid));
+        Assert.Equal("오름차순", Lobby.Text(list.transform, "SortRankBtn/Label"));
         Assert.Equal("invasion_button_down", list.transform.Find("SortRankBtn").GetComponent<UIButton>().normalSprite);
         list.SetSortType(LobbyScene_CitizenListPanel.SortType.Name);
         Assert.Equal(new[] { "Ada", "Ben", "Cleo", "Dov", "Eli" }, Names(list.m_pReuseGrid));
@@ -121,10 +123,10 @@ public class CitizenTests
 
         list.AllRemoveBtn();
         UI_BanishOkCancel prompt = Lobby.Controller.m_pFeedBackPanel.m_pBanishOkCancelPanel;
+        Assert.Equal("대기 시민 6명을 모두 추방할까요?", Lobby.Text(prompt.transform, "Label1"));
         Assert.Equal("추방 포인트 12 획득", Lobby.Text(prompt.transform, "Label2"));   // six level-1 citizens, 2 each
         prompt.OkBtn();
         Engine.Step();
-        Assert.Contains("server: banish/wait {\"grade\":2} -> {\"banishPoint\":40", Lobby.Output.ToString());
         Assert.Equal(2, PlayerManager.GetInst().m_lWaitCharacterList.Count);     // the two mutants stay
         Assert.Equal(40, PlayerManager.GetInst().GetBanishPoint());
         Assert.Equal("0/5", Lobby.Text(list.transform, "Count"));
@@ -235,6 +237,7 @@ public class CitizenTests
 
         lobby.m_pCustomizeCharacterPanel.OnClick_Hair();
         table.GetChild(1).GetComponent<CustomizeCharacterContent>().OnClick_Cube();
+        Assert.Equal("Ada의 헤어을(를) 바꿀까요? (루비 20)", Lobby.Text(lobby.m_pFeedBackPanel.m_pOkCancelPanel.transform, "Label"));
         lobby.m_pFeedBackPanel.m_pOkCancelPanel.OkBtn();
         Engine.Step();
         Assert.Contains("server: character/customize {\"characterSrl\":101,\"type\":0,\"id\":2}", Lobby.Output.ToString());

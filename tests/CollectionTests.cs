@@ -71,6 +71,15 @@ public class CollectionTests
         OpenEvents().transform.Find("Scroll View/Table").GetChild(1).GetComponent<CollectionEventContent>().OnClick_Claim();
         Engine.Step();
         Assert.DoesNotContain("event/collect", Lobby.Output.ToString());
+
+        // A repeating event at its cap this cycle (2/2) cannot be claimed.
+        Lobby.Start(save => { save["events"][2]["eventCounter"] = 2; save["eventCounts"][1]["eventCycle"] = 165; });
+        row = OpenEvents().transform.Find("Scroll View/Table").GetChild(4);
+        Assert.Equal("2/2", Lobby.Text(row, "Label_Count"));
+        Assert.Equal("btn_collect_off", row.Find("Button_Claim").GetComponent<UIButton>().normalSprite);
+        row.GetComponent<CollectionEventContent>().OnClick_Claim();
+        Engine.Step();
+        Assert.DoesNotContain("event/collect", Lobby.Output.ToString());
     }
 
     [Fact]
@@ -126,6 +135,8 @@ public class CollectionTests
         Assert.Equal("gasmask", skeleton.Attachments["mask"]);
         Assert.Equal("armor", skeleton.Attachments["suit"]);
         Assert.Equal("drone", skeleton.Attachments["bot"]);
+        Lobby.Controller.characterExplainPanel.Show(1);                     // Mira has no bot
+        Assert.False(skeleton.Attachments.ContainsKey("bot"));
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -77,7 +78,7 @@ public class MapTests
         Lobby.Start(save => save["themas"][0]["star"] = 4);
         LobbyScene_MapSelectPanel panel = OpenMapSelect();
         panel.transform.Find("Thema1").GetComponent<LobbyScene_MapThemaContent>().ChallengeRewardBtn();
-        Transform rows = panel.m_pChallengeRewardGrid.transform;
+        Transform rows = panel.m_pChallengeRewardPanel.transform.Find("Grid");
         Assert.Equal("4", Lobby.Text(panel.m_pChallengeRewardPanel.transform, "StarCount"));
         Assert.Equal("challenge_btn_blue", rows.GetChild(0).Find("GetBtn").GetComponent<UIButton>().normalSprite);   // taken
         Assert.True(rows.GetChild(1).Find("GetBtn").GetComponent<BoxCollider>().enabled);                               // 4 of 4
@@ -100,7 +101,7 @@ public class MapTests
     [Fact]
     public void UnlockLinesCountEachTypeAgainstItsGoal()
     {
-        Lobby.Start();
+        Lobby.Start(save => { foreach (JsonNode c in save["characters"].AsArray()) c["jobId"] = 1; });
         LobbyScene_MapUnlockConditionContent line = Engine.FindOrMake("SceneController/Unlock").AddComponent<LobbyScene_MapUnlockConditionContent>();
         line.Init(1);                                   // 3 unlocked floors of 2
         Assert.Equal("전체 층 2개 해금 (3/2)", line.GetComponent<UILabel>().text);
@@ -110,9 +111,9 @@ public class MapTests
         line.Init(3);                                   // 4 missions of 5
         Assert.Equal("미션 5개 완료 (4/5)", line.GetComponent<UILabel>().text);
         Assert.False(line.transform.Find("Check").gameObject.activeSelf);
-        line.Init(4);                                   // 2 citizens of job 2
-        Assert.Equal("직업 2 시민 2명 (2/2)", line.GetComponent<UILabel>().text);
-        Assert.True(line.transform.Find("Check").gameObject.activeSelf);
+        line.Init(4);                                   // no citizen of job 2
+        Assert.Equal("직업 2 시민 2명 (0/2)", line.GetComponent<UILabel>().text);
+        Assert.False(line.transform.Find("Check").gameObject.activeSelf);
     }
 
     [Fact]
@@ -145,6 +146,8 @@ public class MapTests
         Assert.Equal("inven_pet_tank", Sprite(row.transform.Find("ItemImg/Img")));
         Assert.Equal(": 40\n: 0.8\n: 6.5", Lobby.Text(row.transform, "AbilityValue1"));     // three stats, then the rest
         Assert.Equal(": 유도/폭발/넉백", Lobby.Text(row.transform, "AbilityValue2"));
+        Assert.False(row.transform.Find("NewAlram").gameObject.activeSelf);           // the bot of Oona, held: collected
+        row.InitContent(22, 1);
         Assert.True(row.transform.Find("NewAlram").gameObject.activeSelf);            // never held: new
         row.InitContent(2, 1);
         Assert.Equal("lobby_content_box_small_rare", Sprite(row.transform));          // Unique

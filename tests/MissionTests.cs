@@ -198,6 +198,7 @@ public class MissionTests
         Assert.Equal(7, grid.childCount);
         Assert.True(grid.GetChild(1).Find("Checker").gameObject.activeSelf);
         Assert.False(grid.GetChild(4).Find("Checker").gameObject.activeSelf);
+        Assert.Equal("lobby_icon_randombox", grid.GetChild(2).Find("RewardImg/Img").GetComponent<UISprite>().spriteName);   // day 3's box
         Transform today = grid.GetChild(3).Find("Checker");
         PlayerManager.GetInst().m_isGetDailyReward = true;
         Lobby.Controller.m_pDailyRewardPanel.GetComponent<LobbyScene_DailyRewardPanel>().OpenPanel(false);

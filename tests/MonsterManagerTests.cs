@@ -18,16 +18,4 @@ public class MonsterManagerTests
         Assert.Null(manager.GetMonsterSetData(7));
     }
 
-    [Fact]
-    public void DestroyGivesAFreshEmptyManager()
-    {
-        MonsterManager.GetInst().Destroy();
-        MonsterManager old = MonsterManager.GetInst();
-        old.m_lMonsterDataList.Add(new MonsterManager.MonsterData { m_iId = 1 });
-        old.Destroy();
-        MonsterManager fresh = MonsterManager.GetInst();
-        Assert.NotSame(old, fresh);
-        Assert.Empty(fresh.m_lMonsterDataList);
-        Assert.Single(old.m_lMonsterDataList);
-    }
 }

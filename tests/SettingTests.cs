@@ -42,10 +42,8 @@ public class SettingTests
         Assert.Equal("", missing.text);
         Assert.Contains("없는 언어 파일 : NO_SUCH_KEY", Lobby.Output.ToString());
 
-        Engine.FindOrMake("SceneController/LanguagePanel").AddComponent<LobbyScene_LanguagePanel>().KoreanBtn();
-        Engine.Run(1f);
-        Lobby.Controller.OpenSettingPanel();
-        Assert.Equal("설정", KeyedLabel("SETTING").text);
+        LanguageManager.GetInst().SetBaseLanguage("German");                // no German texts: English ones
+        Assert.Equal("Settings", KeyedLabel("SETTING").text);
     }
 
     [Fact]

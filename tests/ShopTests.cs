@@ -152,9 +152,11 @@ public class ShopTests
         Assert.Equal("inven_armor", panel.transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName);
         Assert.Same(Lobby.Controller.m_pInvenAtlas, panel.transform.Find("ItemImg/Img").GetComponent<UISprite>().atlas);
         Assert.Equal(": 20\n: 10\n: 5\n: 2\n: 10\n", Lobby.Text(panel.transform, "AbilityValue"));
+        Assert.False(panel.transform.Find("NewAlram").gameObject.activeSelf);    // the suit of Oona, held: collected
+        panel.OpenPanel(22);
         Assert.True(panel.transform.Find("NewAlram").gameObject.activeSelf);
         panel.ClosePanel();
-        panel.OpenPanel(12);
+        panel.OpenPanel(22);
         Assert.False(panel.transform.Find("NewAlram").gameObject.activeSelf);
 
         panel.OpenPanel(1);

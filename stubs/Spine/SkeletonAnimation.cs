@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime's Spine.Unity.SkeletonAnimation: there is no renderer; the skeleton
-// keeps the skin and the slot attachments that the game sets.
+// keeps the skin and the slot attachments that the game sets (a null attachment empties its slot).
 using System.Collections.Generic;
 
 namespace Spine
@@ -16,7 +16,11 @@ namespace Spine
         public readonly Dictionary<string, string> Attachments = new Dictionary<string, string>();
 
         public void SetSkin(string skinName) { Skin = new Skin(skinName); }
-        public void SetAttachment(string slotName, string attachmentName) { Attachments[slotName] = attachmentName; }
+        public void SetAttachment(string slotName, string attachmentName)
+        {
+            if (attachmentName == null) Attachments.Remove(slotName);
+            else Attachments[slotName] = attachmentName;
+        }
     }
 }
 
