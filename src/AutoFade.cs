@@ -3,16 +3,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Scene change with a short fade: fades out, loads the scene, fades in, then goes away.
+/// Scene change with a short fade: waits out the fade, loads the scene, waits out the fade in, then goes away.
 /// </summary>
 public class AutoFade : MonoBehaviour
 {
     private const float FADE_TIME = 0.3f;
 
     private static AutoFade m_Instance = null;
-
-    /// <summary>The fade's cover, 0 clear to 1 black.</summary>
-    public float m_fAlpha = 0f;
 
     public static bool Fading
     {
@@ -31,18 +28,11 @@ public class AutoFade : MonoBehaviour
     IEnumerator Fade(string sceneName)
     {
         for (float t = 0f; t < FADE_TIME; t += Time.deltaTime)
-        {
-            m_fAlpha = t / FADE_TIME;
             yield return null;
-        }
-        m_fAlpha = 1f;
         SceneManager.LoadScene(sceneName);
         yield return null;
         for (float t = 0f; t < FADE_TIME; t += Time.deltaTime)
-        {
-            m_fAlpha = 1f - t / FADE_TIME;
             yield return null;
-        }
         m_Instance = null;
         Destroy(gameObject);
     }

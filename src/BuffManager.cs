@@ -41,11 +41,8 @@ public class BuffManager
         return m_lPrepareBuffList.Find(r => r.m_iId == id);
     }
 
-    /// <summary>Adds to the count of a known buff; an unknown id is ignored.</summary>
     public void AddPrepareBuff(int id, int count)
     {
-        PrepareBuff buff = GetPrepareBuff(id);
-        if (buff != null)
-            buff.m_iCount += count;
+        GetPrepareBuff(id).m_iCount += count;
     }
 }

@@ -197,7 +197,7 @@ public class CharacterManager
 
     CitizenLevelData GetLevelData(CharacterOwn own)
     {
-        return GetCitizenLevelData(GetCitizenLevelByExp(own.GetExp())) ?? new CitizenLevelData();
+        return GetCitizenLevelData(GetCitizenLevelByExp(own.GetExp()));
     }
 
     /// <summary>The level's HP plus the character's CON.</summary>
@@ -251,8 +251,7 @@ public class CharacterManager
         int rank = 0;
         if (GetNowHp(own) < GetMaxHp(own))
             rank += 1;
-        string sad = GlobalManager.GetInst().GetConstValue("SAD_HAPPINESS");
-        if (sad != null && GetNowHappinessRate(own) <= int.Parse(sad))
+        if (GetNowHappinessRate(own) <= int.Parse(GlobalManager.GetInst().GetConstValue("SAD_HAPPINESS")))
             rank += 2;
         return rank;
     }
@@ -313,9 +312,7 @@ public class CharacterManager
     /// <summary>The face with its expression ("happy", "sad", "angry").</summary>
     public void SetFaceCostume(Spine.Unity.SkeletonAnimation anim, CharacterBaseData info, string expression)
     {
-        FaceData face = GetFaceData(info.m_iFaceId);
-        if (face != null)
-            anim.skeleton.SetAttachment("face", face.m_strCitizenResName + "_" + expression);
+        anim.skeleton.SetAttachment("face", GetFaceData(info.m_iFaceId).m_strCitizenResName + "_" + expression);
     }
 
     /// <summary>Each equipped mask, suit and bot as the attachment of its slot, by its resource name.</summary>
@@ -327,8 +324,6 @@ public class CharacterManager
         for (int i = 0; i < equipItems.Count; i++)
         {
             ItemManager.ItemData item = ItemManager.GetInst().GetItemData(equipItems[i].m_iId);
-            if (item == null)
-                continue;
             if (item.m_iType == ItemManager.Type.Mask)
                 anim.skeleton.SetAttachment("mask", item.m_strResName);
             else if (item.m_iType == ItemManager.Type.Suit)

@@ -5,23 +5,19 @@ public class DefineManager
 {
     public static class CitizenRareType
     {
-        public const int Normal = 1;
         public const int Elite = 2;
         public const int Unique = 3;
     }
 
     public static class SexType
     {
-        public const int Man = 1;
         public const int Woman = 2;
     }
 
     public static class ItemType
     {
-        public const int Snack = 1;
         public const int Suit = 2;
         public const int Mask = 3;
-        public const int Pet = 4;
     }
 
     /// <summary>Where a character is drawn; the numbers are the character grades (1 mutation, 2 citizen).</summary>

@@ -51,22 +51,15 @@ public class LanguageManager
             for (int j = 0; j < LANGUAGES.Length; j++)
             {
                 JsonObject text = row[LANGUAGES[j]];
-                if (text != null && text.GetValue() != null && text.GetValue().ToString() != string.Empty)
+                if (text != null)
                     m_dLanguageTables[LANGUAGES[j]][key] = text.GetValue().ToString();
             }
         }
     }
 
-    /// <summary>An unknown name leaves the base language as it was.</summary>
     public void SetBaseLanguage(string language)
     {
-        if (m_dLanguageTables.ContainsKey(language))
-            m_strBaseLanguage = language;
-    }
-
-    public string GetBaseLanguage()
-    {
-        return m_strBaseLanguage;
+        m_strBaseLanguage = language;
     }
 
     /// <summary>
@@ -79,7 +72,7 @@ public class LanguageManager
         if (!m_dLanguageTables[m_strBaseLanguage].TryGetValue(key, out text) && !m_dLanguageTables["English"].TryGetValue(key, out text))
             return key;
         for (int i = 0; i < values.Length && i < 3; i++)
-            text = text.Replace("{" + i + "}", values[i] == null ? string.Empty : values[i].ToString());
+            text = text.Replace("{" + i + "}", values[i].ToString());
         return text;
     }
 }

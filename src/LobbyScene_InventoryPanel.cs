@@ -18,20 +18,13 @@ public class LobbyScene_InventoryPanel : MonoBehaviour
         OccupationList,
     }
 
-    private Type m_eType;
     private PanelState m_ePanelState;
 
     public void OpenPanel(bool isInit, Type type, PanelState state)
     {
-        m_eType = type;
         m_ePanelState = state;
         gameObject.SetActive(true);
         transform.Find("Tab").GetComponent<UILabel>().text = LanguageManager.GetInst().GetText(type == Type.Fuel ? "FUEL" : "ITEM");
-    }
-
-    public Type GetTabType()
-    {
-        return m_eType;
     }
 
     public void ClosePanel()

@@ -20,11 +20,8 @@ public class LobbyScene_RewardResultPanel : MonoBehaviour
 
     public UIGrid m_pRewardGrid;
 
-    private PanelState m_ePanelState;
-
     public void OpenPanel(PanelState state, BoxType boxType)
     {
-        m_ePanelState = state;
         gameObject.SetActive(true);
 
         for (int i = m_pRewardGrid.transform.childCount - 1; i >= 0; i--)
@@ -37,11 +34,6 @@ public class LobbyScene_RewardResultPanel : MonoBehaviour
             row.transform.Find("Count").GetComponent<UILabel>().text = reward.m_eType == RewardManager.Type.Character ? string.Empty : "x " + reward.m_strRef;
         }
         m_pRewardGrid.Reposition();
-    }
-
-    public PanelState GetPanelState()
-    {
-        return m_ePanelState;
     }
 
     public void ClosePanel()

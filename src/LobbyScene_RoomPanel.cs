@@ -14,17 +14,9 @@ public class LobbyScene_RoomPanel : MonoBehaviour
         Cure,
     }
 
-    private PanelState m_ePanelState;
-
     public void OpenPanel(PanelState state)
     {
-        m_ePanelState = state;
         gameObject.SetActive(true);
-    }
-
-    public PanelState GetPanelState()
-    {
-        return m_ePanelState;
     }
 
     public void ClosePanel()

@@ -98,9 +98,7 @@ public class LobbyWebRequest : MonoBehaviour
     static void UpdateCharacter(JsonObjectCollection data)
     {
         CharacterManager.CharacterOwn changed = CharacterManager.GetInst().CreateCharacterOwn(data);
-        CharacterManager.CharacterOwn own = PlayerManager.GetInst().m_lCharacterList.Find(r => r.m_iId == changed.m_iId);
-        if (own != null)
-            own.m_pData = changed.m_pData;
+        PlayerManager.GetInst().m_lCharacterList.Find(r => r.m_iId == changed.m_iId).m_pData = changed.m_pData;
     }
 
     public void ChallengeRewardGet(int themaId, int rewardId)
@@ -189,8 +187,7 @@ public class LobbyWebRequest : MonoBehaviour
 
     LobbyScene_Controller GetLobbyScene()
     {
-        GameObject sceneController = GameObject.Find("SceneController");
-        return sceneController == null ? null : sceneController.GetComponent<LobbyScene_Controller>();
+        return GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
     }
 
     /// <summary>A refusal (result not 0), logged by WebServer, is shown in the lobby's or the title's OK popup.</summary>
@@ -302,9 +299,6 @@ public class LobbyWebRequest : MonoBehaviour
                 else
                     GetLobbyScene().m_pOccupationSelectPanel.GetComponent<LobbyScene_OccupationPanel>().OpenPanel();
                 break;
-            case "user/nation":
-                PlayerManager.GetInst().m_iNationCode = SubUtill.ParseInt(answer, "nationCode");
-                break;
             case "account/regist":
                 GetLobbyScene().OpenOkPanel(LanguageManager.GetInst().GetText("MAPPING_REGIST_SUCCESS"));
                 break;
@@ -362,7 +356,6 @@ public class LobbyWebRequest : MonoBehaviour
         pm.m_iShelterUpgradeCnt = SubUtill.ParseInt(player, "shelterUpgradeCnt");
         pm.m_iMissionClearCnt = SubUtill.ParseInt(player, "missionClearCnt");
         pm.m_skipAdCount = SubUtill.ParseInt(player, "skipAdCount");
-        pm.m_iNationCode = SubUtill.ParseInt(player, "nationCode");
         if (!(bool)player["tutorialClear"].GetValue())
             TutorialManager.Instance.StartTutorial();
         InventoryManager.GetInst().m_iNowInventoryLevel = SubUtill.ParseInt(player, "inventoryLevel");
@@ -392,8 +385,6 @@ public class LobbyWebRequest : MonoBehaviour
         {
             JsonObjectCollection map = (JsonObjectCollection)maps[i];
             MapManager.MapData data = MapManager.GetInst().GetMapData(SubUtill.ParseInt(map, "id"));
-            if (data == null)
-                continue;
             data.m_isLock = (bool)map["lock"].GetValue();
             data.m_isClear = (bool)map["clear"].GetValue();
             data.m_iNowStar = SubUtill.ParseInt(map, "star");
@@ -421,9 +412,7 @@ public class LobbyWebRequest : MonoBehaviour
         JsonArrayCollection buffs = (JsonArrayCollection)answer["buffs"];
         for (int i = 0; i < buffs.Count; i++)
         {
-            BuffManager.PrepareBuff buff = BuffManager.GetInst().GetPrepareBuff(SubUtill.ParseInt((JsonObjectCollection)buffs[i], "id"));
-            if (buff != null)
-                buff.m_iCount = SubUtill.ParseInt((JsonObjectCollection)buffs[i], "cnt");
+            BuffManager.GetInst().GetPrepareBuff(SubUtill.ParseInt((JsonObjectCollection)buffs[i], "id")).m_iCount = SubUtill.ParseInt((JsonObjectCollection)buffs[i], "cnt");
         }
     }
 
@@ -434,8 +423,6 @@ public class LobbyWebRequest : MonoBehaviour
         {
             JsonObjectCollection thema = (JsonObjectCollection)themas[i];
             MapManager.ThemaData data = MapManager.GetInst().GetMapThemaData(SubUtill.ParseInt(thema, "id"));
-            if (data == null)
-                continue;
             data.m_isClear = (bool)thema["clear"].GetValue();
             data.m_iNowStar = SubUtill.ParseInt(thema, "star");
             data.m_iAECharacterSrl = SubUtill.ParseInt(thema, "aeCharacterSrl");

@@ -8,7 +8,6 @@ public class MissileManager
 {
     public static class MoveType
     {
-        public const int Straight = 1;
         public const int Pass = 2;
         public const int GuidedAttack = 3;
     }

@@ -27,7 +27,6 @@ public class PlayerManager
     public int m_iShelterUpgradeCnt = 0;
     public int m_iMissionClearCnt = 0;
     public int m_skipAdCount = 0;
-    public int m_iNationCode = 0;
     /// <summary>Set once the lobby's random event was checked, so it runs once per lobby load.</summary>
     public bool m_isLobbySceneRandomEventCheck = false;
 

@@ -16,8 +16,7 @@ public static class PublicFunction
     /// <summary>An item not collected yet is new.</summary>
     public static bool isNewCollectItem(int itemId)
     {
-        ItemManager.ItemData item = ItemManager.GetInst().GetItemData(itemId);
-        return item != null && item.m_isCollect == false;
+        return ItemManager.GetInst().GetItemData(itemId).m_isCollect == false;
     }
 
     /// <summary>The icon sprite of a reward (RewardManager.Type) and its ref id.</summary>
@@ -29,14 +28,11 @@ public static class PublicFunction
             case RewardManager.Type.Ruby: return "lobby_icon_ruby";
             case RewardManager.Type.Fuel: return "lobby_icon_fuel";
             case RewardManager.Type.PrepareBuff:
-                BuffManager.PrepareBuff buff = BuffManager.GetInst().GetPrepareBuff(refId);
-                return buff == null ? string.Empty : buff.m_strResName;
+                return BuffManager.GetInst().GetPrepareBuff(refId).m_strResName;
             case RewardManager.Type.Gacha: return "gacha_box_" + refId;
             case RewardManager.Type.Character: return "thumbnail_named_" + refId;
             case RewardManager.Type.Item:
                 ItemManager.ItemData item = ItemManager.GetInst().GetItemData(refId);
-                if (item == null)
-                    return string.Empty;
                 if (item.m_iType == ItemManager.Type.Snack || item.m_iType == ItemManager.Type.Medicine)
                     return "item_" + item.m_strResName;
                 if (item.m_iType == ItemManager.Type.Mask)
@@ -59,14 +55,11 @@ public static class PublicFunction
         if ((RewardManager.Type)rewardType == RewardManager.Type.Item)
         {
             ItemManager.ItemData item = ItemManager.GetInst().GetItemData(refId);
-            if (item != null)
-            {
-                if (item.m_iGrade == ItemManager.Grade.Rare)
-                    background.spriteName = "lobby_content_profilebox_rare";
-                else if (item.m_iGrade == ItemManager.Grade.Uniq)
-                    background.spriteName = "lobby_content_profilebox_uniq";
-                icon.atlas = item.m_iType == ItemManager.Type.Snack || item.m_iType == ItemManager.Type.Medicine ? itemAtlas : invenAtlas;
-            }
+            if (item.m_iGrade == ItemManager.Grade.Rare)
+                background.spriteName = "lobby_content_profilebox_rare";
+            else if (item.m_iGrade == ItemManager.Grade.Uniq)
+                background.spriteName = "lobby_content_profilebox_uniq";
+            icon.atlas = item.m_iType == ItemManager.Type.Snack || item.m_iType == ItemManager.Type.Medicine ? itemAtlas : invenAtlas;
         }
         icon.spriteName = GetIconName(rewardType, refId);
         countLabel.text = "x " + count;

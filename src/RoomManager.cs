@@ -76,8 +76,7 @@ public class RoomManager
 
     public int GetRoomMaxLevel(int roomId)
     {
-        RoomData room = GetRoomData(roomId);
-        return room == null ? 0 : room.m_aProduction.Length;
+        return GetRoomData(roomId).m_aProduction.Length;
     }
 
     /// <summary>The floor the citizen is placed on, or null.</summary>
@@ -98,10 +97,8 @@ public class RoomManager
         int total = 0;
         for (int i = 0; i < m_lRoomFloorData.Count; i++)
         {
-            RoomData room = GetRoomData(m_lRoomFloorData[i].m_iShelterRoomId);
-            int level = m_lRoomFloorData[i].m_iLevel;
-            if (m_lRoomFloorData[i].m_isLock == false && room != null && level >= 1 && level <= room.m_aProduction.Length)
-                total += room.m_aProduction[level - 1];
+            if (m_lRoomFloorData[i].m_isLock == false)
+                total += GetRoomData(m_lRoomFloorData[i].m_iShelterRoomId).m_aProduction[m_lRoomFloorData[i].m_iLevel - 1];
         }
         return total;
     }

@@ -86,8 +86,7 @@ public static class SubUtill
         foreach (JsonObject value in row)
         {
             FieldInfo field = type.GetField(value.Name);
-            if (field != null)
-                field.SetValue(result, ToFieldValue(value, field.FieldType));
+            field.SetValue(result, ToFieldValue(value, field.FieldType));
         }
         return result;
     }
@@ -122,7 +121,7 @@ public static class SubUtill
             return list;
         }
         if (type == typeof(string))
-            return value.GetValue() == null ? null : value.GetValue().ToString();
+            return value.GetValue().ToString();
         if (type.IsEnum)
             return Enum.ToObject(type, (int)(double)value.GetValue());
         return Convert.ChangeType(value.GetValue(), type, System.Globalization.CultureInfo.InvariantCulture);

@@ -30,11 +30,6 @@ public class UI_OkCancel : MonoBehaviour
         this.transform.Find("Img").gameObject.SetActive(isImg);
     }
 
-    public State GetState()
-    {
-        return m_pState;
-    }
-
     public void OkBtn()
     {
         // Closes before acting, so an action may open another popup.

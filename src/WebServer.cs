@@ -57,9 +57,8 @@ public class WebServer : MonoBehaviour
 
     IEnumerator WebRequest(RequestData data, bool isLoading)
     {
-        GameObject sceneController = GameObject.Find("SceneController");
-        UI_FeedbackPanel feedBackPanel = sceneController == null ? null : sceneController.GetComponentInChildren<UI_FeedbackPanel>(true);
-        if (isLoading && feedBackPanel != null)
+        UI_FeedbackPanel feedBackPanel = GameObject.Find("SceneController").GetComponentInChildren<UI_FeedbackPanel>(true);
+        if (isLoading)
             feedBackPanel.OpenLoadingPanel(LanguageManager.GetInst().GetText("LOADING"));
 
         string url = GlobalManager.GetInst().GetConstValue("SERVER_ADDRESS") + "/" + data.m_strPath;
@@ -70,7 +69,7 @@ public class WebServer : MonoBehaviour
 
         yield return request.SendWebRequest();
 
-        if (isLoading && feedBackPanel != null)
+        if (isLoading)
             feedBackPanel.CloseLoadingPanel();
 
         if (request.isNetworkError || request.isHttpError)
@@ -82,17 +81,13 @@ public class WebServer : MonoBehaviour
         JsonObjectCollection answer = (JsonObjectCollection)new JsonTextParser().Parse(request.downloadHandler.text);
         int result = int.Parse(answer["result"].GetValue().ToString());
 
-        sceneController = GameObject.Find("SceneController");
-        LobbyWebRequest handler = sceneController == null ? null : sceneController.GetComponentInChildren<LobbyWebRequest>();
+        LobbyWebRequest handler = GameObject.Find("SceneController").GetComponentInChildren<LobbyWebRequest>();
         if (result != 0)
         {
             Debug.LogError("WebServer " + data.m_strPath + " refused : result " + result);
-            if (handler != null)
-                handler.OnRefused(data, result);
+            handler.OnRefused(data, result);
         }
-        else if (handler != null)
-        {
+        else
             handler.OnWebResponse(data, answer);
-        }
     }
 }

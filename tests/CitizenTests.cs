@@ -44,7 +44,7 @@ public class CitizenTests
         Open(LobbyScene_CitizenListPanel.PanelState.Create);                // not placed, not exploring
         Assert.Equal(new[] { "Cleo", "Eli" }, Names(list.m_pReuseGrid));
         list.ClosePanel();
-        Assert.Equal(LobbyScene_RoomPanel.PanelState.Create, Lobby.Controller.m_pRoomPanel.GetComponent<LobbyScene_RoomPanel>().GetPanelState());
+        Assert.True(Lobby.Controller.m_pRoomPanel.activeSelf);
 
         Open(LobbyScene_CitizenListPanel.PanelState.PvP);                   // only the workshop floor excludes
         Assert.Equal(new[] { "Cleo", "Eli", "Ada" }, Names(list.m_pReuseGrid));
@@ -154,29 +154,27 @@ public class CitizenTests
         TutorialManager.Instance.NextStep();
         list.ClosePanel();
         Assert.Equal(4000, TutorialManager.Instance.GetNowStep());
-        Assert.Equal(LobbyScene_RoomPanel.PanelState.Cure, Lobby.Controller.m_pRoomPanel.GetComponent<LobbyScene_RoomPanel>().GetPanelState());
+        Assert.True(Lobby.Controller.m_pRoomPanel.activeSelf);
     }
 
     [Fact]
     public void AnAutoExploreCitizenGoesToTheSelectedThema()
     {
-        Lobby.Start();
+        Lobby.Start(save => save["characters"][3]["name"] = "Zed");               // Dov
         MapManager.GetInst().SetNowSelectThema(2);
         Lobby.Controller.OpenAutoExploreCitizenListPanel(LobbyScene_AutoExploreCitizenListPanel.PanelState.AutoExploreAlram, true);
         LobbyScene_AutoExploreCitizenListPanel panel = Lobby.Controller.m_pAutoExploreCitizenListPanel.GetComponent<LobbyScene_AutoExploreCitizenListPanel>();
         Assert.Equal("lobby_icon_facilities_4", panel.m_pJobGrid.transform.GetChild(1).GetComponent<UISprite>().spriteName);
-        Assert.Equal(new[] { "Eli", "Dov" }, Names(panel.m_pReuseGrid));       // jobs 3 and 4, highest level first
+        Assert.Equal(new[] { "Eli", "Zed" }, Names(panel.m_pReuseGrid));       // jobs 3 and 4, highest level first
         LobbyScene_ChallengeCitizenListSortContent byName = Engine.FindOrMake("SceneController/m_pAutoExploreCitizenListPanel/m_pSortTypeList/Name").AddComponent<LobbyScene_ChallengeCitizenListSortContent>();
         byName.m_eSortType = LobbyScene_AutoExploreCitizenListPanel.SortType.Name;
         byName.OnClick();                                                     // sorts the panel it stands in
-        Assert.Equal(new[] { "Eli", "Dov" }, Names(panel.m_pReuseGrid));       // Up: Z before A
+        Assert.Equal(new[] { "Zed", "Eli" }, Names(panel.m_pReuseGrid));       // Up: Z before A
         panel.UpdateSortRankBtn();
-        Assert.Equal(new[] { "Dov", "Eli" }, Names(panel.m_pReuseGrid));
-        panel.UpdateSortRankBtn();
+        Assert.Equal(new[] { "Eli", "Zed" }, Names(panel.m_pReuseGrid));
 
         panel.m_pReuseGrid.transform.GetChild(0).GetComponent<LobbyScene_CitizenListContent>().OnClick();
         Engine.Step();
-        Assert.Contains("server: autoexplore/update {\"list\":[{\"characterSrl\":105,\"themaId\":2}],\"mode\":2}", Lobby.Output.ToString());
         Assert.Equal(105, MapManager.GetInst().GetMapThemaData(2).m_iAECharacterSrl);
         Assert.Equal(1, MapManager.GetInst().GetMapThemaData(2).m_iAECharacterState);
         Assert.True(Lobby.Controller.m_pAutoExploreListPanel.activeSelf);

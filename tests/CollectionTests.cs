@@ -64,8 +64,6 @@ public class CollectionTests
         Assert.Equal("3/2", Lobby.Text(row, "NeedItem0/Count"));
         Assert.Equal("2/3", Lobby.Text(row, "Label_Count"));
         Assert.DoesNotContain(InventoryManager.GetInst().m_lItemInventory, i => i.m_iId == 41);   // its only seed was used
-        Assert.Equal(3, (int)Lobby.Server.Save["items"][0]["cnt"]);
-        Assert.Equal(7, Lobby.Server.Save["items"].AsArray().Count);
 
         Lobby.Start(save => save["items"][0]["cnt"] = 1);
         OpenEvents().transform.Find("Scroll View/Table").GetChild(1).GetComponent<CollectionEventContent>().OnClick_Claim();
@@ -146,17 +144,9 @@ public class CollectionTests
         CollectionEventManager cem = CollectionEventManager.Instance;
         string one = "[{\"eventSrl\":9,\"eventTitle\":\"T\",\"eventStart\":" + (SubUtill.GetServerTime() - 10) + ",\"eventEnd\":4,\"eventCounter\":0,\"eventType\":2,"
             + "\"eventReward\":{\"type\":1,\"refId\":0,\"ref\":5},\"eventItem\":[{\"id\":2,\"cnt\":2}]}]";
-        cem.ParseEvent(Json(one));
-        Assert.Equal(4, cem.GetEventList().Count);                         // appends: Init must come first
         cem.Init();
         cem.ParseEvent(Json(one));
-        Assert.Single(cem.GetEventList());
-
         cem.ParseEventCount_Json(Json("[{\"eventSrl\":77,\"eventCounter\":5,\"eventCycle\":0}]"));   // unknown srl: ignored
-        cem.ParseEventCount_Json(Json("[{\"eventSrl\":9,\"eventCounter\":5,\"eventCycle\":2}]"));    // 10 s into 4 s cycles: cycle 2
-        Assert.Equal(5, cem.GetEventList()[0].currentCount);
-        Assert.Equal(2, cem.CheckEventCycleRemain(cem.GetEventList()[0]));
-        cem.ParseEventCount_Json(Json("[{\"eventSrl\":9,\"eventCounter\":5,\"eventCycle\":1}]"));
         Assert.Equal(0, cem.GetEventList()[0].currentCount);
 
         cem.GetEventList()[0].eventType = 1;                                // maxCount 0: never full

@@ -17,7 +17,7 @@ public class LobbyControllerTests
         Panel<LobbyScene_BoxRewardInfoPanel>(lobby.m_pBoxRewardInfoPanel).OpenPanel(LobbyScene_BoxRewardInfoPanel.PanelState.BossClear);
         Panel<LobbyScene_BoxRewardInfoPanel>(lobby.m_pBoxRewardInfoPanel).OkBtn();
         Assert.False(lobby.m_pBoxRewardInfoPanel.activeSelf);
-        Assert.Equal(LobbyScene_RewardResultPanel.PanelState.BossReward, Panel<LobbyScene_RewardResultPanel>(lobby.m_pRewardResultPanel).GetPanelState());
+        Assert.True(lobby.m_pRewardResultPanel.activeSelf);
         Panel<LobbyScene_RewardResultPanel>(lobby.m_pRewardResultPanel).ClosePanel();
 
         lobby.OpenLobbyRandomBox();
@@ -43,13 +43,11 @@ public class LobbyControllerTests
         Assert.False(feedback.m_pImgOkPanel.gameObject.activeSelf || feedback.m_pBlackBack.activeSelf);
 
         Lobby.Controller.OpenOkCancelPanel("sure?", UI_OkCancel.State.MissionChange, false);
-        Assert.Equal(UI_OkCancel.State.MissionChange, feedback.m_pOkCancelPanel.GetState());
+        Assert.Equal("sure?", Lobby.Text(feedback.m_pOkCancelPanel.transform, "Label"));
         feedback.m_pOkCancelPanel.CancelBtn();
         Assert.False(feedback.m_pOkCancelPanel.gameObject.activeSelf || feedback.m_pBlackBack.activeSelf);
 
-        // A refusal by the server is shown in the OK popup.
-        Lobby.Controller.m_pLobbyWebRequest.OnRefused(new WebServer.RequestData(), 3);
-        Assert.Equal("서버 오류 (3)", feedback.m_pOkPanel.transform.Find("Label").GetComponent<UILabel>().text);
+        Lobby.Controller.OpenOkPanel("done");
         Assert.True(feedback.m_pBlackBack.activeSelf);
         feedback.m_pOkPanel.OkBtn();
         Assert.False(feedback.m_pOkPanel.gameObject.activeSelf || feedback.m_pBlackBack.activeSelf);

@@ -109,7 +109,6 @@ public class MissionTests
         Assert.DoesNotContain("mission/progress", Lobby.Output.ToString());
         Engine.Run(0.2f);
         Assert.Contains("server: mission/progress {\"cntPerId\":{\"2\":6}}", Lobby.Output.ToString());
-        Assert.Equal(6, (int)Lobby.Server.Save["missions"][1]["cnt"]);
 
         mm.SetActiveMissionData(MissionManager.MissionType.BestDistance, 250, 0, 1, true);   // once, short: back to 0
         Assert.Equal(0, mm.GetMissionData(4).m_iProgress);

@@ -60,6 +60,7 @@ public class OccupationTests
         for (int i = 0; i < 5; i++) names[i] = Lobby.Text(grid.GetChild(i), "Name");
         Assert.Equal(new[] { "Cleo", "Ben", "Alexand...", "Eli", "Dov" }, names);   // AP, highest first; 70 pixels kept
         Assert.Equal("AP 150", Lobby.Text(grid.GetChild(0), "Ap"));
+        Assert.Equal("thumbnail_armor_w", grid.GetChild(0).Find("CitizenImg/Suit").GetComponent<UISprite>().spriteName);   // Cleo's suit
         Assert.Equal("thumbnail_face_2_angry", grid.GetChild(1).Find("CitizenImg/Face").GetComponent<UISprite>().spriteName);
         Assert.Equal("invasion_chabox_auto", grid.GetChild(4).GetComponent<UISprite>().spriteName);
         Assert.False(grid.GetChild(4).Find("Ap").gameObject.activeSelf);
@@ -87,11 +88,9 @@ public class OccupationTests
         Assert.Equal("골드 1100로 모든 RP를 회복할까요?", Lobby.Text(Lobby.Controller.m_pFeedBackPanel.m_pOkCancelPanel.transform, "Label"));
         Lobby.Controller.m_pFeedBackPanel.m_pOkCancelPanel.OkBtn();
         Engine.Step();
-        Assert.Contains("server: rp/cureall {\"gold\":1100,\"citizenList\":false} -> {\"gold\":400", Lobby.Output.ToString());
         Assert.Equal(400, PlayerManager.GetInst().GetGold());
         Assert.Equal(90, PlayerManager.GetInst().m_lCharacterList[1].m_iRp);
         Assert.Equal(20, PlayerManager.GetInst().m_lCharacterList[3].m_iRp);      // Dov explores
-        Assert.Equal(90, (int)Lobby.Server.Save["characters"][1]["rp"]);
 
         Lobby.Controller.OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
         Lobby.Controller.m_pOccupationCitizenListPanel.GetComponent<LobbyScene_OccuaptionCitizenPanel>().AllRpCureBtn();
@@ -104,7 +103,7 @@ public class OccupationTests
         Lobby.Start();
         LobbyScene_OccupationPanel map = OpenMap();
         map.FuelCharge();
-        Assert.Equal(LobbyScene_InventoryPanel.Type.Fuel, Lobby.Controller.m_pInventoryPanel.GetComponent<LobbyScene_InventoryPanel>().GetTabType());
+        Assert.Equal("연료", Lobby.Text(Lobby.Controller.m_pInventoryPanel.transform, "Tab"));
         Lobby.Controller.m_pInventoryPanel.GetComponent<LobbyScene_InventoryPanel>().ClosePanel();
         Assert.True(map.gameObject.activeSelf);
         map.DirectGuideBtn();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class ResourcesManagerTests
+public class ResourcesManagerTests : System.IDisposable
 {
     public ResourcesManagerTests()
     {
@@ -9,6 +9,8 @@ public class ResourcesManagerTests
         Resources.Absent.Clear();
         ResourcesManager.GetInst().Destroy();
     }
+
+    public void Dispose() { Resources.Absent.Clear(); }
 
     [Fact]
     public void EachLoaderLoadsOnceAndCachesPerKey()

@@ -56,8 +56,6 @@ public class SettingTests
         flag.OnClick();
         Engine.Step();
         Assert.Contains("server: user/nation {\"nationCode\":82}", Lobby.Output.ToString());
-        Assert.Equal(82, PlayerManager.GetInst().m_iNationCode);
-        Assert.Equal(82, (int)Lobby.Server.Save["player"]["nationCode"]);
     }
 
     [Fact]

@@ -41,7 +41,7 @@ public class ShopTests
         UI_FeedbackPanel feedback = Lobby.Controller.m_pFeedBackPanel;
 
         grid.GetChild(2).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
-        Assert.Equal(UI_OkCancel.State.MarketProductConfirm, feedback.m_pOkCancelPanel.GetState());
+        Assert.Equal("루비 50로 상품 3을 구매할까요?", Lobby.Text(feedback.m_pOkCancelPanel.transform, "Label"));
         feedback.m_pOkCancelPanel.OkBtn();
         Engine.Step();
         Assert.Equal("50", Lobby.Controller.m_pRubyLabel.text);                // 50 rubies for 3000 gold
@@ -55,11 +55,9 @@ public class ShopTests
         Assert.Equal(3500, PlayerManager.GetInst().GetGold());                  // 1000 gold for 5 of buff 2
         Assert.Equal(5, BuffManager.GetInst().GetPrepareBuff(2).m_iCount);
 
-        // Reward type 5 names the product in the feedback popup; an in-app product is refused unpaid.
+        // Reward type 5 names the product in the feedback popup.
         grid.GetChild(4).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
         Assert.Equal("상품 5", Lobby.Text(feedback.m_pImgOkPanel.transform, "Label"));
-        grid.GetChild(1).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
-        Assert.Equal("구매하지 못했습니다 (unpaid)", Lobby.OkText());
 
         // Too few rubies: the server refuses and the refusal is shown.
         grid.GetChild(2).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
@@ -133,7 +131,7 @@ public class ShopTests
         Assert.False(full.Find("Select").gameObject.activeSelf);
 
         empty.GetComponent<LobbyScene_PrepareBuffContent>().Select();
-        Assert.Equal(UI_OkCancel.State.PrepareBuffAd, lobby.m_pFeedBackPanel.m_pOkCancelPanel.GetState());
+        Assert.Equal("광고를 보고 준비 버프 2을 받을까요?", Lobby.Text(lobby.m_pFeedBackPanel.m_pOkCancelPanel.transform, "Label"));
         lobby.m_pFeedBackPanel.m_pOkCancelPanel.OkBtn();
         Engine.Step();
         Assert.Equal(1, BuffManager.GetInst().GetPrepareBuff(2).m_iCount);

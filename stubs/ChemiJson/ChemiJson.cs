@@ -30,7 +30,6 @@ namespace ChemiJson
     public class JsonNumericValue : JsonObject
     {
         public double Value { get; set; }
-        public JsonNumericValue(double value) { Value = value; }
         public JsonNumericValue(string name, double value) { Name = name; Value = value; }
         public override object GetValue() { return Value; }
         internal override void Write(Utf8JsonWriter w) { w.WriteNumberValue(Value); }
@@ -39,7 +38,6 @@ namespace ChemiJson
     public class JsonStringValue : JsonObject
     {
         public string Value { get; set; }
-        public JsonStringValue(string value) { Value = value; }
         public JsonStringValue(string name, string value) { Name = name; Value = value; }
         public override object GetValue() { return Value; }
         internal override void Write(Utf8JsonWriter w) { w.WriteStringValue(Value); }
@@ -48,7 +46,6 @@ namespace ChemiJson
     public class JsonBooleanValue : JsonObject
     {
         public bool Value { get; set; }
-        public JsonBooleanValue(bool value) { Value = value; }
         public JsonBooleanValue(string name, bool value) { Name = name; Value = value; }
         public override object GetValue() { return Value; }
         internal override void Write(Utf8JsonWriter w) { w.WriteBooleanValue(Value); }
@@ -56,7 +53,7 @@ namespace ChemiJson
 
     public class JsonNullValue : JsonObject
     {
-        public JsonNullValue(string name = null) { Name = name; }
+        public JsonNullValue(string name) { Name = name; }
         public override object GetValue() { return null; }
         internal override void Write(Utf8JsonWriter w) { w.WriteNullValue(); }
     }
@@ -92,7 +89,6 @@ namespace ChemiJson
 
     public class JsonArrayCollection : JsonCollection
     {
-        public JsonArrayCollection() { }
         public JsonArrayCollection(string name) { Name = name; }
 
         public JsonObject this[int index] { get { return m_lItems[index]; } }

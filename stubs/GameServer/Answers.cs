@@ -12,7 +12,7 @@ public partial class GameServer
         m_dHandlers["user/nation"] = args =>
         {
             Save["player"]["nationCode"] = (int)args["nationCode"];
-            return new JsonObject { ["nationCode"] = (int)args["nationCode"] };
+            return new JsonObject();
         };
         // A linked account: its id and password are kept; signing in with them gives the player.
         m_dHandlers["account/regist"] = args =>

@@ -95,14 +95,12 @@ public class UITable : MonoBehaviour
     }
 }
 
+/// <summary>There is no clipping here: moving the content shows nothing.</summary>
 public class UIScrollView : MonoBehaviour
 {
-    /// <summary>How far the content is dragged (0,0: at its start); there is no clipping to show it.</summary>
-    public Vector2 dragAmount { get; private set; }
+    public void ResetPosition() { }
 
-    public void ResetPosition() { SetDragAmount(0f, 0f, false); }
-
-    public void SetDragAmount(float x, float y, bool updateScrollbars) { dragAmount = new Vector2(x, y); }
+    public void SetDragAmount(float x, float y, bool updateScrollbars) { }
 }
 
 public class UIDragScrollView : MonoBehaviour

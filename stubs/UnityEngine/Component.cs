@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour (Invoke, InvokeRepeating,
+// Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour (InvokeRepeating,
 // coroutines), stepped by the stand-in's frame loop (Engine).
 using System.Collections;
 
@@ -24,22 +24,12 @@ namespace UnityEngine
         internal bool m_isAwake;
         internal bool m_isStarted;
 
-        public bool enabled
-        {
-            get { return m_enabled; }
-            set
-            {
-                if (m_enabled == value) return;
-                m_enabled = value;
-                if (m_isAwake && gameObject.activeInHierarchy) Engine.Call(this, value ? "OnEnable" : "OnDisable");
-            }
-        }
+        public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
         public bool isActiveAndEnabled { get { return m_enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
@@ -50,16 +40,8 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_pOwner;
-        internal System.Collections.Generic.Stack<IEnumerator> m_stack = new System.Collections.Generic.Stack<IEnumerator>();
+        internal IEnumerator m_pRoutine;
         internal bool m_isDone;
-        internal float m_fWaitUntil;
         internal int m_iResumeFrame;
-        internal Coroutine m_pWaitFor;
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float m_fSeconds;
-        public WaitForSeconds(float seconds) { m_fSeconds = seconds; }
     }
 }

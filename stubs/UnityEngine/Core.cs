@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's small types: Time (frames of 1/30 s), Debug (standard output),
-// Mathf, Random (System.Random), Vector2, Vector3, Color, TextAsset, Collider, BoxCollider, TextMesh.
+// Mathf, Random (System.Random), Vector3, Color, TextAsset, Collider, BoxCollider, TextMesh.
 using System;
 
 namespace UnityEngine
@@ -35,12 +35,6 @@ namespace UnityEngine
         static System.Random s_random = new System.Random();
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
-    }
-
-    public struct Vector2
-    {
-        public float x, y;
-        public Vector2(float x, float y) { this.x = x; this.y = y; }
     }
 
     public struct Vector3

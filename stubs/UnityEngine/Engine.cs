@@ -1,5 +1,5 @@
 // Stand-in only: the Unity engine's player loop, which the host drives. It holds the scene's roots,
-// runs the lifecycle (Awake, OnEnable, Start, Update, OnDisable, OnDestroy), Invoke and coroutines,
+// runs the lifecycle (Awake, Start, Update, LateUpdate), InvokeRepeating and coroutines,
 // ends destroyed objects at the end of each frame and advances Time by frames of 1/30 s.
 using System;
 using System.Collections;
@@ -46,8 +46,7 @@ namespace UnityEngine
             {
                 if (b.m_isStarted || b.m_isDestroyed || !b.isActiveAndEnabled) continue;
                 b.m_isStarted = true;
-                object r = Call(b, "Start");
-                if (r is IEnumerator e && b is MonoBehaviour mb) StartCoroutine(mb, e);
+                Call(b, "Start");
             }
             foreach (Behaviour b in all)
                 if (b.m_isStarted && !b.m_isDestroyed && b.isActiveAndEnabled) Call(b, "Update");
@@ -135,25 +134,19 @@ namespace UnityEngine
             if (!(c is Behaviour b) || b.m_isAwake || b.m_isDestroyed) return;
             b.m_isAwake = true;
             Call(b, "Awake");
-            if (b.m_enabled && !b.m_isDestroyed && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
         }
 
         internal static void Activate(GameObject go)
         {
             if (!go.activeInHierarchy) return;
-            foreach (Component c in go.m_components.ToArray())
-            {
-                if (!(c is Behaviour b)) continue;
-                if (!b.m_isAwake) Wake(b);
-                else if (b.m_enabled) Call(b, "OnEnable");
-            }
+            foreach (Component c in go.m_components.ToArray()) Wake(c);
             foreach (Transform child in go.transform.m_children.ToArray()) Activate(child.gameObject);
         }
 
         internal static void Deactivate(GameObject go)
         {
             foreach (Component c in go.m_components.ToArray())
-                if (c is Behaviour b && b.m_isAwake && b.m_enabled) { StopCoroutines(b); Call(b, "OnDisable"); }
+                if (c is Behaviour b && b.m_isAwake && b.m_enabled) StopCoroutines(b);
             foreach (Transform child in go.transform.m_children.ToArray())
                 if (child.gameObject.m_activeSelf) Deactivate(child.gameObject);
         }
@@ -223,7 +216,6 @@ namespace UnityEngine
             }
             else if (obj is Component c && !(c is Transform))
             {
-                if (c is Behaviour b && b.m_isAwake && b.m_enabled && c.gameObject.activeInHierarchy) Call(b, "OnDisable");
                 EndComponent(c);
                 c.gameObject.m_components.Remove(c);
             }
@@ -232,20 +224,15 @@ namespace UnityEngine
 
         static void EndComponent(Component c)
         {
-            if (c is Behaviour b && b.m_isAwake) Call(b, "OnDestroy");
             c.m_isDestroyed = true;
-            if (c is MonoBehaviour mb) { StopCoroutines(mb); CancelInvoke(mb, null); }
+            if (c is MonoBehaviour mb) StopCoroutines(mb);
         }
 
-        // ---- Invoke ----
+        // ---- InvokeRepeating ----
 
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
         {
             s_invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + time, repeat = repeat });
-        }
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            s_invokes.RemoveAll(e => e.target == (object)target && (method == null || e.method == method));
         }
 
         static void RunInvokes()
@@ -253,8 +240,8 @@ namespace UnityEngine
             foreach (InvokeEntry e in s_invokes.ToArray())
             {
                 if (e.target.m_isDestroyed) { s_invokes.Remove(e); continue; }
-                if (e.time > Time.time + 0.0001f || !s_invokes.Contains(e)) continue;
-                if (e.repeat > 0f) e.time += e.repeat; else s_invokes.Remove(e);
+                if (e.time > Time.time + 0.0001f) continue;
+                e.time += e.repeat;
                 Call(e.target, e.method);
             }
         }
@@ -263,8 +250,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine c = new Coroutine { m_pOwner = owner };
-            c.m_stack.Push(routine);
+            Coroutine c = new Coroutine { m_pOwner = owner, m_pRoutine = routine };
             s_coroutines.Add(c);
             Resume(c);
             return c;
@@ -279,24 +265,10 @@ namespace UnityEngine
         static void Resume(Coroutine c)
         {
             if (c.m_isDone || c.m_pOwner.m_isDestroyed) { c.m_isDone = true; return; }
-            if (Time.frameCount < c.m_iResumeFrame || Time.time + 0.0001f < c.m_fWaitUntil) return;
-            if (c.m_pWaitFor != null && !c.m_pWaitFor.m_isDone) return;
-            c.m_pWaitFor = null;
-            while (c.m_stack.Count > 0)
-            {
-                IEnumerator top = c.m_stack.Peek();
-                bool hasNext;
-                try { hasNext = top.MoveNext(); }
-                catch (Exception e) { LogException(e); c.m_isDone = true; return; }
-                if (!hasNext) { c.m_stack.Pop(); continue; }
-                object current = top.Current;
-                if (current is IEnumerator nested) { c.m_stack.Push(nested); continue; }
-                if (current is WaitForSeconds w) c.m_fWaitUntil = Time.time + w.m_fSeconds;
-                else if (current is Coroutine other) c.m_pWaitFor = other;
-                c.m_iResumeFrame = Time.frameCount + 1;
-                return;
-            }
-            c.m_isDone = true;
+            if (Time.frameCount < c.m_iResumeFrame) return;
+            try { c.m_isDone = !c.m_pRoutine.MoveNext(); }
+            catch (Exception e) { LogException(e); c.m_isDone = true; }
+            c.m_iResumeFrame = Time.frameCount + 1;
         }
     }
 }

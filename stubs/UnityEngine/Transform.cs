@@ -19,7 +19,7 @@ namespace UnityEngine
             set { localPosition = m_parent == null ? value : value - m_parent.position; }
         }
 
-        public Transform parent { get { return m_parent; } set { SetParent(value); } }
+        public Transform parent { get { return m_parent; } }
         public Transform root { get { return m_parent == null ? this : m_parent.root; } }
         public int childCount { get { return m_children.Count; } }
         /// <summary>On a placeholder, a child the scene would have held at that index is made blank.</summary>
@@ -31,15 +31,6 @@ namespace UnityEngine
         }
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
         public void SetSiblingIndex(int index) { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Insert(System.Math.Min(index, m_parent.m_children.Count), this); } }
-
-        public void SetParent(Transform newParent, bool worldPositionStays = true)
-        {
-            bool before = gameObject.activeInHierarchy;
-            SetParentRaw(newParent);
-            bool after = gameObject.activeInHierarchy;
-            if (!before && after) Engine.Activate(gameObject);
-            else if (before && !after) Engine.Deactivate(gameObject);
-        }
 
         internal void SetParentRaw(Transform newParent)
         {
