@@ -39,7 +39,7 @@ public class LanguageManager
     }
 
     /// <summary>
-    /// Each row holds a key and one column a language; an empty or missing column leaves that
+    /// Each row holds a key and one column a language; a missing column leaves that
     /// language without the key.
     /// </summary>
     public void ParseLanguageData(JsonArrayCollection rows)

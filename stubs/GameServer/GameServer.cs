@@ -1,8 +1,9 @@
 // Stand-in for the game's web server: in process, holding one player's save (a JSON file) and
 // answering the client's requests. The host plugs it into UnityWebRequest for the server address
 // that the Const table (Resources/Data/Const.json) names. A save file that does not exist yet starts
-// as a new player's: a copy of the sample save. It applies to the save only the change that a request
-// names and decides nothing a real server decides. Each answer handler is added per path.
+// as a new player's: a copy of the sample save. It applies to the save the change that a request
+// names and grants what the game's tables and the save name for it; a draw picks a table row at
+// random. Each answer handler is added per path.
 using System;
 using System.Collections.Generic;
 using System.IO;
