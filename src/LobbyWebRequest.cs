@@ -185,6 +185,13 @@ public class LobbyWebRequest : MonoBehaviour
         PlayerManager.GetInst().SetGold(SubUtill.ParseInt(answer, "gold"));
     }
 
+    /// <summary>The new totals, then the rewards an answer lists, granted and kept for the reward result.</summary>
+    static void ParseRewards(JsonObjectCollection answer)
+    {
+        ParseTotals(answer);
+        RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+    }
+
     LobbyScene_Controller GetLobbyScene()
     {
         return GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
@@ -212,20 +219,17 @@ public class LobbyWebRequest : MonoBehaviour
                 break;
             case "event/collect":
                 CollectionEventManager.Instance.ParseCollectionReward(SubUtill.ParseInt(answer, "srl"), SubUtill.ParseInt(answer, "count"), SubUtill.ParseInt(answer, "cycle"));
-                ParseTotals(answer);
-                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                ParseRewards(answer);
                 GetLobbyScene().m_pCollectionEventPanel.Refersh();
                 break;
             case "collection/character":
             case "collection/thema":
                 CollectionRewardManager.Instance.ParseEventOne((JsonObjectCollection)answer["collection"]);
-                ParseTotals(answer);
-                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                ParseRewards(answer);
                 GetLobbyScene().m_pCollectionRewardPanel.Refersh();
                 break;
             case "market/buy":
-                ParseTotals(answer);
-                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                ParseRewards(answer);
                 GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
                 break;
             case "autoexplore/update":
@@ -246,8 +250,7 @@ public class LobbyWebRequest : MonoBehaviour
                 break;
             case "banish/gacha":
                 PlayerManager.GetInst().SetBanishPoint(SubUtill.ParseInt(answer, "banishPoint"));
-                ParseTotals(answer);
-                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                ParseRewards(answer);
                 LobbyScene_BanishPointPanel banishPanel = GetLobbyScene().m_pBanishPointPanel.GetComponent<LobbyScene_BanishPointPanel>();
                 banishPanel.OpenPanel(banishPanel.GetPanelState());
                 GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
@@ -260,8 +263,7 @@ public class LobbyWebRequest : MonoBehaviour
             case "challenge/reward":
                 int themaId = (int)request.m_dArgs["themaId"];
                 MapManager.GetInst().GetMapThemaData(themaId).m_lChallengeRewardData.Find(r => r.m_iId == (int)request.m_dArgs["rewardId"]).m_isGet = true;
-                ParseTotals(answer);
-                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                ParseRewards(answer);
                 GetLobbyScene().m_pMapSelectPanel.GetComponent<LobbyScene_MapSelectPanel>().OpenChallengeRewardPanel(themaId);
                 break;
             case "mission/change":
@@ -272,8 +274,7 @@ public class LobbyWebRequest : MonoBehaviour
                 break;
             case "mission/complete":
                 MissionManager.GetInst().ParseMissionUpdateData(request.m_dArgs);
-                ParseTotals(answer);
-                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                ParseRewards(answer);
                 PlayerManager.GetInst().m_iMissionClearCnt = SubUtill.ParseInt(answer, "missionClearCnt");
                 GetLobbyScene().m_pLobbyAlarm.CompleteMissionCheck();
                 GetLobbyScene().m_pMissionPanel.GetComponent<LobbyScene_MissionPanel>().OpenPanel();
@@ -308,8 +309,7 @@ public class LobbyWebRequest : MonoBehaviour
                 AutoFade.LoadLevel("LobbyScene");
                 break;
             case "purchase/inapp":
-                ParseTotals(answer);
-                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                ParseRewards(answer);
                 GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
                 break;
             case "ad/reward":
@@ -320,8 +320,7 @@ public class LobbyWebRequest : MonoBehaviour
                     GetLobbyScene().OpenCustomizeCharacterPanel(CustomizeCharacterPanel.Type.Random);
                     break;
                 }
-                ParseTotals(answer);
-                RewardManager.GetInst().ParseRewardData((JsonArrayCollection)answer["rewards"]);
+                ParseRewards(answer);
                 if ((AdManager.State)(int)request.m_dArgs["state"] == AdManager.State.VideoRandom)
                     GetLobbyScene().m_pBoxRewardInfoPanel.GetComponent<LobbyScene_BoxRewardInfoPanel>().ClosePanel();
                 GetLobbyScene().OpenRewardResultPanel(LobbyScene_RewardResultPanel.PanelState.Normal, LobbyScene_RewardResultPanel.BoxType.Default);
