@@ -59,19 +59,13 @@ public partial class GameServer
             int characterId = (int)args["characterId"];
             if (!record["characterReward"].AsArray().Any(id => (int)id == characterId))
                 record["characterReward"].AsArray().Add(characterId);
-            JsonNode row = Table("CollectionThema").First(r => (int)r["id"] == (int)record["id"])["list_Character"].AsArray().First(r => (int)r["characterId"] == characterId);
-            JsonObject answer = Rewarded(Grant((int)row["reward_Type"], (int)row["reward_RefId"], (int)row["reward_Ref"]));
-            answer["collection"] = record.DeepClone();
-            return answer;
+            return Claimed(record, Table("CollectionThema").First(r => (int)r["id"] == (int)record["id"])["list_Character"].AsArray().First(r => (int)r["characterId"] == characterId));
         };
         m_dHandlers["collection/thema"] = args =>
         {
             JsonObject record = Collection((int)args["themaId"]);
             record["rewardComplete"] = 1;
-            JsonNode row = Table("CollectionThema").First(r => (int)r["id"] == (int)record["id"]);
-            JsonObject answer = Rewarded(Grant((int)row["reward_Type"], (int)row["reward_RefId"], (int)row["reward_Ref"]));
-            answer["collection"] = record.DeepClone();
-            return answer;
+            return Claimed(record, Table("CollectionThema").First(r => (int)r["id"] == (int)record["id"]));
         };
         // A ruby or gold purchase: its price (from the game's sale table) leaves the save and the
         // sale's package rows are granted; with too little the purchase is refused.
@@ -231,10 +225,14 @@ public partial class GameServer
         };
     }
 
-    /// <summary>A game table, as the client ships it.</summary>
+    static readonly System.Collections.Generic.Dictionary<string, JsonArray> s_dTables = new System.Collections.Generic.Dictionary<string, JsonArray>();
+
+    /// <summary>A game table, as the client ships it, read once.</summary>
     static JsonArray Table(string name)
     {
-        return JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(UnityEngine.Resources.Root, "Data", name + ".json"))).AsArray();
+        if (!s_dTables.TryGetValue(name, out JsonArray table))
+            s_dTables[name] = table = JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(UnityEngine.Resources.Root, "Data", name + ".json"))).AsArray();
+        return table;
     }
 
     static readonly Random s_pRandom = new Random();
@@ -313,6 +311,14 @@ public partial class GameServer
     static JsonObject Find(JsonNode list, string key, int value)
     {
         return list.AsArray().FirstOrDefault(entry => (int)entry[key] == value)?.AsObject();
+    }
+
+    /// <summary>A collection claim's answer: the CollectionThema row's reward granted, and the theme's record.</summary>
+    JsonObject Claimed(JsonObject record, JsonNode row)
+    {
+        JsonObject answer = Rewarded(Grant((int)row["reward_Type"], (int)row["reward_RefId"], (int)row["reward_Ref"]));
+        answer["collection"] = record.DeepClone();
+        return answer;
     }
 
     /// <summary>The save's collection record of a theme, made when it has none.</summary>
