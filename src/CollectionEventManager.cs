@@ -4,8 +4,8 @@ using ChemiJson;
 using System;
 
 /// <summary>
-/// Singleton holding the collection events parsed from the server; it survives scene loads and is
-/// created on first access to Instance.
+/// Singleton holding the collection events parsed from the server; it survives scene loads. One
+/// placed in a scene registers itself in Awake, else the first access to Instance creates it.
 /// </summary>
 public class CollectionEventManager : MonoBehaviour
 {
@@ -80,6 +80,7 @@ public class CollectionEventManager : MonoBehaviour
     /// </summary>
     void Awake()
     {
+        m_Instance = this;
         DontDestroyOnLoad(gameObject);    
     }
 

@@ -63,9 +63,9 @@ public class CollectionEventTitleContent : MonoBehaviour
             int cycleRemain = CollectionEventManager.Instance.CheckEventCycleRemain(data);
             lb_RemainTimeValue.text = SubUtill.GetStringTimeBySecond(cycleRemain);
             
-            // CheckEventCycleRemain returns between 1 and endTime, so this is true only when the
-            // cycle boundary is hit exactly, which triggers the cycle reset.
-            if(cycleRemain >= endTime) {
+            // A new cycle has begun once the cycle index passes the one held, even when no tick
+            // lands on the boundary second itself; that triggers the cycle reset.
+            if((SubUtill.GetServerTime() - data.startTime) / endTime != data.eventCycle) {
                 CollectionEventManager.Instance.CheckEventCycle(ref data, data.eventCycle, data.currentCount);
                 parent.Refersh();
             }

@@ -14,8 +14,8 @@ public class CollectionRewardManager : MonoBehaviour {
 
     #region Singleton
     /// <summary>
-    /// Created lazily on first access, so reading Instance from any scene makes a persistent object
-    /// even if none was placed.
+    /// A manager placed in a scene registers itself in Awake; where none was placed, the first
+    /// access creates a persistent one.
     /// </summary>
     private static CollectionRewardManager m_Instance = null;
     public static CollectionRewardManager Instance {
@@ -78,6 +78,7 @@ public class CollectionRewardManager : MonoBehaviour {
     }
 
     void Awake() {
+        m_Instance = this;
         // Keeps the parsed server data alive across scene loads.
         DontDestroyOnLoad(gameObject);
     }

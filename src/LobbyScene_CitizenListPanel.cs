@@ -329,7 +329,7 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
 
         this.transform.Find("Empty").gameObject.SetActive(false);
         // When the list is empty the label shows a per-state message. AllShow, ExploreWait and
-        // InComeWait set no text, so the label keeps its last value.
+        // InComeWait have none, so their label is cleared.
         if (m_lTempCitizenList.Count == 0)
         {
             this.transform.Find("Empty").gameObject.SetActive(true);
@@ -345,6 +345,8 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
                 this.transform.Find("Empty").GetComponent<UILabel>().text = LanguageManager.GetInst().GetText("CITIZEN_ENTRY_EMPTY_PRODUCT");
             else if (m_ePanelState == PanelState.PvP)
                 this.transform.Find("Empty").GetComponent<UILabel>().text = LanguageManager.GetInst().GetText("CITIZEN_ENTRY_EMPTY_PVP");
+            else
+                this.transform.Find("Empty").GetComponent<UILabel>().text = string.Empty;
         }
         else if (m_lTempCitizenList.Count == 1)
         {

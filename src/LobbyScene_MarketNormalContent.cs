@@ -113,7 +113,7 @@ public class LobbyScene_MarketNormalContent : MonoBehaviour
 			// Reward type 5 goes to the feedback panel instead of any purchase path.
 			if (m_pMarketSaleData.m_iRewardType == 5)
 			{
-				GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>().m_pMarketPanel.GetComponent<LobbyScene_MarketPanel>().OpenBuyFeedBackPanel(m_pMarketSaleData, string.Empty);
+				m_pMarketPanel.OpenBuyFeedBackPanel(m_pMarketSaleData, string.Empty);
 			}
 			else
 			{

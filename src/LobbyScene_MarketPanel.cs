@@ -35,10 +35,13 @@ public class LobbyScene_MarketPanel : MonoBehaviour
         InAppManager.Instance.BuyProductID(sale.m_strInAppName, 1);
     }
 
-    /// <summary>The feedback popup naming the product, with text under it.</summary>
+    /// <summary>The feedback popup naming the product, with text under it, in the lobby or the play scene.</summary>
     public void OpenBuyFeedBackPanel(MarketManager.MarketSaleData sale, string text)
     {
-        GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>().m_pFeedBackPanel.OpenImgOkPanel(
+        GameObject pSceneController = GameObject.Find("SceneController");
+        UI_FeedbackPanel pFeedBackPanel = pSceneController.GetComponent<LobbyScene_Controller>() != null
+            ? pSceneController.GetComponent<LobbyScene_Controller>().m_pFeedBackPanel : pSceneController.GetComponent<PlayScene_Controller>().m_pFeedBackPanel;
+        pFeedBackPanel.OpenImgOkPanel(
             LanguageManager.GetInst().GetText("MARKET_PRODUCT_" + sale.m_iId), text, sale.m_strImgName, UI_ImgOk.State.Normal);
     }
 

@@ -132,10 +132,8 @@ public class LobbyScene_MissionContent : MonoBehaviour
                     LobbyScene_MissionContent content = panel.m_pMissionGrid.transform.GetChild(i).GetComponent<LobbyScene_MissionContent>();
                     if (content.m_pMissionData.m_iId == m_pMissionData.m_iId)
                     {
-                        // The effect's icon count is read from m_pMissionList at the grid child's
-                        // index, which is the newly inserted mission when the grid and list orders
-                        // match.
-                        success.GettingGoldEffect(content.transform.Find("Reward").transform.position, 0, 360, 50f, 80f, RoomManager.GetInst().GetGoldIconCnt(PlayerManager.GetInst().m_pMissionList[i].m_iRewardRef));
+                        // The effect's icon count follows the reward just granted.
+                        success.GettingGoldEffect(content.transform.Find("Reward").transform.position, 0, 360, 50f, 80f, RoomManager.GetInst().GetGoldIconCnt(m_pMissionData.m_iRewardRef));
                         break;
                     }
                 }

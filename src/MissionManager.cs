@@ -521,15 +521,16 @@ public class MissionManager
 
 
     // 오픈 조건 리스트에 설정된 조건들에 따라 랜덤으로 미션을 준다.
+    // With no mission to give, the closed mission is given again.
     public MissionData PickNextMission(int iCloseId)
     {
-        return PickRandomMission();
+        return PickRandomMission() ?? GetMissionData(iCloseId);
     }
 
 	/// <summary>
 	/// Collects every mission whose open condition currently holds and that the player does not
-	/// already hold, then picks one uniformly. If the same id appears under two passing conditions,
-	/// it is added twice and so weighs double.
+	/// already hold, then picks one uniformly, or null when there is none. If the same id appears
+	/// under two passing conditions, it is added twice and so weighs double.
 	/// </summary>
 	private MissionData PickRandomMission()
     {
@@ -553,6 +554,8 @@ public class MissionManager
         }
 
         // 유효한 미션 리스트에서 랜덤으로 하나 고르기.
+		if (m_MissionValid.Count == 0)
+			return null;
 		return m_MissionValid [Random.Range (0, m_MissionValid.Count)];
     }
 

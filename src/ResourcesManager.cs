@@ -214,18 +214,19 @@ public class ResourcesManager
     }
 
     /// <summary>
-    /// The cache is keyed by key alone, not by thema. A key loaded once under one thema is returned
-    /// for every other thema afterwards.
+    /// The cache is keyed by thema and key, so the same key under two themas loads two pieces.
     /// </summary>
     public Object GetMapPieceResources(string thema, string key)
     {
-        if (!m_dMapPieceMap.ContainsKey(key))
+        string resourcesKey = thema + "/" + key;
+
+        if (!m_dMapPieceMap.ContainsKey(resourcesKey))
         {
-            Object pResources = Resources.Load("MapPiece/" + thema + "/" + key);
-            m_dMapPieceMap.Add(key, pResources);
+            Object pResources = Resources.Load("MapPiece/" + resourcesKey);
+            m_dMapPieceMap.Add(resourcesKey, pResources);
         }
 
-        return m_dMapPieceMap[key];
+        return m_dMapPieceMap[resourcesKey];
     }
 
     public Object GetEtcResources(string key)

@@ -50,6 +50,13 @@ public class CollectionTests
         Engine.Run(6f);
         Assert.Equal(1, ev.eventCycle);
         Assert.Equal("0/0", Lobby.Text(table.GetChild(4), "Label_Count"));
+
+        // A tick that lands past the next boundary second still resets the count.
+        ev.currentCount = 2;
+        SubUtill.SetServerTime(SubUtill.GetServerTime() + 10);
+        Engine.Run(1.5f);
+        Assert.Equal(2, ev.eventCycle);
+        Assert.Equal("0/0", Lobby.Text(table.GetChild(4), "Label_Count"));
     }
 
     [Fact]
@@ -158,6 +165,23 @@ public class CollectionTests
         cem.ParseCollectionReward(9, 1, 0);
         Assert.DoesNotContain(InventoryManager.GetInst().m_lItemInventory, i => i.m_iId == 2);
         Assert.Equal(1, cem.GetEventList()[0].currentCount);
+    }
+
+    [Fact]
+    public void ManagersPlacedInTheSceneAreTheInstancesThePanelsRead()
+    {
+        Lobby.Start();
+        CollectionRewardManager.ThemaData thema = CollectionRewardManager.Instance.list_ThemaData[1];
+        GameObject placed = new GameObject("Managers");
+        placed.SetActive(false);
+        CollectionRewardManager rewards = placed.AddComponent<CollectionRewardManager>();
+        rewards.list_ThemaData.Add(thema);                                  // as the inspector fills it
+        CollectionEventManager events = placed.AddComponent<CollectionEventManager>();
+        placed.SetActive(true);
+        Assert.Same(rewards, CollectionRewardManager.Instance);
+        Assert.Same(events, CollectionEventManager.Instance);
+        Lobby.Controller.OpenCollectionRewardPanel();
+        Assert.Equal(1, Lobby.Controller.m_pCollectionRewardPanel.transform.Find("Scroll View/Table").childCount);
     }
 
     [Fact]

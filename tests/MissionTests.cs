@@ -145,6 +145,8 @@ public class MissionTests
 
         for (int i = 0; i < 20; i++)
             Assert.Contains(mm.PickNextMission(1).m_iId, new[] { 3, 5, 6, 8 });   // not held, conditions hold
+        mm.m_pOpenCondiList = new List<MissionManager.MissionOpenCondition>();
+        Assert.Equal(1, mm.PickNextMission(1).m_iId);                            // none to give: the closed one again
 
         Dictionary<string, object> swap = new Dictionary<string, object> { { "closeId", 99 }, { "openId", 7 } };
         mm.ParseMissionChangeData(swap);

@@ -52,11 +52,12 @@ public class ResourcesManagerTests : System.IDisposable
     }
 
     [Fact]
-    public void MapPieceIsCachedByKeyAloneAcrossThemas()
+    public void MapPieceIsCachedPerThema()
     {
         ResourcesManager manager = ResourcesManager.GetInst();
         Object piece = manager.GetMapPieceResources("Thema1", "Piece_1");
-        Assert.Same(piece, manager.GetMapPieceResources("Thema2", "Piece_1"));
-        Assert.True(manager.GetMapPieceMap().ContainsKey("Piece_1"));
+        Assert.Same(piece, manager.GetMapPieceResources("Thema1", "Piece_1"));
+        Assert.NotSame(piece, manager.GetMapPieceResources("Thema2", "Piece_1"));
+        Assert.True(manager.GetMapPieceMap().ContainsKey("Thema2/Piece_1"));
     }
 }

@@ -1,5 +1,6 @@
 using ChemiJson;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>The shop, purchases, rewards, prepare buffs and the item rows.</summary>
@@ -67,6 +68,15 @@ public class ShopTests
         Engine.Step();
         Assert.Equal("서버 오류 (2)", Lobby.OkText());
         Assert.Equal(0, PlayerManager.GetInst().GetRuby());
+
+        // In the play scene, which has no lobby controller, reward type 5 opens the play scene's popup.
+        SceneManager.Register("PlayScene", () => Host.BuildScene(typeof(PlayScene_Controller)));
+        SceneManager.LoadScene("PlayScene");
+        Engine.Step();
+        LobbyScene_MarketPanel shop = Engine.FindOrMake("SceneController/Shop").AddComponent<LobbyScene_MarketPanel>();
+        shop.OpenPanel();
+        shop.m_pMarketGrid.transform.GetChild(4).GetComponent<LobbyScene_MarketNormalContent>().SelectProduct();
+        Assert.Equal("상품 5", Lobby.Text(GameObject.Find("SceneController").GetComponent<PlayScene_Controller>().m_pFeedBackPanel.m_pImgOkPanel.transform, "Label"));
     }
 
     static JsonArrayCollection Json(string text) { return (JsonArrayCollection)new JsonTextParser().Parse(text); }
