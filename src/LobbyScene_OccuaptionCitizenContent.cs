@@ -87,7 +87,7 @@ public class LobbyScene_OccuaptionCitizenContent : MonoBehaviour
 
         for (int i = 0; i < m_pCharacterOwn.m_lEquipItem.Count; i++)
         {
-            if (ItemManager.GetInst().GetItemData(m_pCharacterOwn.m_lEquipItem[i].m_iId).m_iType == (int)ItemManager.Type.Suit)
+            if (ItemManager.GetInst().GetItemData(m_pCharacterOwn.m_lEquipItem[i].m_iId).m_iType == ItemManager.Type.Suit)
             {
                 transform.Find("CitizenImg/Suit").gameObject.SetActive(true);
 
@@ -100,7 +100,7 @@ public class LobbyScene_OccuaptionCitizenContent : MonoBehaviour
                     transform.Find("CitizenImg/Suit").GetComponent<UISprite>().spriteName = "thumbnail_" + ItemManager.GetInst().GetItemData(m_pCharacterOwn.m_lEquipItem[i].m_iId).m_strResName;
                 }
             }
-            else if (ItemManager.GetInst().GetItemData(m_pCharacterOwn.m_lEquipItem[i].m_iId).m_iType == (int)ItemManager.Type.Mask)
+            else if (ItemManager.GetInst().GetItemData(m_pCharacterOwn.m_lEquipItem[i].m_iId).m_iType == ItemManager.Type.Mask)
             {
                 transform.Find("CitizenImg/Mask").gameObject.SetActive(true);
                 transform.Find("CitizenImg/Mask").GetComponent<UISprite>().spriteName = "thumbnail_mask_" + ItemManager.GetInst().GetItemData(m_pCharacterOwn.m_lEquipItem[i].m_iId).m_strResName;

@@ -62,7 +62,7 @@ public class LobbyScene_OccupationPanel : MonoBehaviour {
 		{
 			for(int i = 0; i <siteSizeIndex; i++)
 			{
-				GameObject temp = Instantiate(m_pOccupationContent, m_pOccupationScrollView.transform) as GameObject;
+				GameObject temp = Instantiate(m_pOccupationContent, m_pOccupationScrollView.transform);
 				temp.GetComponent<LobbyScene_OccupationContent>().InitContent(InvasionManager.GetInst().m_lOccupationDataList[idIndex].m_iId);
 				temp.GetComponent<UIDragScrollView>().scrollView = m_pOccupationScrollView.GetComponent<UIScrollView>();
 

@@ -88,15 +88,15 @@ public class LobbyScene_PvPRewardContent : MonoBehaviour {
 
         // The frame is set only for Normal, Rare and Uniq grades. Any other grade keeps whatever
         // frame the row already had.
-        if (item.m_iGrade == (int)ItemManager.Grade.Normal)
+        if (item.m_iGrade == ItemManager.Grade.Normal)
         {
             transform.Find("ItemImg").GetComponent<UISprite>().spriteName = "lobby_content_profilebox";
         }
-        else if (item.m_iGrade == (int)ItemManager.Grade.Rare)
+        else if (item.m_iGrade == ItemManager.Grade.Rare)
         {
             transform.Find("ItemImg").GetComponent<UISprite>().spriteName = "lobby_content_profilebox_rare";
         }
-        else if (item.m_iGrade == (int)ItemManager.Grade.Uniq)
+        else if (item.m_iGrade == ItemManager.Grade.Uniq)
         {
             transform.Find("ItemImg").GetComponent<UISprite>().spriteName = "lobby_content_profilebox_uniq";
         }
@@ -104,7 +104,7 @@ public class LobbyScene_PvPRewardContent : MonoBehaviour {
         // Snack and medicine sprites live in the item atlas with an "item_" prefix. Every other
         // type uses the inven atlas. Both the atlas and the prefix must match, or the sprite
         // lookup fails.
-        if (item.m_iType == (int)ItemManager.Type.Snack || item.m_iType == (int)ItemManager.Type.Medicine)
+        if (item.m_iType == ItemManager.Type.Snack || item.m_iType == ItemManager.Type.Medicine)
         {
             transform.Find("ItemImg").Find("Img").GetComponent<UISprite>().atlas = m_pItemAtlas;
         }
@@ -115,23 +115,23 @@ public class LobbyScene_PvPRewardContent : MonoBehaviour {
 
         // For an item type not listed below, the sprite name is not set, so the previous image
         // stays.
-        if (item.m_iType == (int)ItemManager.Type.Snack)
+        if (item.m_iType == ItemManager.Type.Snack)
         {
             transform.Find("ItemImg").Find("Img").GetComponent<UISprite>().spriteName = "item_" + item.m_strResName;
         }
-        else if (item.m_iType == (int)ItemManager.Type.Suit)
+        else if (item.m_iType == ItemManager.Type.Suit)
         {
             transform.Find("ItemImg").Find("Img").GetComponent<UISprite>().spriteName = "inven_" + item.m_strResName;
         }
-        else if (item.m_iType == (int)ItemManager.Type.Mask)
+        else if (item.m_iType == ItemManager.Type.Mask)
         {
             transform.Find("ItemImg").Find("Img").GetComponent<UISprite>().spriteName = "inven_mask_" + item.m_strResName;
         }
-        else if (item.m_iType == (int)ItemManager.Type.Pet)
+        else if (item.m_iType == ItemManager.Type.Pet)
         {
             transform.Find("ItemImg").Find("Img").GetComponent<UISprite>().spriteName = "inven_pet_" + item.m_strResName;
         }
-        else if (item.m_iType == (int)ItemManager.Type.Medicine)
+        else if (item.m_iType == ItemManager.Type.Medicine)
         {
             transform.Find("ItemImg").Find("Img").GetComponent<UISprite>().spriteName = "item_" + item.m_strResName;
         }
