@@ -79,7 +79,7 @@ public class CustomizeCharacterContent : MonoBehaviour {
                     btn_Cube.SetActive(true);
                 }
                 sp_Img.gameObject.SetActive(true);
-                sp_Img.spriteName = PublicFunction.GetCharacterSkinName(_id, _characterData.m_pData.m_iSexType, 2);
+                sp_Img.spriteName = PublicFunction.GetCharacterSkinName(_id, _characterData.m_pData.m_iSexType, DefineManager.CharacterPosType.NPC);
                 lb_Name.text = string.Format("[ {0} {1} ]", LanguageManager.GetInst().GetText("SKIN", "", "", ""), _id);
                 // Skin 4 is shown with a separate price, a yellow cost label and the new badge.
                 if(_id == 4) {

@@ -102,7 +102,7 @@ public class LobbyScene_BanishPointPanel : MonoBehaviour
 			int iGradeCount = 0;
 			for( int i = 0; i < PlayerManager.GetInst().m_lWaitCharacterList.Count; i++)
 			{
-				if( PlayerManager.GetInst().m_lWaitCharacterList[i].m_pData.m_iGrade == 2 )
+				if( PlayerManager.GetInst().m_lWaitCharacterList[i].m_pData.m_iGrade == CharacterData.eGrade.CITIZEN )
 					iGradeCount++;
 			}
 

@@ -39,29 +39,30 @@ public class LobbyScene_ChallengeRewardContent : MonoBehaviour
 			}
 		}
 
-		// Reward types other than 1, 2, 5 and 7 leave the icon and name unchanged from the prefab.
-		if( m_pChallengeRewardData.m_iRewardType == 1 )
+		// Reward types other than gold, ruby, gacha and item leave the icon and name unchanged from
+		// the prefab.
+		if( m_pChallengeRewardData.m_iRewardType == (int)RewardManager.Type.Gold )
 		{
 			transform.Find("Img").GetComponent<UISprite>().spriteName = "lobby_icon_gold";
 			transform.Find("Label").GetComponent<UILabel>().text = LanguageManager.GetInst().GetText("NORMAL_GOODS");
 		}
-		else if( m_pChallengeRewardData.m_iRewardType == 2 )
+		else if( m_pChallengeRewardData.m_iRewardType == (int)RewardManager.Type.Ruby )
 		{
 			transform.Find("Img").GetComponent<UISprite>().spriteName = "lobby_icon_ruby";
 			transform.Find("Label").GetComponent<UILabel>().text = LanguageManager.GetInst().GetText("SPECIAL_GOODS");
 		}
-		else if( m_pChallengeRewardData.m_iRewardType == 5 )
+		else if( m_pChallengeRewardData.m_iRewardType == (int)RewardManager.Type.Gacha )
 		{
 			transform.Find("Img").GetComponent<UISprite>().spriteName = "lobby_icon_packagebox";
 			transform.Find("Label").GetComponent<UILabel>().text = LanguageManager.GetInst().GetText("REWARD_GACHA_NAME_" + m_pChallengeRewardData.m_iRewardRefId );
 		}
-		else if( m_pChallengeRewardData.m_iRewardType == 7 )
+		else if( m_pChallengeRewardData.m_iRewardType == (int)RewardManager.Type.Item )
 		{
 			ItemManager.ItemData item = ItemManager.GetInst().GetItemData( m_pChallengeRewardData.m_iRewardRefId );
 			
 			string name = LanguageManager.GetInst().GetText( "ITEM_" + item.m_iId );
-			// Item type 4 gets the "BOT" text appended to its name.
-			if( item.m_iType == 4 )
+			// The bot gets the "BOT" text appended to its name.
+			if( item.m_iType == ItemManager.Type.Equipment )
 			{
 				name += " " + LanguageManager.GetInst().GetText( "BOT" );
 			}

@@ -93,7 +93,7 @@ public class LobbyScene_CharacterExplainPanel :MonoBehaviour
 
         // The preview always uses grade 2 and pollution level 0 rather than values from the named
         // data.
-        _info.m_iGrade = 2;
+        _info.m_iGrade = CharacterData.eGrade.CITIZEN;
 
         _info.m_iCon = characterData.m_iCon;
         _info.m_iDex = characterData.m_iDex;

@@ -126,7 +126,7 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
                 CharacterManager.CharacterOwn pCharacterData = PlayerManager.GetInst().m_lCharacterList[i];
                 // Every state that builds from the character list keeps only grade 2 entries.
                 // ExploreWait copies its list with no grade check.
-                if (pCharacterData.m_pData.m_iGrade == 2)
+                if (pCharacterData.m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
                 {
                     bool isInsert = true;
 
@@ -161,7 +161,7 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
             for (int i = 0; i < PlayerManager.GetInst().m_lCharacterList.Count; i++)
             {
                 CharacterManager.CharacterOwn pCharacterData = PlayerManager.GetInst().m_lCharacterList[i];
-                if (pCharacterData.m_pData.m_iGrade == 2)
+                if (pCharacterData.m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
                 {
                     // isInsert is never set false here, so AllShow lists every grade 2 citizen.
                     bool isInsert = true;
@@ -180,7 +180,7 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
             for (int i = 0; i < PlayerManager.GetInst().m_lCharacterList.Count; i++)
             {
                 CharacterManager.CharacterOwn pCharacterData = PlayerManager.GetInst().m_lCharacterList[i];
-                if (pCharacterData.m_pData.m_iGrade == 2)
+                if (pCharacterData.m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
                 {
                     bool isInsert = true;
 
@@ -226,7 +226,7 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
             for (int i = 0; i < PlayerManager.GetInst().m_lCharacterList.Count; i++)
             {
                 CharacterManager.CharacterOwn pCharacterData = PlayerManager.GetInst().m_lCharacterList[i];
-                if (pCharacterData.m_pData.m_iGrade == 2)
+                if (pCharacterData.m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
                 {
                     bool isInsert = true;
 
@@ -269,7 +269,7 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
 
             for (int i = 0; i < PlayerManager.GetInst().m_lWaitCharacterList.Count; i++)
             {
-                if (PlayerManager.GetInst().m_lWaitCharacterList[i].m_pData.m_iGrade == 2)
+                if (PlayerManager.GetInst().m_lWaitCharacterList[i].m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
                     m_lTempCitizenList.Add(PlayerManager.GetInst().m_lWaitCharacterList[i]);
             }
 
@@ -293,7 +293,7 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
             for (int i = 0; i < PlayerManager.GetInst().m_lCharacterList.Count; i++)
             {
                 CharacterManager.CharacterOwn pCharacterData = PlayerManager.GetInst().m_lCharacterList[i];
-                if (pCharacterData.m_pData.m_iGrade == 2)
+                if (pCharacterData.m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
                 {
                     bool isInsert = true;
 
@@ -558,7 +558,7 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
         int iPoint = 0;
         for (int i = 0; i < PlayerManager.GetInst().m_lWaitCharacterList.Count; i++)
         {
-            if (PlayerManager.GetInst().m_lWaitCharacterList[i].m_pData.m_iGrade == 2)
+            if (PlayerManager.GetInst().m_lWaitCharacterList[i].m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
             {
                 iPoint += CharacterManager.GetInst().GetCharacterBanishPoint(PlayerManager.GetInst().m_lWaitCharacterList[i]);
                 iCount++;

@@ -24,9 +24,9 @@ public class LobbyScene_GuideMissionContent : MonoBehaviour
         guideImage.transform.localPosition = new Vector3(0, -30, 0);
 
         // 리워드 타입 표시(골드, 루비)
-        if (m_pGuideStepData.m_iRewardType == 1)
+        if (m_pGuideStepData.m_iRewardType == (int)RewardManager.Type.Gold)
             transform.Find("Sprite").GetComponent<UISprite>().spriteName = "lobby_icon_gold";
-        else if (m_pGuideStepData.m_iRewardType == 2)
+        else if (m_pGuideStepData.m_iRewardType == (int)RewardManager.Type.Ruby)
             transform.Find("Sprite").GetComponent<UISprite>().spriteName = "lobby_icon_ruby";
 
         transform.Find("RewardValue").GetComponent<UILabel>().text = m_pGuideStepData.m_iRewardValue.ToString();

@@ -11,9 +11,9 @@ public class LobbyScene_MapUnlockConditionContent : MonoBehaviour
 
 		bool isClear = false;
 		string strText = string.Empty;
-		// Types 1 to 4 compare floor unlock count, shelter upgrades, cleared missions and job
-		// count with m_iRef; any other type leaves the label empty and the check hidden.
-		if (pConditionData.m_iType == 1)
+		// The four unlock types compare floor unlock count, shelter upgrades, cleared missions and
+		// job count with m_iRef; any other type leaves the label empty and the check hidden.
+		if (pConditionData.m_iType == (int)MapManager.UnlockType.FLOOR_UNLOCK)
 		{
 			string strFloor = string.Empty;
 			// RefId 0 is labeled as the total rather than a specific room.
@@ -34,7 +34,7 @@ public class LobbyScene_MapUnlockConditionContent : MonoBehaviour
 				isClear = true;
 			}
 		}
-		else if (pConditionData.m_iType == 2)
+		else if (pConditionData.m_iType == (int)MapManager.UnlockType.SHELTER_UPGRADE)
 		{
 			string strFloor = string.Empty;
 			if (pConditionData.m_iRefId == 0)
@@ -47,7 +47,7 @@ public class LobbyScene_MapUnlockConditionContent : MonoBehaviour
 			}
 
 			strText = LanguageManager.GetInst().GetText("MAP_UNLOCK_CONDITION_2", strFloor, pConditionData.m_iRef.ToString());
-			// Unlike type 1, the count ignores RefId; RefId only changes the shown name.
+			// Unlike FLOOR_UNLOCK, the count ignores RefId; RefId only changes the shown name.
 			strText += " (" + PlayerManager.GetInst().m_iShelterUpgradeCnt + "/" + pConditionData.m_iRef + ")";
 
 			if (PlayerManager.GetInst().m_iShelterUpgradeCnt >= pConditionData.m_iRef)
@@ -55,7 +55,7 @@ public class LobbyScene_MapUnlockConditionContent : MonoBehaviour
 				isClear = true;
 			}
 		}
-		else if (pConditionData.m_iType == 3)
+		else if (pConditionData.m_iType == (int)MapManager.UnlockType.QUEST_CLEAR)
 		{
 			strText = LanguageManager.GetInst().GetText("MAP_UNLOCK_CONDITION_3", pConditionData.m_iRef.ToString());
 			strText += " (" + PlayerManager.GetInst().m_iMissionClearCnt + "/" + pConditionData.m_iRef + ")";
@@ -65,7 +65,7 @@ public class LobbyScene_MapUnlockConditionContent : MonoBehaviour
 				isClear = true;
 			}
 		}
-		else if (pConditionData.m_iType == 4)
+		else if (pConditionData.m_iType == (int)MapManager.UnlockType.JOB_COUNT)
 		{
 			// RefId is used as an index into list_CureList, so it must be within that list's
 			// range.

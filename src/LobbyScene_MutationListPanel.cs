@@ -86,7 +86,7 @@ public class LobbyScene_MutationListPanel : MonoBehaviour
         m_lTempMutationList.Clear();
         for (int i = 0; i < PlayerManager.GetInst().m_lWaitCharacterList.Count; i++)
         {
-            if (PlayerManager.GetInst().m_lWaitCharacterList[i].m_pData.m_iGrade == 1)
+            if (PlayerManager.GetInst().m_lWaitCharacterList[i].m_pData.m_iGrade == CharacterData.eGrade.MUTATION)
             {
                 m_lTempMutationList.Add(PlayerManager.GetInst().m_lWaitCharacterList[i]);
             }
@@ -284,7 +284,7 @@ public class LobbyScene_MutationListPanel : MonoBehaviour
 
         for (int i = 0; i < PlayerManager.GetInst().m_lWaitCharacterList.Count; i++)
         {
-            if (PlayerManager.GetInst().m_lWaitCharacterList[i].m_pData.m_iGrade == 1)
+            if (PlayerManager.GetInst().m_lWaitCharacterList[i].m_pData.m_iGrade == CharacterData.eGrade.MUTATION)
             {
                 removeCnt++;
             }

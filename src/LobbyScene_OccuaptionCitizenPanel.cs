@@ -57,7 +57,7 @@ public class LobbyScene_OccuaptionCitizenPanel : MonoBehaviour
 
         for (int i = 0; i < PlayerManager.GetInst().m_lCharacterList.Count; i++)
         {
-            if (PlayerManager.GetInst().m_lCharacterList[i].m_pData.m_iGrade == 2)
+            if (PlayerManager.GetInst().m_lCharacterList[i].m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
             {
                 ap = ap + CharacterManager.GetInst().GetCharacterAp(PlayerManager.GetInst().m_lCharacterList[i]);
                 dp = dp + CharacterManager.GetInst().GetCharacterNowDp(PlayerManager.GetInst().m_lCharacterList[i]);
@@ -125,7 +125,7 @@ public class LobbyScene_OccuaptionCitizenPanel : MonoBehaviour
 
         for (int i = 0; i < PlayerManager.GetInst().m_lCharacterList.Count; i++)
         {
-            if (PlayerManager.GetInst().m_lCharacterList[i].m_pData.m_iGrade == 2)
+            if (PlayerManager.GetInst().m_lCharacterList[i].m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
             {
                 m_lTempCitizenList.Add(PlayerManager.GetInst().m_lCharacterList[i]);
             }
@@ -256,7 +256,7 @@ public class LobbyScene_OccuaptionCitizenPanel : MonoBehaviour
 
         for (int i = 0; i < PlayerManager.GetInst().m_lCharacterList.Count; i++)
         {
-            if (PlayerManager.GetInst().m_lCharacterList[i].m_pData.m_iGrade == 2)
+            if (PlayerManager.GetInst().m_lCharacterList[i].m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
             {
                 // Auto-exploring characters are skipped, so they are neither charged for nor
                 // counted.

@@ -22,7 +22,7 @@ public class LobbyScene_OccupationPanel : MonoBehaviour {
 		// Only grade 2 characters count toward the attack and defence totals; others are skipped.
 		for(int i = 0; i < PlayerManager.GetInst().m_lCharacterList.Count; i++)
 		{
-			if(PlayerManager.GetInst().m_lCharacterList[i].m_pData.m_iGrade == 2)
+			if(PlayerManager.GetInst().m_lCharacterList[i].m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
 			{
 				myAP += CharacterManager.GetInst().GetCharacterAp(PlayerManager.GetInst().m_lCharacterList[i]);
 				myDP += CharacterManager.GetInst().GetCharacterNowDp(PlayerManager.GetInst().m_lCharacterList[i]);
@@ -131,7 +131,7 @@ public class LobbyScene_OccupationPanel : MonoBehaviour {
 		int accRpCureGold = 0;
 		for(int i = 0; i < PlayerManager.GetInst().m_lCharacterList.Count; i++)
 		{
-			if(PlayerManager.GetInst().m_lCharacterList[i].m_pData.m_iGrade == 2 && !MapManager.GetInst().IsAutoExploreCharacter(PlayerManager.GetInst().m_lCharacterList[i].m_iId))
+			if(PlayerManager.GetInst().m_lCharacterList[i].m_pData.m_iGrade == CharacterData.eGrade.CITIZEN && !MapManager.GetInst().IsAutoExploreCharacter(PlayerManager.GetInst().m_lCharacterList[i].m_iId))
 			{
 				int maxRp = CharacterManager.GetInst().GetMaxRp(PlayerManager.GetInst().m_lCharacterList[i]);
 				int nowRp = PlayerManager.GetInst().m_lCharacterList[i].m_iRp;

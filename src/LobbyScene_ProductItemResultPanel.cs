@@ -29,20 +29,20 @@ public class LobbyScene_ProductItemResultPanel : MonoBehaviour {
 		transform.Find("Label").GetComponent<UILabel>().text = LanguageManager.GetInst().GetText("ITEM_PRODUCT_SUCCESS", LanguageManager.GetInst().GetText("ITEM_" + data.m_iId));
 
 		// Resets to the plain frame first, so a reused panel does not keep the frame from an
-		// earlier item. Grades other than 2 and 3 keep this frame.
+		// earlier item. Grades other than Rare and Uniq keep this frame.
 		transform.Find("ItemImg").GetComponent<UISprite>().spriteName = "lobby_content_profilebox";
-		if(data.m_iGrade == 2)
+		if(data.m_iGrade == ItemManager.Grade.Rare)
 		{
 			transform.Find("ItemImg").GetComponent<UISprite>().spriteName = "lobby_content_profilebox_rare";
 		}
-		else if(data.m_iGrade == 3)
+		else if(data.m_iGrade == ItemManager.Grade.Uniq)
 		{
 			transform.Find("ItemImg").GetComponent<UISprite>().spriteName = "lobby_content_profilebox_uniq";
 		}
 
-		// Type 1 uses the item atlas and types 2 to 4 use the inventory atlas. Each type has its
+		// Snacks use the item atlas and every other type the inventory atlas. Each type has its
 		// own sprite prefix, so the name must match the chosen atlas.
-		if(data.m_iType == 1)
+		if(data.m_iType == ItemManager.Type.Snack)
 		{
 			transform.Find("ItemImg/Img").GetComponent<UISprite>().atlas = m_pLobbyScene.m_pItemAtlas;
 			transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName = "item_" + data.m_strResName;
@@ -50,15 +50,15 @@ public class LobbyScene_ProductItemResultPanel : MonoBehaviour {
 		else
 		{
 			transform.Find("ItemImg/Img").GetComponent<UISprite>().atlas = m_pLobbyScene.m_pInvenAtlas;
-			if(data.m_iType == 2)
+			if(data.m_iType == ItemManager.Type.Suit)
 			{
 				transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName = "inven_" + data.m_strResName;
 			}
-			else if(data.m_iType == 3)
+			else if(data.m_iType == ItemManager.Type.Mask)
 			{
 				transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName = "inven_mask_" + data.m_strResName;
 			}
-			else if(data.m_iType == 4)
+			else if(data.m_iType == ItemManager.Type.Pet)
 			{
 				transform.Find("ItemImg/Img").GetComponent<UISprite>().spriteName = "inven_pet_" + data.m_strResName;
 			}
@@ -69,7 +69,7 @@ public class LobbyScene_ProductItemResultPanel : MonoBehaviour {
 
 		// Names and values are built as two parallel column strings with one line per non-zero
 		// stat, so both columns stay aligned line for line.
-		if(data.m_iType == 2)
+		if(data.m_iType == ItemManager.Type.Suit)
 		{
 			ItemManager.ItemSuitData suitData = ItemManager.GetInst().GetSuitItemDataByItemId(data.m_iId);
 
@@ -103,7 +103,7 @@ public class LobbyScene_ProductItemResultPanel : MonoBehaviour {
 				abilityName += "Rp\n";abilityValue += ": " + suitData.m_iPlusRp + "\n";
 			}
 		}
-		else if(data.m_iType == 3)
+		else if(data.m_iType == ItemManager.Type.Mask)
 		{
 			ItemManager.ItemMaskData maskData = ItemManager.GetInst().GetMaskItemDataByItemId(data.m_iId);
 
@@ -137,7 +137,7 @@ public class LobbyScene_ProductItemResultPanel : MonoBehaviour {
 				abilityName += "Rp\n";abilityValue += ": " + maskData.m_iPlusRp + "\n";
 			}
 		}		
-		else if(data.m_iType == 4)
+		else if(data.m_iType == ItemManager.Type.Pet)
 		{
 			ItemManager.ItemBotData botData = ItemManager.GetInst().GetBotItemDataByItemId(data.m_iId);
 
