@@ -214,7 +214,7 @@ public class CollectionEventManager : MonoBehaviour
     {
         // Returns the number of events still shown: repeating events always count, type 1 events
         // count only while time remains and the cap is not reached.
-        int result = 0;
+        int endedCount = 0;
         int remainTime = 0;
         for(int i = 0; i < list_EventItem.Count; i++)
         {
@@ -223,11 +223,11 @@ public class CollectionEventManager : MonoBehaviour
                 // A maxCount of 0 means no cap, so such an event never ends by collecting.
                 bool isMaxCollect = list_EventItem[i].currentCount >= list_EventItem[i].maxCount && list_EventItem[i].maxCount != 0;
                 if (remainTime <= 0 || isMaxCollect) {
-                    result++;
+                    endedCount++;
                 }
             } 
         }
-        return list_EventItem.Count - result;
+        return list_EventItem.Count - endedCount;
     }
 
     /// <summary>
@@ -241,9 +241,9 @@ public class CollectionEventManager : MonoBehaviour
         Debug.Log("Check 사이클 : 현재 사이클 " + _eventCycle);
         // For repeating events endTime is the cycle length in seconds, not a timestamp. Example:
         // start 1000, now 1250, length 100 gives cycle 2.
-        int remainTime = SubUtill.GetServerTime() - _data.startTime;
+        int elapsedTime = SubUtill.GetServerTime() - _data.startTime;
         // A zero endTime on a repeating event divides by zero and throws.
-        int eventCycle = remainTime / _data.endTime;
+        int eventCycle = elapsedTime / _data.endTime;
         if (_eventCycle == eventCycle) {
             _data.currentCount = _count;
         }else {
@@ -259,9 +259,9 @@ public class CollectionEventManager : MonoBehaviour
     /// </summary>
     public int CheckEventCycleRemain(EventItem _data)
     {
-        int remainTime = SubUtill.GetServerTime() - _data.startTime;
-        int eventCycle = remainTime % _data.endTime; 
-        return _data.endTime - eventCycle;
+        int elapsedTime = SubUtill.GetServerTime() - _data.startTime;
+        int cycleElapsedTime = elapsedTime % _data.endTime; 
+        return _data.endTime - cycleElapsedTime;
     }
 
 

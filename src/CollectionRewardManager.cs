@@ -32,7 +32,7 @@ public class CollectionRewardManager : MonoBehaviour {
     /// rewardComplete and a characterReward array, or the parse or cast throws partway with the
     /// list already cleared.
     /// </summary>
-    public void ParseEvent(JsonArrayCollection data) {
+    public void ParseServerData(JsonArrayCollection data) {
         list_ServerData.Clear();
         for(int i =0; i < data.Count; i ++) {
             JsonObjectCollection obj = (JsonObjectCollection)data[i];
@@ -41,37 +41,37 @@ public class CollectionRewardManager : MonoBehaviour {
             tempdata.id = int.Parse(obj["id"].GetValue().ToString());
             tempdata.rewardComplete = int.Parse(obj["rewardComplete"].GetValue().ToString());
 
-            JsonArrayCollection temp = (JsonArrayCollection)obj["characterReward"];
+            JsonArrayCollection characterReward = (JsonArrayCollection)obj["characterReward"];
             tempdata.characterReward = new List<int>();
-            for(int j = 0; j < temp.Count; j ++) {
-                tempdata.characterReward.Add(int.Parse(temp[j].GetValue().ToString()));
+            for(int j = 0; j < characterReward.Count; j ++) {
+                tempdata.characterReward.Add(int.Parse(characterReward[j].GetValue().ToString()));
             }
             list_ServerData.Add(tempdata);
         }
     }
 
-    public void ParseEventOne(JsonObjectCollection data) {
-        CharacterCollectionData temp = new CharacterCollectionData();
-        temp.srl = int.Parse(data["srl"].GetValue().ToString());
-        temp.id = int.Parse(data["id"].GetValue().ToString());
-        temp.rewardComplete = int.Parse(data["rewardComplete"].GetValue().ToString());
-        JsonArrayCollection temp1 = (JsonArrayCollection)data["characterReward"];
-        temp.characterReward = new List<int>();
-        for(int j = 0; j < temp1.Count; j ++) {
-            temp.characterReward.Add(int.Parse(temp1[j].GetValue().ToString()));
+    public void ParseServerDataOne(JsonObjectCollection data) {
+        CharacterCollectionData serverData = new CharacterCollectionData();
+        serverData.srl = int.Parse(data["srl"].GetValue().ToString());
+        serverData.id = int.Parse(data["id"].GetValue().ToString());
+        serverData.rewardComplete = int.Parse(data["rewardComplete"].GetValue().ToString());
+        JsonArrayCollection characterReward = (JsonArrayCollection)data["characterReward"];
+        serverData.characterReward = new List<int>();
+        for(int j = 0; j < characterReward.Count; j ++) {
+            serverData.characterReward.Add(int.Parse(characterReward[j].GetValue().ToString()));
         }
         // Entries are matched by id, not srl, so a single update overwrites any stored entry with
         // the same id or appends a new one.
-        CharacterCollectionData temp2 = list_ServerData.Find(r=> r.id == temp.id);
-        if(temp2 == null) {
-            list_ServerData.Add(temp);
+        CharacterCollectionData storedData = list_ServerData.Find(r=> r.id == serverData.id);
+        if(storedData == null) {
+            list_ServerData.Add(serverData);
         }
         else {
             // Every entry with this id is replaced, so duplicates left by an earlier full parse
             // all receive the same new data.
             for(int j = 0; j < list_ServerData.Count; j ++) {
-                if(list_ServerData[j].id == temp.id) {
-                    list_ServerData[j] = temp;
+                if(list_ServerData[j].id == serverData.id) {
+                    list_ServerData[j] = serverData;
                 }
             }
         }

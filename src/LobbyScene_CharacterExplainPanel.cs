@@ -104,11 +104,11 @@ public class LobbyScene_CharacterExplainPanel :MonoBehaviour
 
         // A zero item id means the slot is empty and is skipped, so the list may hold none to
         // three items.
-        List<ItemManager.Item> equemItemList = new List<ItemManager.Item>();
+        List<ItemManager.Item> equipItemList = new List<ItemManager.Item>();
 
         if (characterData.m_iMaskItemId != 0)
         {
-            equemItemList.Add(new ItemManager.Item()
+            equipItemList.Add(new ItemManager.Item()
             {
                 m_iId = characterData.m_iMaskItemId,
                 m_iCount = 1
@@ -116,7 +116,7 @@ public class LobbyScene_CharacterExplainPanel :MonoBehaviour
         }
         if (characterData.m_iSuitItemId != 0)
         {
-            equemItemList.Add(new ItemManager.Item()
+            equipItemList.Add(new ItemManager.Item()
             {
                 m_iId = characterData.m_iSuitItemId,
                 m_iCount = 1
@@ -124,7 +124,7 @@ public class LobbyScene_CharacterExplainPanel :MonoBehaviour
         }
         if (characterData.m_iBotItemId != 0)
         {
-            equemItemList.Add(new ItemManager.Item()
+            equipItemList.Add(new ItemManager.Item()
             {
                 m_iId = characterData.m_iBotItemId,
                 m_iCount = 1
@@ -133,7 +133,7 @@ public class LobbyScene_CharacterExplainPanel :MonoBehaviour
 
         CharacterManager.GetInst().SetBaseCostume(rewardCharacterAnim, _info);
         CharacterManager.GetInst().SetFaceCostume(rewardCharacterAnim, _info, "happy");
-        CharacterManager.GetInst().SetEquipItemCostume(rewardCharacterAnim, _info, equemItemList);
+        CharacterManager.GetInst().SetEquipItemCostume(rewardCharacterAnim, _info, equipItemList);
     }
 
     public void Hide()

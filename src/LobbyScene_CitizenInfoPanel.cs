@@ -45,6 +45,6 @@ public class LobbyScene_CitizenInfoPanel : MonoBehaviour
     {
         OnlyClosePanel();
         if (m_ePanelState == PanelState.InvasionSelect)
-            GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>().OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
+            GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>().OpenOccupationCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
     }
 }

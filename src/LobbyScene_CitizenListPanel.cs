@@ -390,8 +390,8 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
         {
             for (int i = 0; i < m_pReuseGrid.transform.childCount; i++)
             {
-                LobbyScene_CitizenListContent pCenter = m_pReuseGrid.transform.GetChild(i).GetComponent<LobbyScene_CitizenListContent>();
-                pCenter.UpdateData(pCenter.GetCellData());
+                LobbyScene_CitizenListContent pContent = m_pReuseGrid.transform.GetChild(i).GetComponent<LobbyScene_CitizenListContent>();
+                pContent.UpdateData(pContent.GetCellData());
             }
         }
     }
@@ -475,12 +475,12 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
             {
                 // Ability is the plain sum of the four stats, so a citizen with 10/10/10/10 ties
                 // with one at 40/0/0/0, and ties keep no fixed order.
-                int iCostA = (A.GetCon() + A.GetDex() + A.GetStr() + A.GetLuck());
-                int iCostB = (B.GetCon() + B.GetDex() + B.GetStr() + B.GetLuck());
+                int iSumA = (A.GetCon() + A.GetDex() + A.GetStr() + A.GetLuck());
+                int iSumB = (B.GetCon() + B.GetDex() + B.GetStr() + B.GetLuck());
 
-                if (iCostA > iCostB)
+                if (iSumA > iSumB)
                     return iSort;
-                if (iCostA < iCostB)
+                if (iSumA < iSumB)
                     return -iSort;
                 return 0;
             });

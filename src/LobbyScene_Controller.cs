@@ -248,7 +248,7 @@ public class LobbyScene_Controller : MonoBehaviour
         }
     }
 
-    public void OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState state)
+    public void OpenOccupationCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState state)
     {
         OpenPanel(m_pOccupationCitizenListPanel).GetComponent<LobbyScene_OccuaptionCitizenPanel>().OpenPanel(state);
     }

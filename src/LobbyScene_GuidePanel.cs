@@ -30,7 +30,7 @@ public class LobbyScene_GuidePanel : MonoBehaviour
         if (m_ePanelState == PanelState.GuideList)
             pLobbyScene.m_pGuideListPanel.SetActive(true);
         else if (m_ePanelState == PanelState.OccupationCitizenList)
-            pLobbyScene.OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
+            pLobbyScene.OpenOccupationCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
         else if (m_ePanelState == PanelState.OccupationList)
             pLobbyScene.OpenOccupationPanel();
     }

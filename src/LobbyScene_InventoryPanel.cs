@@ -34,7 +34,7 @@ public class LobbyScene_InventoryPanel : MonoBehaviour
         gameObject.SetActive(false);
 
         if (m_ePanelState == PanelState.OccupationCitizenList)
-            pLobbyScene.OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
+            pLobbyScene.OpenOccupationCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
         else if (m_ePanelState == PanelState.OccupationList)
             pLobbyScene.OpenOccupationPanel();
     }

@@ -38,7 +38,7 @@ public class LobbyScene_MappingRegistPanel : MonoBehaviour
         LobbyScene_Controller pLobbyScene = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
 
         //회원 가입
-        bool isOkCehck = true;
+        bool isOkCheck = true;
 
         // Every check below always runs, and any single failure leaves the flag false, so one
         // shared error message covers all the rules.
@@ -46,38 +46,38 @@ public class LobbyScene_MappingRegistPanel : MonoBehaviour
             m_pPw1Input.value.Equals(string.Empty) ||
             m_pPw2Input.value.Equals(string.Empty))
         {
-            isOkCehck = false;
+            isOkCheck = false;
         }
 
         if (!SubUtill.MappingIdCheck(m_pIdInput.value))
         {
-            isOkCehck = false;
+            isOkCheck = false;
         }
 
         //영문 숫자 조합 5자 이상 10자 이하
         if (m_pIdInput.value.Length > 10 || m_pIdInput.value.Length < 5)
         {
-            isOkCehck = false;
+            isOkCheck = false;
         }
 
         if (!SubUtill.MappingPasswordCheck(m_pPw1Input.value))
         {
-            isOkCehck = false;
+            isOkCheck = false;
         }
 
         //영문 숫자 조합 5자 이상 10자 이하
         if (m_pPw1Input.value.Length > 10 || m_pPw1Input.value.Length < 5)
         {
-            isOkCehck = false;
+            isOkCheck = false;
         }
 
         // The confirmation is compared exactly and with case, so "abc12" and "ABC12" do not match.
         if (!m_pPw1Input.value.Equals(m_pPw2Input.value))
         {
-            isOkCehck = false;
+            isOkCheck = false;
         }
 
-        if (!isOkCehck)
+        if (!isOkCheck)
         {
             // All three fields are cleared on failure, so the player has to type everything again.
             m_pIdInput.value = string.Empty;

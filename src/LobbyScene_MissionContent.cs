@@ -94,7 +94,7 @@ public class LobbyScene_MissionContent : MonoBehaviour
     {
         if (m_pMissionData.m_iProgress >= m_pMissionData.m_iMissionRef)
         {
-            LobbyScene_Controller success = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
+            LobbyScene_Controller controller = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
 
             // During the tutorial the reward is granted locally and no server request is sent.
             if (TutorialManager.Instance.isEnable)
@@ -126,21 +126,21 @@ public class LobbyScene_MissionContent : MonoBehaviour
                 // that was completed.
                 PlayerManager.GetInst().m_pMissionList.Insert(index, TutorialManager.Instance.GetMissionData(TutorialManager.Instance.PickNextMission(m_pMissionData.m_iId).m_iId));
 
-                LobbyScene_MissionPanel panel = success.m_pMissionPanel.GetComponent<LobbyScene_MissionPanel>();
+                LobbyScene_MissionPanel panel = controller.m_pMissionPanel.GetComponent<LobbyScene_MissionPanel>();
                 for (int i = 0; i < panel.m_pMissionGrid.transform.childCount; ++i)
                 {
                     LobbyScene_MissionContent content = panel.m_pMissionGrid.transform.GetChild(i).GetComponent<LobbyScene_MissionContent>();
                     if (content.m_pMissionData.m_iId == m_pMissionData.m_iId)
                     {
                         // The effect's icon count follows the reward just granted.
-                        success.GettingGoldEffect(content.transform.Find("Reward").transform.position, 0, 360, 50f, 80f, RoomManager.GetInst().GetGoldIconCnt(m_pMissionData.m_iRewardRef));
+                        controller.GettingGoldEffect(content.transform.Find("Reward").transform.position, 0, 360, 50f, 80f, RoomManager.GetInst().GetGoldIconCnt(m_pMissionData.m_iRewardRef));
                         break;
                     }
                 }
 
 
-                success.m_pLobbyAlarm.CompleteMissionCheck();
-                success.CloseMissionPanel();
+                controller.m_pLobbyAlarm.CompleteMissionCheck();
+                controller.CloseMissionPanel();
 
                 TutorialManager.Instance.NextStep();
             }
@@ -148,7 +148,7 @@ public class LobbyScene_MissionContent : MonoBehaviour
             {
                 // The next mission id is chosen here and sent with the completion, so the server
                 // receives both in one request.
-                success.m_pLobbyWebRequest.MissionComplete(m_pMissionData.m_iId, MissionManager.GetInst().PickNextMission(m_pMissionData.m_iId).m_iId);
+                controller.m_pLobbyWebRequest.MissionComplete(m_pMissionData.m_iId, MissionManager.GetInst().PickNextMission(m_pMissionData.m_iId).m_iId);
             }
            
         }

@@ -119,8 +119,8 @@ public class LobbyScene_OccupationPanel : MonoBehaviour {
 	public void FuelCharge()
 	{
 		ClosePanel();
-		LobbyScene_Controller c = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
-		c.OpenItemListPanel(true, LobbyScene_InventoryPanel.Type.Fuel, LobbyScene_InventoryPanel.PanelState.OccupationList);
+		LobbyScene_Controller pLobbyScene = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
+		pLobbyScene.OpenItemListPanel(true, LobbyScene_InventoryPanel.Type.Fuel, LobbyScene_InventoryPanel.PanelState.OccupationList);
 	}
 
 	public void AllRpCure()
@@ -146,7 +146,7 @@ public class LobbyScene_OccupationPanel : MonoBehaviour {
 			}
 		}
 
-		LobbyScene_Controller c = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
+		LobbyScene_Controller pLobbyScene = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
 
 		// A total of zero means no eligible character is missing Rp, so a plain notice is shown in
 		// place of the confirm dialog.
@@ -156,33 +156,33 @@ public class LobbyScene_OccupationPanel : MonoBehaviour {
 			// The gold total goes with the confirm dialog so the OK handler for
 			// AllRpCureOccupationPanel can read it.
 			plusData.Add(new JsonNumericValue("gold", accRpCureGold));
-			c.OpenOkCancelPanel(LanguageManager.GetInst().GetText("RP_CURE_ALL", accRpCureGold.ToString()), UI_OkCancel.State.AllRpCureOccupationPanel, true, plusData);
+			pLobbyScene.OpenOkCancelPanel(LanguageManager.GetInst().GetText("RP_CURE_ALL", accRpCureGold.ToString()), UI_OkCancel.State.AllRpCureOccupationPanel, true, plusData);
 		}
 		else
 		{
-			c.OpenOkPanel(LanguageManager.GetInst().GetText("RP_CURE_NOT_EXIST"), UI_Ok.State.Normal);
+			pLobbyScene.OpenOkPanel(LanguageManager.GetInst().GetText("RP_CURE_NOT_EXIST"), UI_Ok.State.Normal);
 		}
 	}
 
 	public void OpenOccupationCitizenList()
 	{
 		ClosePanel();
-		LobbyScene_Controller c = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
-		c.OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
+		LobbyScene_Controller pLobbyScene = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
+		pLobbyScene.OpenOccupationCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
 	}
 
 	public void ClosePanel()
 	{
-		LobbyScene_Controller c = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
-		c.m_pBlackBG.SetActive(false);
+		LobbyScene_Controller pLobbyScene = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
+		pLobbyScene.m_pBlackBG.SetActive(false);
 		this.gameObject.SetActive(false);
 	}
 
 	public void DirectGuideBtn()
 	{
-		LobbyScene_Controller c = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
-		c.m_pBlackBG.SetActive(false);
+		LobbyScene_Controller pLobbyScene = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
+		pLobbyScene.m_pBlackBG.SetActive(false);
 		this.gameObject.SetActive(false);
-		c.OpenGuidePanel(GuideManager.GetInst().GetGuideData(10), LobbyScene_GuidePanel.PanelState.OccupationList);
+		pLobbyScene.OpenGuidePanel(GuideManager.GetInst().GetGuideData(10), LobbyScene_GuidePanel.PanelState.OccupationList);
 	}
 }

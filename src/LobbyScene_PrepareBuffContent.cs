@@ -72,9 +72,9 @@ public class LobbyScene_PrepareBuffContent : MonoBehaviour {
             else
             {
                 LobbyScene_Controller pLobbyScene = GameObject.Find("SceneController").GetComponent<LobbyScene_Controller>();
-                JsonObjectCollection list = new JsonObjectCollection();
-                list.Add(new JsonNumericValue("id", m_pPrepareBuff.m_iId));
-                pLobbyScene.OpenOkCancelPanel(LanguageManager.GetInst().GetText("PREPARE_BUFF_AD", LanguageManager.GetInst().GetText("PREPARE_BUFF_NAME_" + m_pPrepareBuff.m_iId)), UI_OkCancel.State.PrepareBuffAd, true, list);
+                JsonObjectCollection param = new JsonObjectCollection();
+                param.Add(new JsonNumericValue("id", m_pPrepareBuff.m_iId));
+                pLobbyScene.OpenOkCancelPanel(LanguageManager.GetInst().GetText("PREPARE_BUFF_AD", LanguageManager.GetInst().GetText("PREPARE_BUFF_NAME_" + m_pPrepareBuff.m_iId)), UI_OkCancel.State.PrepareBuffAd, true, param);
             }
         }
     }

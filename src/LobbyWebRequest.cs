@@ -224,7 +224,7 @@ public class LobbyWebRequest : MonoBehaviour
                 break;
             case "collection/character":
             case "collection/thema":
-                CollectionRewardManager.Instance.ParseEventOne((JsonObjectCollection)answer["collection"]);
+                CollectionRewardManager.Instance.ParseServerDataOne((JsonObjectCollection)answer["collection"]);
                 ParseRewards(answer);
                 GetLobbyScene().m_pCollectionRewardPanel.Refersh();
                 break;
@@ -393,7 +393,7 @@ public class LobbyWebRequest : MonoBehaviour
         CollectionEventManager.Instance.Init();
         CollectionEventManager.Instance.ParseEvent((JsonArrayCollection)answer["events"]);
         CollectionEventManager.Instance.ParseEventCount_Json((JsonArrayCollection)answer["eventCounts"]);
-        CollectionRewardManager.Instance.ParseEvent((JsonArrayCollection)answer["collections"]);
+        CollectionRewardManager.Instance.ParseServerData((JsonArrayCollection)answer["collections"]);
 
         // What the player holds counts as collected, as when received: named citizens with their
         // mask, suit and bot, and items.

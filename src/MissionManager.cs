@@ -535,7 +535,7 @@ public class MissionManager
 	private MissionData PickRandomMission()
     {
 
-        List<MissionData> m_MissionValid = new List<MissionData>();
+        List<MissionData> validMissionList = new List<MissionData>();
         // 리스트 돌면서 조건 체크하고 충족되는거만 추리기.
         foreach (MissionOpenCondition pCondi in m_pOpenCondiList)
         { 
@@ -547,16 +547,16 @@ public class MissionManager
                     // the shared MissionData instances that PlayerManager's list also holds.
                     if (!PlayerManager.GetInst().m_pMissionList.Contains(GetMissionData(iMissionId)))
                     {
-                        m_MissionValid.Add(GetMissionData(iMissionId));
+                        validMissionList.Add(GetMissionData(iMissionId));
                     }
                 }
             }
         }
 
         // 유효한 미션 리스트에서 랜덤으로 하나 고르기.
-		if (m_MissionValid.Count == 0)
+		if (validMissionList.Count == 0)
 			return null;
-		return m_MissionValid [Random.Range (0, m_MissionValid.Count)];
+		return validMissionList [Random.Range (0, validMissionList.Count)];
     }
 
     public bool CheckOpenTypeCondition(MissionOpenType eType, int iRef1, int iRef2)
@@ -721,7 +721,7 @@ public class MissionManager
         return false;
     }
 
-    public void AddMisisonOpenCondition(MissionOpenCondition pCondi)
+    public void AddMissionOpenCondition(MissionOpenCondition pCondi)
     {
         m_pOpenCondiList.Add(pCondi);
     }

@@ -136,7 +136,7 @@ public class RewardManager
     /// <summary>
     /// Returns null, not an empty list, when the package id is unknown.
     /// </summary>
-    public List<RewardData> GetRewardPackgeComponent(int id)
+    public List<RewardData> GetRewardPackageComponent(int id)
     {
         if (m_dPackageRewardDataList.ContainsKey(id))
             return m_dPackageRewardDataList[id];
@@ -159,25 +159,25 @@ public class RewardManager
             // is still recorded.
             Type type = (Type)int.Parse(rewardData["type"].GetValue().ToString());
             int refId = int.Parse(rewardData["refId"].GetValue().ToString());
-            string CharacterString;
+            string strRef;
             // For a character, "ref" is a JSON object, kept as its text for later re-parsing. For
             // every other type it is a scalar value.
             if (type == Type.Character)
             {
                 JsonObjectCollection characterData = (JsonObjectCollection)rewardData["ref"];
-                CharacterString = characterData.ToString();
+                strRef = characterData.ToString();
             }
             else
             {
-                CharacterString = rewardData["ref"].GetValue().ToString();
+                strRef = rewardData["ref"].GetValue().ToString();
             }
 
-            ParseReward(type, refId, CharacterString);
+            ParseReward(type, refId, strRef);
 
             RewardData rd = new RewardData();
             rd.m_eType = type;
             rd.m_iRefId = refId;
-            rd.m_strRef = CharacterString;
+            rd.m_strRef = strRef;
 
             m_lParseRewardDataList.Add(rd);
         }

@@ -61,7 +61,7 @@ public class TitleScene_Controller : MonoBehaviour
             MissionManager.GetInst().AddMission(mission);
         MissionManager.GetInst().ClearMissionOpenCondi();
         foreach (MissionManager.MissionOpenCondition condition in SubUtill.ParseTable<MissionManager.MissionOpenCondition>(LoadTable("MissionOpenCondition")))
-            MissionManager.GetInst().AddMisisonOpenCondition(condition);
+            MissionManager.GetInst().AddMissionOpenCondition(condition);
 
         RewardManager.GetInst().m_lDailyRewardDataList = SubUtill.ParseTable<RewardManager.DailyRewardData>(LoadTable("DailyReward"));
         RewardManager.GetInst().m_lPvPRankRewardDataList = SubUtill.ParseTable<RewardManager.PvPRankRewardData>(LoadTable("PvPRankReward"));

@@ -185,14 +185,14 @@ public class CollectionTests
     }
 
     [Fact]
-    public void ParseEventOneReplacesTheRecordOfItsId()
+    public void ParseServerDataOneReplacesTheRecordOfItsId()
     {
         Lobby.Start();
         CollectionRewardManager crm = CollectionRewardManager.Instance;
-        crm.ParseEventOne((JsonObjectCollection)new JsonTextParser().Parse("{\"srl\":5,\"id\":1,\"rewardComplete\":1,\"characterReward\":[1,2]}"));
+        crm.ParseServerDataOne((JsonObjectCollection)new JsonTextParser().Parse("{\"srl\":5,\"id\":1,\"rewardComplete\":1,\"characterReward\":[1,2]}"));
         Assert.Single(crm.list_ServerData);
         Assert.Equal(5, crm.list_ServerData[0].srl);
-        crm.ParseEventOne((JsonObjectCollection)new JsonTextParser().Parse("{\"srl\":6,\"id\":2,\"rewardComplete\":0,\"characterReward\":[]}"));
+        crm.ParseServerDataOne((JsonObjectCollection)new JsonTextParser().Parse("{\"srl\":6,\"id\":2,\"rewardComplete\":0,\"characterReward\":[]}"));
         Assert.Equal(2, crm.list_ServerData.Count);
     }
 }

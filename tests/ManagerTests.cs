@@ -29,7 +29,7 @@ public class ManagerTests
         Assert.True(InvasionManager.GetInst().GetOccupationData(5).m_isUniq);
         Assert.Equal(300, InvasionManager.GetInst().GetOccupationData(3).m_aRewards[0, 2]);
         Assert.Equal(7, RewardManager.GetInst().m_lDailyRewardDataList.Count);
-        Assert.Equal(3, RewardManager.GetInst().GetRewardPackgeComponent(1).Count);
+        Assert.Equal(3, RewardManager.GetInst().GetRewardPackageComponent(1).Count);
         Assert.Equal(MissionManager.MissionType.BestDistance, MissionManager.GetInst().GetMissionData(4).m_eMissionType);
         Assert.Equal(9, MissionManager.GetInst().m_pOpenCondiList.Count);
         Assert.Equal(2, MonsterManager.GetInst().GetMonsterData(2).m_aDropId.Length);

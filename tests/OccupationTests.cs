@@ -53,7 +53,7 @@ public class OccupationTests
     public void OccupationCitizensShowTheirCardsSortAndOpenTheirInfo()
     {
         Lobby.Start(save => save["characters"][0]["name"] = "Alexandria");
-        Lobby.Controller.OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
+        Lobby.Controller.OpenOccupationCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
         LobbyScene_OccuaptionCitizenPanel panel = Lobby.Controller.m_pOccupationCitizenListPanel.GetComponent<LobbyScene_OccuaptionCitizenPanel>();
         Transform grid = panel.m_pCitizenGrid.transform;
         string[] names = new string[5];
@@ -92,7 +92,7 @@ public class OccupationTests
         Assert.Equal(90, PlayerManager.GetInst().m_lCharacterList[1].m_iRp);
         Assert.Equal(20, PlayerManager.GetInst().m_lCharacterList[3].m_iRp);      // Dov explores
 
-        Lobby.Controller.OpenOccuatpionCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
+        Lobby.Controller.OpenOccupationCitizenListPanel(LobbyScene_OccuaptionCitizenPanel.PanelState.OccuaptionSelect);
         Lobby.Controller.m_pOccupationCitizenListPanel.GetComponent<LobbyScene_OccuaptionCitizenPanel>().AllRpCureBtn();
         Assert.Equal("회복할 RP가 없습니다", Lobby.OkText());
     }
