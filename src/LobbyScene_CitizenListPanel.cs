@@ -161,14 +161,9 @@ public class LobbyScene_CitizenListPanel : MonoBehaviour
             for (int i = 0; i < PlayerManager.GetInst().m_lCharacterList.Count; i++)
             {
                 CharacterManager.CharacterOwn pCharacterData = PlayerManager.GetInst().m_lCharacterList[i];
+                // AllShow lists every citizen.
                 if (pCharacterData.m_pData.m_iGrade == CharacterData.eGrade.CITIZEN)
-                {
-                    // isInsert is never set false here, so AllShow lists every grade 2 citizen.
-                    bool isInsert = true;
-
-                    if (isInsert)
-                        m_lTempCitizenList.Add(pCharacterData);
-                }
+                    m_lTempCitizenList.Add(pCharacterData);
             }
 
             m_eCitizenListContentType = LobbyScene_CitizenListContent.State.Normal;
