@@ -39,8 +39,9 @@ public class LobbyScene_MarketPanel : MonoBehaviour
     public void OpenBuyFeedBackPanel(MarketManager.MarketSaleData sale, string text)
     {
         GameObject pSceneController = GameObject.Find("SceneController");
-        UI_FeedbackPanel pFeedBackPanel = pSceneController.GetComponent<LobbyScene_Controller>() != null
-            ? pSceneController.GetComponent<LobbyScene_Controller>().m_pFeedBackPanel : pSceneController.GetComponent<PlayScene_Controller>().m_pFeedBackPanel;
+        LobbyScene_Controller pLobbyScene = pSceneController.GetComponent<LobbyScene_Controller>();
+        UI_FeedbackPanel pFeedBackPanel = pLobbyScene != null
+            ? pLobbyScene.m_pFeedBackPanel : pSceneController.GetComponent<PlayScene_Controller>().m_pFeedBackPanel;
         pFeedBackPanel.OpenImgOkPanel(
             LanguageManager.GetInst().GetText("MARKET_PRODUCT_" + sale.m_iId), text, sale.m_strImgName, UI_ImgOk.State.Normal);
     }
